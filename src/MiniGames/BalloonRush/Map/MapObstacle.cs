@@ -1,0 +1,9 @@
+namespace MiniGames.BalloonRush.Map
+{
+	public class MapObstacle : MapItemBR
+	{
+		public MapObstacle	() 
+		{
+		}
+	}
+}
