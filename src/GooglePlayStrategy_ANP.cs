@@ -13,7 +13,7 @@ using System;
 using System.Collections;
 using System.IO;
 using CytaVan.Domain;
-using CytaVan.Utils;
+using Zendanor.Core;
 using Zendanor.Debugging;
 
 /// <summary>
@@ -30,7 +30,7 @@ public class GooglePlayStrategy_ANP : MonoBehaviour, IPlayService
     /// Raised with a null list when leaderboards finish loading; callers then read individual
     /// scores through GetScoresForPlayerId.
     /// </summary>
-    public event Action<List<GameCenterScore>> OnScoresForPlayerIdLoaded;
+    public event Action<List<GCScore>> OnScoresForPlayerIdLoaded;
     public event Action<string> OnScoresForPlayerIdFailed;
     public event Action<string> OnProfilePhotoLoaded;
     public event Action<string> OnProfilePhotoFailed;

@@ -279,7 +279,7 @@ public class PlayContext : CytaVan.Core.MonoSingleton<PlayContext>
 
     private void OnRetrieveScoresFailedEvent(string message)    {MonoLog.Log(MonoLog.Channel.GameCenter, "PlayContext::OnRetrieveScoresFailedEvent "+message);}
     
-    private void OnScoresForPlayerIdLoadedEvent(List<GameCenterScore> scores)
+    private void OnScoresForPlayerIdLoadedEvent(List<CytaVan.Domain.GCScore> scores)
     {
         MonoLog.Log(MonoLog.Channel.GameCenter, "PlayContext::OnScoresForPlayerIdLoadedEvent");
         if(OnScoresForPlayerIdLoaded != null) OnScoresForPlayerIdLoaded.Invoke();

@@ -114,12 +114,12 @@ namespace Zendanor
 
 			foreach(var task in tasks) {
 				// Null tasks and tasks in NONE get no row, so row positions stay contiguous.
-				if(task == null || task.DailyState == DailyTaskState.NONE) continue;
+				if(task == null || task.DailyState == (int)DailyTaskState.NONE) continue;
 
 				guiTaskItems.Add (SetGUITaskItem(task, itemsCount));
 				itemsCount++;
 
-				if(task.DailyState == DailyTaskState.DAILY_COMPLETE || task.DailyState == DailyTaskState.DAILY_PROCESSED) {
+				if(task.DailyState == (int)DailyTaskState.DAILY_COMPLETE || task.DailyState == (int)DailyTaskState.DAILY_PROCESSED) {
 					completedPrevios++;
 				}
 			}
@@ -189,7 +189,7 @@ namespace Zendanor
 			foreach(var task in tasks) {
 				if(task == null) continue;
 
-				if(task.DailyState == DailyTaskState.DAILY_COMPLETE) {
+				if(task.DailyState == (int)DailyTaskState.DAILY_COMPLETE) {
 					// Processed tasks still count toward AllDailyComplete on the next load.
 					task.SetDailyState(DailyTaskState.DAILY_PROCESSED);
 					Debug.Log("Complete task " + task.TypeName + " was marked as " + DailyTaskState.DAILY_PROCESSED);

@@ -24,7 +24,7 @@ public class DollMapBadge : MonoBehaviour
         if (_exclamation != null)
             _exclamation.gameObject.SetActive(isShow);
     }
-    public void Show(Zendanor.Data.GameTask task)
+    public void Show(Zendanor.GameTask task)
     {
         // A null task hides the plate and the cloud; _plate may be unassigned but _cloudTaskItem
         // must be set.

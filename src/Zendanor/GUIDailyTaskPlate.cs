@@ -15,6 +15,7 @@ using Holoville.HOTween;
 using CytaVan.Core;
 using Zendanor.Constants;
 using Zendanor.Core;
+using Zendanor.Data;
 using Zendanor.Utils;
 using Zendanor.Award;
 

@@ -21,7 +21,6 @@ using Zendanor.Data;
 using Zendanor.Debugging;
 using Zendanor.DollShop;
 using UnityEngine;
-using Animation = Zendanor.Data.Animation;
 using Object = UnityEngine.Object;
 
 namespace Zendanor

@@ -10,6 +10,7 @@
 using System;
 using UnityEngine;
 using CytaVan.Core;
+using Zendanor.Data;
 using Zendanor.Utils;
 
 namespace Zendanor

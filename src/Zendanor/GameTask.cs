@@ -6,6 +6,7 @@
  * progress stays in whatever record SetTaskInfo installs.
  */
 using CytaVan.Core;
+using Zendanor.Data;
 
 namespace Zendanor{
 	[UnityEngine.SerializeField]

@@ -4,6 +4,7 @@
  */
 using UnityEngine;
 using JsonFx.Json;
+using Zendanor.Data;
 
 namespace Zendanor{
 	[SerializeField]

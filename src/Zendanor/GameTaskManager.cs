@@ -396,7 +396,7 @@ namespace Zendanor
         /// </summary>
         private void MarkTaskAsDone(GameTask task)
         {
-            if (task.DailyState != DailyTaskState.COMMON)
+            if (task.DailyState != (int)DailyTaskState.COMMON)
             {
                 RemoveKeyFromAllList(task);
                 RemoveTaskCompleteInfoFromData(task.TaskInfo);
@@ -417,7 +417,7 @@ namespace Zendanor
         /// </summary>
         private void MarkTaskAsWaitComplete(GameTask task)
         {
-            if (task.DailyState != DailyTaskState.COMMON)
+            if (task.DailyState != (int)DailyTaskState.COMMON)
             {
                 RemoveKeyFromAllList(task);
                 AddTaskCompleteInfoToData(task.TaskInfo);
@@ -447,7 +447,7 @@ namespace Zendanor
                 // Wraps the stored info in a new GameTask instead of looking up an existing object
                 // in _taskAllList.
                 GameTask task = CreateTask(listTask[0]);
-                if (task.DailyState != DailyTaskState.COMMON)
+                if (task.DailyState != (int)DailyTaskState.COMMON)
                 {
                     isDailyComplete = true;
                     task.SetDailyState(DailyTaskState.DAILY_COMPLETE);
@@ -472,7 +472,7 @@ namespace Zendanor
         public void CheckNonProcessedSessionTasks()
         {
             bool flag = false;
-            if (TaskActiveList.Exists(t => t.DailyState == DailyTaskState.DAILY_COMPLETE))
+            if (TaskActiveList.Exists(t => t.DailyState == (int)DailyTaskState.DAILY_COMPLETE))
                 flag = true;
 
             if (flag == true)
@@ -856,7 +856,7 @@ namespace Zendanor
         /// </summary>
         private void SelectAndMarkSeriesTasks()
         {
-            if (!_taskAllList.Exists(t => t.DailyState > DailyTaskState.COMMON))
+            if (!_taskAllList.Exists(t => t.DailyState > (int)DailyTaskState.COMMON))
             {
                 List<GameTask> listPT = _taskAllList.FindAll(t => t.Condition.keyNameEnum == GameTaskKeys.BUILD_PUZZLE_ELEMENT);
                 if (listPT.Count > 2)
@@ -867,7 +867,7 @@ namespace Zendanor
                         // Re-filtering to COMMON each round keeps a task marked in an earlier
                         // round from being picked again. With cookies 90, 120, 60 and 120, slot 1
                         // gets the first 120, slot 2 the second 120 and slot 3 the 90.
-                        listPT = listPT.FindAll(t => t.DailyState == DailyTaskState.COMMON);
+                        listPT = listPT.FindAll(t => t.DailyState == (int)DailyTaskState.COMMON);
                         int cookieCountMax = listPT[0].Awards.cookies;
                         foreach (var item in listPT)
                         {
@@ -890,7 +890,7 @@ namespace Zendanor
         {
             foreach (GameTask task in _taskAllList)
             {
-                if (task.DailyState > DailyTaskState.COMMON && task.DailySlot > 0)
+                if (task.DailyState > (int)DailyTaskState.COMMON && task.DailySlot > 0)
                 {
                     switch (task.DailySlot)
                     {
@@ -930,7 +930,7 @@ namespace Zendanor
         {
             foreach (GameTask task in _taskAllList)
             {
-                if (task.DailyState == DailyTaskState.DAILY)
+                if (task.DailyState == (int)DailyTaskState.DAILY)
                 {
                     switch (task.DailySlot)
                     {
@@ -983,7 +983,7 @@ namespace Zendanor
         /// </summary>
         private void SelectAndMarkDailyTaskFromPuzzle()
         {
-            if (!_taskAllList.Exists(task => task.DailyState > DailyTaskState.COMMON && task.DailySlot == 1))
+            if (!_taskAllList.Exists(task => task.DailyState > (int)DailyTaskState.COMMON && task.DailySlot == 1))
             {
                 List<GameTask> puzzleTasks = _taskAllList.FindAll(task => task.Condition.keyNameEnum == GameTaskKeys.BUILD_PUZZLE_ELEMENT);
                 if (puzzleTasks.Count > 0)
@@ -1005,7 +1005,7 @@ namespace Zendanor
         /// </summary>
         private void SelectAndMarkDailyTaskFromMG()
         {
-            if (!_taskAllList.Exists(task => task.DailyState > DailyTaskState.COMMON && task.DailySlot == 2))
+            if (!_taskAllList.Exists(task => task.DailyState > (int)DailyTaskState.COMMON && task.DailySlot == 2))
             {
                 List<GameTask> miniGameTasks = _taskAllList.FindAll(task => task.Condition.keyNameEnum == GameTaskKeys.MINI_GAME);
                 if (miniGameTasks.Count > 0)
@@ -1028,7 +1028,7 @@ namespace Zendanor
         /// </summary>
         private void SelectAndMarkDailyTaskFromBuyGarment()
         {
-            if (!_taskAllList.Exists(task => task.DailyState > DailyTaskState.COMMON && task.DailySlot == 3))
+            if (!_taskAllList.Exists(task => task.DailyState > (int)DailyTaskState.COMMON && task.DailySlot == 3))
             {
                 List<GameTask> miniGameTasks = _taskAllList.FindAll(task => task.Condition.keyNameEnum == GameTaskKeys.BUY_GARMENT);
                 if (miniGameTasks.Count > 0)
@@ -1364,7 +1364,7 @@ namespace Zendanor
             info.condition = cond;
             info.awards = awards;
             info.text = text;
-            info.state = (int)TaskState.ACTIVE;
+            info.state = (int)GameTaskState.NOT_COMPLITED;
 
             GameTask task = new GameTask();
             task.SetTaskInfo(info);
@@ -1391,7 +1391,7 @@ namespace Zendanor
         {
             GameTasksSeriesInfo tasksInfo = new GameTasksSeriesInfo();
             tasksInfo.dollId = dollId;
-            tasksInfo.state = (int)SeriesState.ACTIVE;
+            tasksInfo.state = (int)GameTasksSeriesState.TASKS_NOT_COMPLITED;
             foreach (var item in tasks)
             {
                 tasksInfo.tasks.Add(item.TaskInfo);
@@ -1438,7 +1438,7 @@ namespace Zendanor
             List<GameTasksSeriesInfo> listRemove = new List<GameTasksSeriesInfo>();
             foreach (var item in MonoSingleton<InsideDataController>.Instance.insideDataModel.GetCompliteTaskSeriesInfos())
             {
-                if (item.state == (int)SeriesState.MARKED)
+                if (item.state == (int)GameTasksSeriesState.COMPLITE_AND_PROCESSED)
                 {
                     listRemove.Add(item);
                 }
@@ -1451,12 +1451,12 @@ namespace Zendanor
             listRemove = new List<GameTasksSeriesInfo>();
             foreach (var item in MonoSingleton<InsideDataController>.Instance.insideDataModel.GetActiveTaskSeriesInfos())
             {
-                if (item.state == (int)SeriesState.COMPLITED)
+                if (item.state == (int)GameTasksSeriesState.COMPLITE)
                 {
                     MonoSingleton<InsideDataController>.Instance.insideDataModel.AddCompliteTaskSeriesInfo(item);
                     listRemove.Add(item);
                 }
-                if (item.state == (int)SeriesState.MARKED)
+                if (item.state == (int)GameTasksSeriesState.COMPLITE_AND_PROCESSED)
                 {                    
                     listRemove.Add(item);
                 }
@@ -1499,7 +1499,7 @@ namespace Zendanor
             for (int i = 0; i < 5; i++)
             {
                 GameTask newTask = CompileGameTaskForSeries(dollId, i, listTask);
-                newTask.TaskInfo.state = (int)TaskState.ACTIVE;
+                newTask.TaskInfo.state = (int)GameTaskState.NOT_COMPLITED;
                 listTask.Add(newTask);
             }
             // Предварительно перемешиваем задачСерии между собой (2-5)
@@ -1860,7 +1860,7 @@ namespace Zendanor
             GameTasksSeries GTssRt = null;
             foreach (GameTasksSeriesInfo tsInfo in MonoSingleton<InsideDataController>.Instance.insideDataModel.GetActiveTaskSeriesInfos())
             {
-                if (tsInfo.state == (int)SeriesState.ACTIVE)
+                if (tsInfo.state == (int)GameTasksSeriesState.TASKS_NOT_COMPLITED)
                 {
                     GTssRt = CreateTasksSeries(tsInfo);
                 }

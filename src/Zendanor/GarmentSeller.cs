@@ -19,7 +19,6 @@ using Zendanor.Utils;
 using Zendanor.Constants;
 using Zendanor.Data;
 using Zendanor.UICommon;
-using Zendanor.Data.Fields;
 
 
 namespace Zendanor

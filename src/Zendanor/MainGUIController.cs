@@ -81,7 +81,7 @@ public class MainGUIController : MonoBehaviour, IObserverGeneric<GameStatisticDa
 	{
 		// The collection scene is opened only from the plain map state, so taps made while in
 		// another GUI state, such as doll choosing, are ignored.
-		if (MainGameFacade.Instance.InputLogic.GetGUIState() == InputLogic.GUIStateEnum.MAP)
+		if (MainGameFacade.Instance.InputLogic.GetGUIState() == InputLogic.GUIStateEnum.NONE)
 		{
 			MainGameFacade.Instance.MainGameController.MusicManager.PlayOnClickGUIButton();
 			Loader.LoadScene("TestCollection", false);
@@ -137,7 +137,7 @@ public class MainGUIController : MonoBehaviour, IObserverGeneric<GameStatisticDa
 			PlayContext.Instance.AuthenticateLocalPlayer();
 			PlayContext.Instance.ShowGameCenterViewController();
 		};
-		StartCoroutine(NetworkService.Instance.CheckInternet(task, (errorMsg) => {
+		StartCoroutine(NetworkService.CheckInternet(task, (errorMsg) => {
 			// auth player.. but Internet is absent
 			PlayContext.Instance.AuthenticateLocalPlayer();
 			// Show no Internet window

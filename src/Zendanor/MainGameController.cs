@@ -13,7 +13,6 @@ using UnityEngine;
 using CytaVan.Core;
 using Zendanor.Constants;
 using Zendanor.Core;
-using Zendanor.Constants.Params;
 using Zendanor.Debugging;
 
 namespace Zendanor
@@ -240,7 +239,7 @@ namespace Zendanor
 			// The after-minigame rich media call is used only when a minigame was last open and no
 			// task waits for a cut scene; every other entry uses the after-task-series call.
 			if (MonoSingleton<InsideDataController>.Instance.TaskToShowInCutScene == null && 
-				MonoSingleton<InsideDataController>.Instance.LastOpenMinigame != GameTasksMiniGamesTypes.NONE) {
+				MonoSingleton<InsideDataController>.Instance.LastOpenMinigame != MiniGames.MiniGameEnum.NONE) {
 				FindObjectOfType<CytaVanSDK>().RichMediaShowAfterMGNonTask();
 			} else {
 				FindObjectOfType<CytaVanSDK>().RichMediaShowAfterTasksSeries();

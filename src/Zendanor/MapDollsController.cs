@@ -12,7 +12,7 @@ using UnityEngine;
 using CytaVan.Core;
 using Zendanor.Core;
 using UnityEngine.SocialPlatforms;
-using CutScenesManager;
+using static Zendanor.CutScenesManager;
 using Random = UnityEngine.Random;
 
 namespace Zendanor

@@ -721,7 +721,7 @@ namespace Zendanor
         void OnDragEvent(InputData e)
         {
             // Drags only pan while the GUI state is Active_GUI.
-            if (MainGameFacade.Instance.InputLogic.GetGUIState() == InputLogic.GUIState.Active_GUI)
+            if (MainGameFacade.Instance.InputLogic.GetGUIState() == InputLogic.GUIStateEnum.NONE)
             {
                 if (e.State == InputData.State_description.START)
                 {

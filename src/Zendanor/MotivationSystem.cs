@@ -14,7 +14,7 @@ using System;
 using System.Linq;
 using CytaVan.BILogManager;
 using CytaVan.Logging;
-using Zendanor.Constants.Params.MitivationSystem;
+using static Zendanor.Constants.Params.MitivationSystem;
 using Zendanor.Core;
 using Zendanor.Constants;
 using Zendanor.Data;
@@ -521,7 +521,7 @@ namespace Zendanor
 				{
 					if(MonoSingleton<InsideDataController>.Instance.insideDataModel.GetActiveTaskSeriesInfos().Find(
 						(GameTasksSeriesInfo inf) => {return inf.dollId == MonoSingleton<InsideDataController>.Instance.insideDataModel.GetActiveDollId();})
-					   .state == ProxyGameTasksSeries.SeriesState.NOT_COMPLITED)
+					   .state == (int)GameTasksSeriesState.TASKS_NOT_COMPLITED)
 					{
 						GameTasksSeriesInfo gameTasksSeriesInfo 
 						= MonoSingleton<InsideDataController>.Instance.insideDataModel.GetActiveTaskSeriesInfos().Find(
@@ -544,7 +544,7 @@ namespace Zendanor
 				{
 					if(MonoSingleton<InsideDataController>.Instance.insideDataModel.GetActiveTaskSeriesInfos().Find(
 						(GameTasksSeriesInfo inf) => {return inf.dollId == dollId;})
-					   .state == ProxyGameTasksSeries.SeriesState.NOT_COMPLITED)
+					   .state == (int)GameTasksSeriesState.TASKS_NOT_COMPLITED)
 					{
 						GameTasksSeriesInfo gameTasksSeriesInfo 
 						= MonoSingleton<InsideDataController>.Instance.insideDataModel.GetActiveTaskSeriesInfos().Find(

@@ -8,7 +8,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Zendanor.Debugging;
 using JsonFx.Json;
-using Zendanor.PuzzleElement;
 
 namespace Zendanor
 {

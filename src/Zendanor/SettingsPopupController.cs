@@ -45,7 +45,7 @@ namespace Zendanor
 
 		    // The gift button stays visible only while the motivation info still asks for the gift
 		    // popup. OnGiftSent clears that flag after a successful send.
-		    CommonMotivationInfo motivationInfo = MonoSingleton<InsideDataController>.Instance.insideDataModel.GetCommonMotivationInfo();
+		    var motivationInfo = MonoSingleton<InsideDataController>.Instance.insideDataModel.GetCommonMotivationInfo();
             if (!motivationInfo.isNeedShowGoogleGistPopup)
             {
                 giftButton.SetActive(false);
@@ -229,7 +229,7 @@ namespace Zendanor
             if (success) {
                 giftButton.SetActive(false);
 
-                CommonMotivationInfo motivationInfo = MonoSingleton<InsideDataController>.Instance.insideDataModel.GetCommonMotivationInfo();
+                var motivationInfo = MonoSingleton<InsideDataController>.Instance.insideDataModel.GetCommonMotivationInfo();
                 // Cleared so that OnStart hides the gift button the next time the popup opens.
                 motivationInfo.isNeedShowGoogleGistPopup = false;
                 OnClose();

@@ -88,8 +88,8 @@ namespace Zendanor
 			GameTask dressTask = null;
 			foreach (GameTask task in tasks)
 			{
-				if (task.DailyState == GameTask.TaskDailyState.DONE 
-					|| task.DailyState == GameTask.TaskDailyState.STARTED_BLACK)
+				if (task.DailyState == (int)Data.DailyTaskState.DAILY_COMPLETE 
+					|| task.DailyState == (int)Data.DailyTaskState.DAILY_PROCESSED)
 				{
 					continue;
 				}

@@ -171,7 +171,7 @@ namespace MiniGames.WheelLauncher {
 			cameraResetTransition = HOTween.To(CameraTransform, animationTime, "position", originalCameraPosition);
 			animator.ResetAllTriggers();
 			animator.PlayMGWLAnimation(AnimationDollMGWL.MGWLFlightBegin);
-			animator.PlayAnimation(Constants.AnimationDoll.IDLE);
+			animator.PlayAnimation(Zendanor.Constants.AnimationDoll.IDLE);
 			StartCoroutine("GetReadyDelayed", animationTime);
 			// Cleared so later locks neither pause nor resume the finished marker tween.
 			MovePopcornToDestinationPoint = null;
@@ -196,7 +196,7 @@ namespace MiniGames.WheelLauncher {
 			CurrentState = LaunchState.READY;
 			animator.ResetAllTriggers();
 			animator.PlayMGWLAnimation(AnimationDollMGWL.MGWLFlightBegin);
-			animator.PlayAnimation(Constants.AnimationDoll.IDLE);
+			animator.PlayAnimation(Zendanor.Constants.AnimationDoll.IDLE);
 		}
 		
 		private IEnumerator GetReadyDelayed(float sec) {
@@ -392,8 +392,8 @@ namespace MiniGames.WheelLauncher {
 			yield return StartCoroutine(t.WaitForCompletion());
 			animator.PlayMGWLAnimation(AnimationDollMGWL.MGWLGetOut);
 			yield return new WaitForSeconds(1f);
-			animator.PlayAnimation(Constants.AnimationDoll.IDLE);
-			animator.PlayAnimation(Constants.AnimationDoll.WIN);
+			animator.PlayAnimation(Zendanor.Constants.AnimationDoll.IDLE);
+			animator.PlayAnimation(Zendanor.Constants.AnimationDoll.WIN);
 			yield return new WaitForSeconds(.7f);
 			animator.PlayMGWLAnimation(AnimationDollMGWL.MGWLFlightBomb);
 			yield return new WaitForSeconds(.1f);

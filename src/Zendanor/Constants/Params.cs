@@ -2,7 +2,6 @@
  * Small data carriers nested under Params.MitivationSystem. PlayMG wraps the integer mgId, and
  * CSEnterToGameInfo pairs a doll id with a GameTask; each is filled in by its constructor.
  */
-using Zendanor.GameTasks;
 
 namespace Zendanor.Constants
 { 

@@ -1,7 +1,7 @@
 /*
  * Names of the core scenes, and a lookup that turns the currently loaded scene into a fixed label.
  */
-using Zendanor.MiniGames;
+using MiniGames;
 using UnityEngine;
 
 namespace Zendanor.Constants

@@ -1,6 +1,6 @@
 /*
  * Static file helpers that join a directory and a file name with "/" and then check, write, read
- * or rename whole files as byte arrays.
+ * or rename whole files as byte arrays, and create directories.
  */
 using UnityEngine;
 using System.IO;
@@ -30,6 +30,22 @@ namespace Zendanor.Core
 			fileSream.Write (data, 0, data.Length);
 
 			fileSream.Close ();
+		}
+
+		/// <summary>
+		/// With overwrite false an existing file is left as it is.
+		/// </summary>
+		public static void SaveToFile(string path, string fileName, ref byte[] data, bool overwrite)
+		{
+			if (!overwrite && IsFileExist(path, fileName))
+				return;
+
+			SaveToFile(path, fileName, ref data);
+		}
+
+		public static void CreateDirectory(string path)
+		{
+			Directory.CreateDirectory(path);
 		}
 
 		public static byte[] ReadFile(string path, string fileName)

@@ -46,7 +46,7 @@ namespace Zendanor.Core
 
 		public virtual void OnShow()
 		{
-			if (Zendanor.MainGameFacade.Instance != null)
+			if (Zendanor.Core.MainGameFacade.Instance != null)
 			{
 				MainGameFacade.Instance.InputLogic.SetGUIState(GetPopupState());
 			}
@@ -61,7 +61,7 @@ namespace Zendanor.Core
 
 		private void OnHidden()
 		{
-			if (Zendanor.MainGameFacade.Instance != null)
+			if (Zendanor.Core.MainGameFacade.Instance != null)
 			{
 				MainGameFacade.Instance.InputLogic.ReturnGUIState();
 			}

@@ -142,7 +142,7 @@ namespace Zendanor.Core
             if (il is InputLogic)
             {
                 InputLogic.GUIStateEnum guiStateEnum = ((InputLogic)il).GetGUIState();
-                if (guiStateEnum != InputLogic.GUIStateEnum.NULL && !typeController.IsSubclassOf(typeof(GameShopPopController)))
+                if (guiStateEnum != InputLogic.GUIStateEnum.NONE && !typeController.IsSubclassOf(typeof(GameShopPopController)))
                 {
                     if (guiStateEnum == InputLogic.GUIStateEnum.DOLL_CHOOSE)
                     {

@@ -10,7 +10,14 @@ namespace Zendanor.Data
 		DAILY_INPROGRESS,
 		DAILY_COMPLETE,
 		DAILY_PROCESSED,
-		DAILY_PENDING
+		DAILY_PENDING,
+
+		// The task manager and the task list name the same states so.
+		UNINITIALIZED			= NONE,
+		COMMON					= NONE,
+		DAILY					= DAILY_INPROGRESS,
+		WITH_AWARD_AVAILIBLE	= DAILY_COMPLETE,
+		COMPLETED				= DAILY_PROCESSED
 	}
 }
 

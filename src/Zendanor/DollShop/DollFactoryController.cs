@@ -15,7 +15,7 @@ namespace Zendanor.DollShop
     public class DollFactoryController : MonoBehaviour, IObserverGeneric<DollSellerData>
     {
         #region Fields
-        private DollFactoryState _currentState;
+        private DollFactoryStateEnum _currentState;
 
         [SerializeField] private GUIFactoryController GUIFactory;
 
@@ -23,7 +23,7 @@ namespace Zendanor.DollShop
 
         #endregion
         #region Properties
-        public DollFactoryState CurrentState { get { return _currentState; } }
+        public DollFactoryStateEnum CurrentState { get { return _currentState; } }
 
         #endregion
 

@@ -545,7 +545,7 @@ namespace Zendanor.Showroom
             if (State == GarmentShopState.ROTATING || 
                 !ShopPanelController.OnDrag(eventData))
             {
-                if (eventData.State == InputData.State_description.BEGIN)
+                if (eventData.State == InputData.State_description.START)
                 {
                     State = GarmentShopState.ROTATING;
                     DragStartX = eventData.StartPos.x;

@@ -27,18 +27,18 @@ namespace Zendanor.UICommon {
         private string LifesFullText = "full";
 
         [SerializeField]
-        private Zendanor.UICommon.EffectsGUIController _effectGUIController;         
+        private EffectsGUIController _effectGUIController;         
 		
         [SerializeField]
         private MusicManagerCommonGUI _musicManager;
-        public Zendanor.UICommon.EffectsGUIController EffectGUIController {
+        public EffectsGUIController EffectGUIController {
             get
             {
                 return _effectGUIController;
             }
         }
 
-        public Zendanor.UICommon.MusicManagerCommonGUI MusicManager {
+        public MusicManagerCommonGUI MusicManager {
             get
             {
                 return _musicManager;
@@ -298,7 +298,7 @@ namespace Zendanor.UICommon {
             }
             InputLogicBase inputLogic = CytaVan.Core.MonoSingleton<InsideDataController>.Instance.InputLogic;
             // Navigation is also blocked while InputLogic reports a GUI state other than DEFAULT.
-            if (inputLogic is InputLogic && (inputLogic as InputLogic).GetGUIState() != InputLogic.GUIState.DEFAULT) {
+            if (inputLogic is InputLogic && (inputLogic as InputLogic).GetGUIState() != InputLogic.GUIStateEnum.NONE) {
                 return;
             }
             Loader.LoadScene("DollShop");

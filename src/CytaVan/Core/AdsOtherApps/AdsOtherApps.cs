@@ -15,6 +15,7 @@ using CytaVan.Utils;
 using JsonFx.Json;
 using UnityEngine;
 using Zendanor.Debugging;
+using Zendanor.Core;
 
 namespace CytaVan.Core.AdsOtherApps
 {

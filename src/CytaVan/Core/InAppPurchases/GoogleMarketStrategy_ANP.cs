@@ -132,9 +132,9 @@ namespace CytaVan.Core.InAppPurchases {
                 return;
             }
 
-            if(purchase.SKU.StartsWith(Inapps.DOLL_IAP_PREFIX)){
+            if(purchase.SKU.StartsWith(Inapps.DOLL_INAPP_FULL)){
                 UpdateSuccessPurchase(purchase.SKU);
-                string purchasedDollNoStr = purchase.SKU.Substring(Inapps.DOLL_IAP_PREFIX.Length);
+                string purchasedDollNoStr = purchase.SKU.Substring(Inapps.DOLL_INAPP_FULL.Length);
                 int purchasedDollNo = 0;
                 Int32.TryParse(purchasedDollNoStr, out purchasedDollNo);
                 StatisticsManager.Instance.OnEventNew(DollManager.Instance.GetDoll(purchasedDollNo).prefabName, "buy_doll", ((Int32)(DateTime.UtcNow - InsideDataController.Instance.insideDataModel.GetDateFirstStart()).TotalMinutes).ToString(), 0);
@@ -221,7 +221,7 @@ namespace CytaVan.Core.InAppPurchases {
             int alreadyPurchasedCount = 0;
             for(Int32 i = 0; i < purchases.Count; i++){
                 if(purchases[i].state == GooglePurchaseState.PURCHASED){
-                    if(purchases[i].SKU != null && purchases[i].SKU.StartsWith(Inapps.DOLL_IAP_PREFIX)){
+                    if(purchases[i].SKU != null && purchases[i].SKU.StartsWith(Inapps.DOLL_INAPP_FULL)){
                         MonoLog.LogError(MonoLog.Channel.Purchase, "GoogleMarketStrategy_ANP::OnQueryInventorySucceededEvent ConsumableSKU " + 
                                          purchases[i].SKU + " orderId: " + purchases[i].orderId + 
                                          " state: " + purchases[i].state +

@@ -9,7 +9,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Random = UnityEngine.Random;
 using CytaVan.Core;
-using Zendanor.MiniGames;
+using MiniGames;
 using Zendanor.Data;
 using System.Linq;
 using Zendanor.Constants;

@@ -1,0 +1,10 @@
+/*
+ * The time span of the scores a leaderboard screen shows.
+ */
+namespace CytaVan.Domain
+{
+	public enum GameCenterTimeScope
+	{
+		AllTime
+	}
+}

@@ -1,0 +1,11 @@
+/*
+ * Balloon Rush difficulty zones.
+ */
+namespace MiniGames.BalloonRush
+{
+	public enum BRDifficulty
+	{
+		EASY,
+		HARD
+	}
+}

@@ -1,0 +1,11 @@
+/*
+ * Shop button colours.
+ */
+namespace MiniGames.Pancakes.UI
+{
+	public enum ButtonColor
+	{
+		PINK,
+		RED
+	}
+}

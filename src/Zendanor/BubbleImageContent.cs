@@ -1,0 +1,13 @@
+/*
+ * What an image bubble shows.
+ */
+namespace Zendanor
+{
+    public enum BubbleImageContent
+    {
+        COOKIES,
+        GARMENT,
+        MINI_GAME,
+        PUZZLE_ELEMENT
+    }
+}

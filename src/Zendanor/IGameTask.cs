@@ -1,0 +1,9 @@
+/*
+ * Marks a task object; GameTask implements it.
+ */
+namespace Zendanor
+{
+    public interface IGameTask
+    {
+    }
+}

@@ -1,0 +1,92 @@
+// Stand-in for the Android native plug-in's billing manager: it answers unpaid; only a test's CompletePurchase makes a purchase succeed.
+using System;
+using System.Collections.Generic;
+
+public class AndroidInAppPurchaseManager
+{
+    public const int RESPONSE_OK = 0;
+    public const int RESPONSE_USER_CANCELED = 1;
+    public const int RESPONSE_ITEM_NOT_OWNED = 8;
+
+    public static event Action<BillingResult> ActionBillingSetupFinished;
+    public static event Action<BillingResult> ActionRetrieveProducsFinished;
+    public static event Action<BillingResult> ActionProductPurchased;
+    public static event Action<BillingResult> ActionProductConsumed;
+
+    private static readonly AndroidInAppPurchaseManager _instance = new AndroidInAppPurchaseManager();
+    public static AndroidInAppPurchaseManager instance { get { return _instance; } }
+    public static AndroidInAppPurchaseManager Instance { get { return _instance; } }
+
+    public readonly AndroidInventory inventory = new AndroidInventory();
+
+    private readonly List<string> _skus = new List<string>();
+    private int _orderCount;
+
+    public void addProduct(string sku)
+    {
+        if (!_skus.Contains(sku)) _skus.Add(sku);
+    }
+
+    public void loadStore(string base64Key)
+    {
+        Raise(ActionBillingSetupFinished, new BillingResult(RESPONSE_OK, "Billing set up", null));
+    }
+
+    // Lists the added products; the store's prices are unknown here, so price stays empty.
+    public void retrieveProducDetails()
+    {
+        foreach (string sku in _skus)
+        {
+            if (inventory.GetProductDetails(sku) == null)
+                inventory.products.Add(new GoogleProductTemplate { SKU = sku, price = string.Empty });
+        }
+        Raise(ActionRetrieveProducsFinished, new BillingResult(RESPONSE_OK, "Inventory loaded", null));
+    }
+
+    public void purchase(string sku)
+    {
+        GooglePurchaseTemplate unpaid = new GooglePurchaseTemplate { SKU = sku };
+        Raise(ActionProductPurchased, new BillingResult(RESPONSE_USER_CANCELED, "Not paid", unpaid));
+    }
+
+    public void consume(string sku)
+    {
+        GooglePurchaseTemplate owned = inventory.GetPurchaseDetails(sku);
+        if (owned == null)
+        {
+            Raise(ActionProductConsumed, new BillingResult(RESPONSE_ITEM_NOT_OWNED, "Item not owned", new GooglePurchaseTemplate { SKU = sku }));
+            return;
+        }
+        inventory.purchases.Remove(owned);
+        Raise(ActionProductConsumed, new BillingResult(RESPONSE_OK, "Consumed", owned));
+    }
+
+    public void Consume(string sku)
+    {
+        consume(sku);
+    }
+
+    // Test hook (the game never calls it): the player paid for sku; the purchase joins the inventory and is reported.
+    public void CompletePurchase(string sku)
+    {
+        _orderCount++;
+        GooglePurchaseTemplate paid = new GooglePurchaseTemplate
+        {
+            SKU = sku,
+            orderId = "local." + _orderCount,
+            packageName = string.Empty,
+            developerPayload = string.Empty,
+            signature = string.Empty,
+            token = "local-token." + _orderCount,
+            state = GooglePurchaseState.PURCHASED,
+            time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()
+        };
+        inventory.purchases.Add(paid);
+        Raise(ActionProductPurchased, new BillingResult(RESPONSE_OK, "Purchased", paid));
+    }
+
+    private static void Raise(Action<BillingResult> action, BillingResult result)
+    {
+        if (action != null) action(result);
+    }
+}

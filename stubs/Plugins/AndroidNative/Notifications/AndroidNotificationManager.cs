@@ -1,0 +1,29 @@
+// Stand-in for the Android native plug-in's local notifications: scheduled notifications are kept in a list that can be read.
+using System;
+using System.Collections.Generic;
+
+public class AndroidNotificationManager
+{
+    private static readonly AndroidNotificationManager _instance = new AndroidNotificationManager();
+    public static AndroidNotificationManager instance { get { return _instance; } }
+
+    public readonly List<AndroidLocalNotification> scheduled = new List<AndroidLocalNotification>();
+    private int _lastId;
+
+    public int ScheduleLocalNotification(string title, string message, int seconds)
+    {
+        _lastId++;
+        scheduled.Add(new AndroidLocalNotification(_lastId, title, message, DateTime.Now.AddSeconds(seconds)));
+        return _lastId;
+    }
+
+    public void CancelAllLocalNotifications()
+    {
+        scheduled.Clear();
+    }
+
+    // Nothing is ever shown in the status bar here.
+    public void HideAllNotifications()
+    {
+    }
+}

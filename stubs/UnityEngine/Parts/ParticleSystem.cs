@@ -1,0 +1,5 @@
+// Stand-in for Unity's ParticleSystem: the code only looks it up.
+namespace UnityEngine
+{
+    public class ParticleSystem : Component { }
+}
