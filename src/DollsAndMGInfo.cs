@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 using System.Collections.Generic;
-using CytaVan.MiniGame;
 
 [System.Serializable]
 public class DollAndMiniGame 

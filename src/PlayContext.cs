@@ -233,6 +233,8 @@ public class PlayContext : CytaVan.Core.MonoSingleton<PlayContext>
 
     public void LoadProfilePhotoForLocalPlayer()                                {_strategy.LoadProfilePhotoForLocalPlayer();}
     
+    public void ShowGameCenterViewController() { ShowGameCenterViewController(CytaVan.Domain.GameCenterScreenType.Achievements, CytaVan.Domain.GameCenterTimeScope.AllTime, null); }
+
     public void ShowGameCenterViewController(CytaVan.Domain.GameCenterScreenType viewState, CytaVan.Domain.GameCenterTimeScope timeScope, string leaderboardId) {
         // The flag is raised before the native screen opens, so it is already true while that
         // screen is coming up.

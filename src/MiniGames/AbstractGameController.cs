@@ -14,7 +14,7 @@ using Holoville.HOTween.Core;
 using Zendanor;
 using Zendanor.Award;
 using Zendanor.Constants;
-using Zendanor.Constants.Params.MitivationSystem;
+using static Zendanor.Constants.Params.MitivationSystem;
 using Zendanor.Data.Proxy;
 using Zendanor.Core;
 using Zendanor.Core.GameCenter;
@@ -843,7 +843,7 @@ namespace MiniGames
 				}
 				else
 				{
-					ScoreManager.AnimateBonus(award);
+					ScoreManager.AnimateBonus(new[] { award });
 				}
 			}));
 		}

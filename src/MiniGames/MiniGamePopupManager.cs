@@ -33,7 +33,7 @@ public class MiniGamePopupManager : MonoBehaviour
 		}
 	}
 
-	public IPopupController ShowPopup<PopupType> (System.Object args = null) where PopupType : IPopupController 
+	public IPopupController ShowPopup<PopupType> (params System.Object[] args) where PopupType : IPopupController 
 	{
 		// Returns the first list entry assignable to the type, so list order decides between
 		// subclasses; no match returns null without changing TopPopup.

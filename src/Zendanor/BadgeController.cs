@@ -5,7 +5,6 @@
  * rescales and turns the badge every frame. Taps on the badge are passed to an
  * ActiveItemController on the parent object.
  */
-using Zendanor.Sound;
 using Zendanor.Core;
 using Zendanor.Debugging;
 using UnityEngine;

@@ -19,7 +19,6 @@ using Zendanor.Core;
 using Zendanor.Data;
 using Zendanor.Award;
 using Zendanor.Debugging;
-using Zendanor.OI;
 
 namespace Zendanor {
     /// <summary>

@@ -10,7 +10,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using Exceptions;
 using CytaVan;
 using CytaVan.Core;
 using Zendanor.BuildShop;

@@ -535,7 +535,7 @@ namespace Zendanor
                 topPopup.OnClose();
             }
 
-            MonoSingleton<InsideDataController>.Instance.InputLogic.LockAll();
+            MonoSingleton<InsideDataController>.Instance.InputLogic.LockAll(true);
             yield return new WaitForSeconds(0.1f);
 
             int counter = 0;

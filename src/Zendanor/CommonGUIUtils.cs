@@ -115,7 +115,7 @@ namespace Zendanor
 			return CommonGUIUtils.PulseTransform(t, s, start, CommonGUIUtils.PULSE_SCALE, CommonGUIUtils.PULSE_PERIOD);
 		}
 		
-		public static Tweener PulseTransform(Transform t, Tweener s, bool start, float magnitude, float period, bool repeat = true)
+		public static Tweener PulseTransform(Transform t, Tweener s, bool start, float magnitude, float period = PULSE_PERIOD, bool repeat = true)
 		{
 			if (t == null || t.gameObject == null)
 			{

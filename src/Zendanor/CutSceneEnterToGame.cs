@@ -11,7 +11,6 @@ using CytaVan.Core;
 using Holoville.HOTween;
 using System;
 using Zendanor.Core;
-using UnityEngine.UI;
 using Zendanor.Constants;
 using Holoville.HOTween.Core;
 

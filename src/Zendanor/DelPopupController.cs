@@ -12,7 +12,6 @@ namespace Zendanor
 
     using Zendanor.Constants;
     using Zendanor.Core;
-    using Zendanor.Savings;
     using Zendanor.UICommon;
     
     public class DelPopupController : PopUpController

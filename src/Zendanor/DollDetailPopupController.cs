@@ -133,7 +133,7 @@ namespace Zendanor
                    this.dollImg3D.transform.localScale = new Vector3(25f, 25f, 25f);
                    this.dollImg3D.transform.localPosition = new Vector3(-180f, -230f, -300f);
                    this.dollImg3D.transform.eulerAngles = new Vector3(0f,180f,0f);
-                   this.dollImg3D.MoveModelToLayer("GUI");
+                   CommonGUIUtils.MoveModelToLayer(this.dollImg3D, "GUI");
                    AnimationDollController animController = this.dollImg3D.GetComponentInChildren<AnimationDollController>();
                    if (animController != null)
                    {
@@ -160,7 +160,7 @@ namespace Zendanor
                    this.petImg3D.transform.localScale = new Vector3(45f, 45f, 45f);
                    this.petImg3D.transform.localPosition = new Vector3(90f, -230f, -300f);
                    this.petImg3D.transform.eulerAngles = new Vector3(0f,180f,0f);
-                   this.petImg3D.MoveModelToLayer("GUI");
+                   CommonGUIUtils.MoveModelToLayer(this.petImg3D, "GUI");
                    AnimationPetController animController = this.petImg3D.GetComponentInChildren<AnimationPetController>();
                    if (animController != null)
                    {

@@ -12,7 +12,6 @@ using System.Linq;
 using UnityEngine;
 using Holoville.HOTween;
 using CytaVan.Core;
-using Zendanor.Audio;
 using Zendanor.Constants;
 using Zendanor.Core;
 using Zendanor.Data;

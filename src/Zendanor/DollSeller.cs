@@ -16,7 +16,6 @@ using Zendanor.Data.Proxy;
 using Zendanor.Constants;
 using Zendanor.Data;
 using Zendanor.Debugging;
-using UnityEngine.Assertions;
 
 
 namespace Zendanor

@@ -12,7 +12,6 @@ using Zendanor.Data;
 using Zendanor.Debugging;
 using UnityEngine;
 using Holoville.HOTween.Core;
-using Zendanor.Managers;
 using Zendanor.Core;
 
 namespace Zendanor

@@ -14,7 +14,6 @@ using Zendanor.Constants;
 using Zendanor.Core;
 using Zendanor.Data;
 using Zendanor.Debugging;
-using Zendanor.Factory;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

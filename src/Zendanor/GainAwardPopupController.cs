@@ -10,9 +10,7 @@ using CytaVan.Core;
 using Zendanor.Core;
 using Holoville.HOTween;
 using Zendanor;
-using Zendanor.Controller.Input;
 using System;
-using Zendanor.LalaGUI;
 
 namespace Zendanor
 {

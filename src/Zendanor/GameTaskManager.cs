@@ -19,10 +19,8 @@ using Zendanor.Data;
 using Zendanor.Constants;
 using CytaVan.Core;
 using Zendanor.BuildShop;
-using Zendanor.GameRules;
 using Zendanor.Debugging;
 using Zendanor.Showroom;
-using Zendanor.Mathematica;
 using System.Linq;
 
 namespace Zendanor

@@ -11,7 +11,6 @@ using System;
 using UnityEngine;
 using Zendanor;
 
-using BuildShop;
 using Zendanor.Core;
 using Zendanor.Data;
 using CytaVan.Core;

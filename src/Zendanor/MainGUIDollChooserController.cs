@@ -11,7 +11,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using CytaVan.Core;
-using CytaVan.CommonServices.React;
 using Zendanor.Core;
 
 using Zendanor.Data;

@@ -11,7 +11,6 @@ using Holoville.HOTween;
 using Holoville.HOTween.Core;
 
 
-using BuildShop;
 using Zendanor;
 using Zendanor.Core;
 using Zendanor.BuildShop;

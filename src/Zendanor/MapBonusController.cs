@@ -7,7 +7,6 @@
 using UnityEngine;
 using Holoville.HOTween;
 using CytaVan.Core;
-using Zendanor.Audio;
 using Zendanor.Core;
 
 namespace Zendanor

@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using CytaVan.Core;
 using Zendanor.Core;
-using UnityEngine.SocialPlatforms;
 using static Zendanor.CutScenesManager;
 using Random = UnityEngine.Random;
 

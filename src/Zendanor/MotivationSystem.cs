@@ -12,8 +12,6 @@ using CytaVan.Core;
 using System.Collections.Generic;
 using System;
 using System.Linq;
-using CytaVan.BILogManager;
-using CytaVan.Logging;
 using static Zendanor.Constants.Params.MitivationSystem;
 using Zendanor.Core;
 using Zendanor.Constants;

@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 using CytaVan.Core;
-using Zendanor.Controllers;
 
 namespace Zendanor{
     public class PetController : MonoBehaviour {

@@ -129,7 +129,7 @@ namespace Zendanor
 			}
 
 			//Analitic
-			CytaVan.Core.MonoSingleton<StatisticsManager>.Instance.OnEvent("up_to_level_" + playerLevel, "LEVEL_UP",
+			CytaVan.Core.MonoSingleton<CytaVan.Core.StatisticsManager>.Instance.OnEvent("up_to_level_" + playerLevel, "LEVEL_UP",
 			                                 ((int)(System.DateTime.UtcNow - 
 			 InsideDataController.Instance.insideDataModel.GetDateFirstStart()).TotalMinutes).ToString(),0);
 			

@@ -10,7 +10,6 @@ using CytaVan.Core;
 using Zendanor;
 using Zendanor.Core;
 using Zendanor.UICommon;
-using Zendanor.Controller.Input;
 using Holoville.HOTween;
 using Zendanor.Constants;
 using Zendanor.Award;
@@ -55,7 +54,7 @@ namespace Zendanor
 			MonoSingleton<InsideDataController>.Instance.GUICommon.ShowEffect(ParticlesStorageGUICommon.Instance.EffectOpenPopup, transform.position);
 		
 			// Pulses the OK button up to 1.4 times its scale.
-			CommonGUIUtils.PulseTransform (button, null, true, scale: 1.4f);
+			CommonGUIUtils.PulseTransform (button, null, true, magnitude: 1.4f);
 			MainGameFacade.Instance.MainGameController.MusicManager.PlayOnOpenPopupTaskAward ();
 		}
 

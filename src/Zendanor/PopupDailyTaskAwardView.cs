@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 using CytaVan.Core;
-using Zendanor.Controller.Input;
 using Zendanor;
 
 namespace Zendanor

@@ -10,7 +10,6 @@ using CytaVan.Core;
 using Zendanor;
 using Zendanor.Core;
 using Zendanor.UICommon;
-using Zendanor.Controller.Input;
 using Holoville.HOTween;
 using Zendanor.Constants;
 using Zendanor.Award;
@@ -56,7 +55,7 @@ namespace Zendanor
 			// Only the first button holder found in the children is wired.
 			buttonCtrl.OnClick += OnClick;
 
-			CommonGUIUtils.PulseTransform (button, null, true, scale: 1.4f);
+			CommonGUIUtils.PulseTransform (button, null, true, magnitude: 1.4f);
 		}
 
 		public override void OnShow ()

@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 using CytaVan.Core;
-using Zendanor.Controller.Input;
 using Zendanor;
 
 namespace Zendanor
@@ -23,7 +22,7 @@ namespace Zendanor
 		public void SetTaskModel(GameTask _model)
 		{
 			TaskItem.SetModel (_model);
-			TaskItem.SetChecked (null, byforce: true);
+			TaskItem.SetChecked (null, false, true);
 		}
 
 		public GameTask GetTaskModel() {

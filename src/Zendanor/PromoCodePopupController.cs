@@ -4,7 +4,6 @@ using UnityEngine;
 using CytaVan.Core;
 using Holoville.HOTween;
 using Zendanor.Constants;
-using Zendanor.Constants.Achievment;
 using Zendanor.Core;
 using Zendanor.Utils;
 using CytaVan.Core.InAppPurchases;
@@ -55,7 +54,7 @@ namespace Zendanor
 			{
 				var diller = MonoSingleton<DollSeller>.Instance;
 				
-				if(diller.SellDoll(PROMO_DOLL_ID, OnResult, activate:true))
+				if(diller.SellDoll(PROMO_DOLL_ID, OnResult, forFree:true))
 				{
             		OnResult.Invoke(true);
 				}
@@ -85,7 +84,7 @@ namespace Zendanor
 		{
 			var diller = MonoSingleton<DollSeller>.Instance;
 			
-			if(diller.SellDoll(PROMO_DOLL_ID, OnResult, activate:false))
+			if(diller.SellDoll(PROMO_DOLL_ID, OnResult, forFree:false))
 			{
                 OnResult.Invoke(true);
 			}
@@ -128,7 +127,7 @@ namespace Zendanor
 				}
 
 				inputString = value;
-				field.text = inputString;
+				this.field.text = inputString;
 			}
 		}
 	}

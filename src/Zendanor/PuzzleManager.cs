@@ -15,7 +15,6 @@ using CytaVan.Core;
 using Holoville.HOTween.Core;
 using JsonFx.Json;
 using Zendanor.BuildShop;
-using Zendanor.Configuration;
 using Zendanor.Core;
 using Zendanor.Data;
 using Zendanor.Debugging;

@@ -5,11 +5,9 @@
 using UnityEngine;
 
 using CytaVan.Core;
-using CytaVan.iCore;
 
 using Zendanor.Constants;
 using Zendanor.Showroom;
-using Zendanor.MiniGames.Sewing2;
 using Zendanor.Debugging;
 
 namespace Zendanor

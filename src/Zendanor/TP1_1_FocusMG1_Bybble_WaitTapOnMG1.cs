@@ -6,10 +6,9 @@
  */
 using CytaVan.Core;
 using UnityEngine;
-using Zendanor.DollFactory;
-using Zendanor.UI;
 using Zendanor;
 using Zendanor.Debugging;
+using Zendanor.Core;
 
 namespace Zendanor {
 	public class TP1_1_FocusMG1_Bybble_WaitTapOnMG1 : TutorialStep {

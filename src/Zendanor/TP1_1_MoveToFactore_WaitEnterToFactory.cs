@@ -9,11 +9,9 @@
 using UnityEngine;
 
 using CytaVan.Core;
-using CytaVan.iCore;
 
 using Zendanor.Constants;
 using Zendanor.Showroom;
-using Zendanor.MiniGames.Sewing2;
 using Zendanor.Debugging;
 using Zendanor.Core;
 

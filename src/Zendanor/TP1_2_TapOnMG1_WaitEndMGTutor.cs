@@ -7,7 +7,6 @@ using CytaVan.Core;
 using CytaVan;
 using Zendanor;
 using Zendanor.Core;
-using Zendanor.UI;
 
 namespace Zendanor {
 	public class TP1_2_TapOnMG1_WaitEndMGTutor : TutorialStep {

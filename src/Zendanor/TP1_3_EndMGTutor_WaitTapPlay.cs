@@ -7,9 +7,7 @@
  */
 using CytaVan.Core;
 using UnityEngine;
-using Zendanor.UI;
 using Zendanor.Core;
-using Zendanor.DollFactory;
 using Zendanor.Debugging;
 using System;
 

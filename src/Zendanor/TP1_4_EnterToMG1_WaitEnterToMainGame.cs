@@ -7,7 +7,6 @@ using UnityEngine;
 using CytaVan.Core;
 using CytaVan;
 using Zendanor;
-using Zendanor.UI;
 using Zendanor.Core;
 
 namespace Zendanor {

@@ -8,6 +8,7 @@ using UnityEngine;
 using CytaVan.Core;
 using CytaVan;
 using Zendanor;
+using Zendanor.Core;
 
 namespace Zendanor {
 	public class TP1_5_EnterToMainGame_WaitTapOnMG2 : TutorialStep {

@@ -7,8 +7,6 @@
 using CytaVan.Core;
 using UnityEngine;
 using Zendanor.Debugging;
-using Zendanor.UI;
-using Zendanor.DollFactory;
 using Zendanor.Core;
 
 namespace Zendanor

@@ -7,12 +7,10 @@
  */
 using CytaVan.Core;
 using UnityEngine;
-using Zendanor.DollFactory;
 using Zendanor.Collection;
 using Zendanor;
 using Zendanor.Debugging;
 using System;
-using Zendanor.DataContain;
 using Zendanor.Core;
 
 namespace Zendanor {
@@ -47,7 +45,7 @@ namespace Zendanor {
 				// Assumes GetCollectItem returns a view for every index from 0 to 7. The bound 8
 				// matches the upper argument later passed to ShowDolls.
 				for (int i = 0; i < 8; i++) {
-					GUICollectItemView item =  collectionGUIController.GetCollectItem (i);
+					GUICollectItem item =  collectionGUIController.GetCollectItem (i);
 					item.HideItem();
 				}
 			} else {

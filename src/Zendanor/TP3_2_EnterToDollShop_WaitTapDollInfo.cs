@@ -9,14 +9,11 @@
  */
 using UnityEngine;
 
-using CytaVan.ThirdParty;
-using CytaVan.iCore;
 using CytaVan.Core;
 
 using Zendanor.Core;
 using Zendanor.Constants;
 using Zendanor.Showroom;
-using Zendanor.MiniGames.Sewing2;
 using Zendanor.Debugging;
 
 namespace Zendanor

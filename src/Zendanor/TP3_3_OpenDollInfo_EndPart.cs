@@ -11,8 +11,6 @@ using Zendanor.Core;
 using Zendanor.Constants;
 using Zendanor.Debugging;
 
-using CytaVan.ThirdParty;
-using CytaVan.iCore;
 using CytaVan.Core;
 
 namespace Zendanor

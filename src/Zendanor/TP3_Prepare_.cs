@@ -3,7 +3,6 @@
  * doll-seller check is turned back on by clearing isDisableCheckDollSeller.
  */
 using CytaVan.Core;
-using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 
 namespace Zendanor

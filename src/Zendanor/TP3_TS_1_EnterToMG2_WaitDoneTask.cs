@@ -3,9 +3,7 @@
  * input or GUI locking; the following step expects the award popup to be in the scene.
  */
 using CytaVan.Core;
-using HutongGames.PlayMaker.Actions;
 using UnityEngine;
-using Zendanor.DollFactory;
 using Zendanor.Collection;
 using Zendanor;
 

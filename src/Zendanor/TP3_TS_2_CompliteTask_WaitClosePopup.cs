@@ -6,9 +6,7 @@
  * stays locked.
  */
 using CytaVan.Core;
-using HutongGames.PlayMaker.Actions;
 using UnityEngine;
-using Zendanor.DollFactory;
 using Zendanor.Collection;
 using Zendanor;
 using Zendanor.Debugging;

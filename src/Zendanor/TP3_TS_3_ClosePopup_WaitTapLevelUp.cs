@@ -6,12 +6,7 @@
  */
 using CytaVan.Core;
 using UnityEngine;
-using HutongGames.PlayMaker.Actions;
-using Zendanor.DollFactory;
-using Zendanor.UI;
 using Zendanor.Core;
-using UnityEngine.UI;
-using Zendanor.Result;
 using Zendanor.Debugging;
 
 namespace Zendanor {

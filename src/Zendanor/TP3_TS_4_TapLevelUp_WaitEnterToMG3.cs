@@ -6,8 +6,6 @@
  */
 using CytaVan.Core;
 using UnityEngine;
-using HutongGames.PlayMaker.Actions;
-using Zendanor.DollFactory;
 using Zendanor.Collection;
 using Zendanor;
 using Zendanor.Debugging;

@@ -10,10 +10,9 @@ using UnityEngine;
 
 using Zendanor.Constants;
 using Zendanor.Core;
+using Zendanor.Debugging;
 
 using CytaVan.Core;
-using CytaVan.iCore;
-using CytaVan.ThirdParty;
 
 namespace Zendanor
 {

@@ -12,7 +12,6 @@ using Zendanor;
 using Zendanor.Core;
 using Zendanor.Constants;
 using Zendanor.Debugging;
-using Zendanor.Inputs;
 
 namespace Zendanor
 {

@@ -4,7 +4,6 @@
  * by name.
  */
 using CytaVan.Core;
-using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 
 namespace Zendanor

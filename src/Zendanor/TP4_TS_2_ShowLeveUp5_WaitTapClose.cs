@@ -5,9 +5,7 @@
  * isWaitTapToLevelUpPopup and lifts the GUI lock, while input stays locked.
  */
 using CytaVan.Core;
-using HutongGames.PlayMaker.Actions;
 using UnityEngine;
-using Zendanor.UI;
 using Zendanor.Core;
 using Zendanor.Debugging;
 

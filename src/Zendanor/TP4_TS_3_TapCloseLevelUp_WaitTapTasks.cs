@@ -5,8 +5,6 @@
  */
 using CytaVan.Core;
 using UnityEngine;
-using HutongGames.PlayMaker.Actions;
-using Zendanor.UI;
 using Zendanor.Core;
 using Zendanor.Debugging;
 

@@ -5,7 +5,6 @@
  * isWaitOpenShop and lifts the GUI lock.
  */
 using CytaVan.Core;
-using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 using Zendanor.Core;
 

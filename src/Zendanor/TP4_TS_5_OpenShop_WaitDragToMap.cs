@@ -4,7 +4,6 @@
  * step waits in isWaitBuild; the GUI stays locked.
  */
 using CytaVan.Core;
-using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 using Zendanor.Core;
 

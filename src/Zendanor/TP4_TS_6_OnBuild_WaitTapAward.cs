@@ -5,7 +5,6 @@
  * GUI lock is lifted. Input stays locked, and a missing view or controller is only logged.
  */
 using CytaVan.Core;
-using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 using Zendanor.Core;
 using Zendanor.Debugging;

@@ -4,7 +4,6 @@
  */
 using CytaVan.Core;
 using UnityEngine;
-using HutongGames.PlayMaker.Actions;
 using Zendanor.Debugging;
 using Zendanor.Core;
 

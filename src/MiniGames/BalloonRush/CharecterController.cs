@@ -8,6 +8,7 @@
 namespace MiniGames.BalloonRush
 {
     using Holoville.HOTween;
+    using Holoville.HOTween.Core;
     using MiniGames.BalloonRush.Map;
     using UnityEngine;
 

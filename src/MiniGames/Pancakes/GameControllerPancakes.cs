@@ -7,7 +7,6 @@
  * before another begins.
  */
 using UnityEngine;
-using UnityEngine.UI;
 
 using System;
 using System.Collections;

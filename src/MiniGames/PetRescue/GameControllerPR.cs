@@ -10,6 +10,7 @@ using CytaVan.Core;
 using UnityEngine;
 using MiniGames.PetRescue.Bonus;
 using MiniGames.PetRescue.Box;
+using MiniGames.PetRescue.PetCell;
 using Zendanor;
 using MiniGames.PetRescue.UI;
 using System.Collections.Generic;

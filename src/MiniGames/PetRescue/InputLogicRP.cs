@@ -2,7 +2,6 @@
     File:     InputLogicRP.cs
     Purpose:  Инпупт для рой пита
 */
-using Controllers;
 using UnityEngine;
 
 namespace MiniGames.PetRescue

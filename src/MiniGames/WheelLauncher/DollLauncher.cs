@@ -292,7 +292,6 @@ namespace MiniGames.WheelLauncher {
 		}
 		#endregion
 
-		private ValueDirection direction;
 		private Tweener cameraResetTransition;
 		
 		/// <summary>

@@ -9,11 +9,9 @@
 using System.Collections;
 using System.Collections.Generic;
 using CytaVan.Core;
-using Controllers;
 using MiniGames;
 using MiniGames.WheelLauncher;
 using MiniGames.WheelLauncher.Map;
-using MiniGames.WheelLauncher.UI;
 using UnityEngine;
 
 namespace MiniGames.WheelLauncher

@@ -70,15 +70,15 @@ namespace Zendanor.Award
 				break;
 				
 			case MainGameAwardEnum.COOKIES:
-				AwardIcon.SetSprite(BonusIconEnum.LOLA, MainGameAwardEnum.COOKIES, award.Award);
+				AwardIcon.SetSprite(BonusIconEnum.LOLA, new object[] { (int)MainGameAwardEnum.COOKIES, award.Award });
 				break;
 				
 			case MainGameAwardEnum.CRYSTALS:
-				AwardIcon.SetSprite(BonusIconEnum.LOLA, MainGameAwardEnum.CRYSTALS, award.Award);
+				AwardIcon.SetSprite(BonusIconEnum.LOLA, new object[] { (int)MainGameAwardEnum.CRYSTALS, award.Award });
 				break;
 				
 			case MainGameAwardEnum.LIFE:
-				AwardIcon.SetSprite(BonusIconEnum.LOLA, MainGameAwardEnum.LIFE, award.Award);
+				AwardIcon.SetSprite(BonusIconEnum.LOLA, new object[] { (int)MainGameAwardEnum.LIFE, award.Award });
 				break;
 				
 			case MainGameAwardEnum.PUZZLE_ELEMENT:

@@ -3,7 +3,6 @@
  * the icon on a sprite, which DecorCollectionUtils looks up by id. The lock and background objects
  * are public for other code to toggle.
  */
-using Zendanor.Configuration;
 using Zendanor.Utils;
 using UnityEngine;
 

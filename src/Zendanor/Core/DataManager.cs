@@ -15,7 +15,6 @@ using Zendanor.Core;
 using Zendanor.BuildShop;
 using UnityEngine;
 
-using PhysicsExtension;
 using CytaVan.Core;
 using Zendanor.Data;
 

@@ -13,7 +13,6 @@ using System;
 using System.Collections.Generic;
 
 using UnityEngine;
-using UnityEngine.UI;
 using JsonFx.Json;
 using Zendanor;
 using CytaVan.Core;

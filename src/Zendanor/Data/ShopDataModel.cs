@@ -16,7 +16,6 @@ using Zendanor.Debugging;
 using Zendanor.BuildShop;
 
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Zendanor.Data
 {

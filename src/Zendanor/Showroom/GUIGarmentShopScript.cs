@@ -8,7 +8,7 @@
  * doll.
  */
 using CytaVan.Core;
-using CytaVan.Showroom;
+using Holoville.HOTween.Plugins;
 using CytaVan.Utils;
 using JsonFx.Json;
 using Zendanor.Constants;

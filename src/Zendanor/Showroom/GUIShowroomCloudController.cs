@@ -17,7 +17,6 @@ using Zendanor.Core;
 using Zendanor.Constants;
 using Zendanor.Award;
 using Zendanor.Data;
-using Zendanor.Model;
 
 namespace Zendanor.Showroom
 {

@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using CytaVan.Core;
-using AssemblyCSharp;
 using Zendanor.Debugging;
 using Zendanor.Core;
 using Zendanor.Data;

@@ -16,7 +16,6 @@ using Zendanor.Data;
 using Zendanor.Core;
 using Zendanor.Constants;
 using Zendanor.Award;
-using Zendanor.Model;
 
 namespace Zendanor.Showroom
 {

@@ -5,7 +5,6 @@
  */
 using UnityEngine;
 
-using Zendanor.Cameras;
 
 namespace Zendanor.Showroom
 {

@@ -9,7 +9,6 @@
 namespace Zendanor.UICommon
 {
     using Zendanor.Debugging;
-    using Zendanor.Savings;
     using Zendanor.Core;
     
     using Msg = Zendanor.Debugging.MonoLog;

@@ -396,9 +396,9 @@ namespace UnityEngine
 
         static object CopyValue(object v, Dictionary<Object, Object> map, bool shallow)
         {
-            if (v == null) return null;
+            if (v == null || v is Delegate) return null;
             if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
-            if (shallow || v is string || v.GetType().IsValueType || v is Delegate) return v;
+            if (shallow || v is string || v.GetType().IsValueType) return v;
             if (v is Array a)
             {
                 var copy = Array.CreateInstance(a.GetType().GetElementType(), a.Length);

@@ -34,23 +34,17 @@ namespace UnityEngine
         {
             get
             {
+                // Rotation matrix R = Ry * Rx * Rz; x from its middle row, y from its last column,
+                // then z from the first two columns once y is known (stays exact near x = +-90).
                 double qx = x, qy = y, qz = z, qw = w;
-                double r02 = 2 * (qx * qz + qw * qy), r22 = 1 - 2 * (qx * qx + qy * qy);
-                double r10 = 2 * (qx * qy + qw * qz), r11 = 1 - 2 * (qx * qx + qz * qz);
-                double r12 = 2 * (qy * qz - qw * qx);
-                double r00 = 1 - 2 * (qy * qy + qz * qz), r20 = 2 * (qx * qz - qw * qy);
-                double ax = Math.Asin(Math.Clamp(-r12, -1.0, 1.0));
-                double ay, az;
-                if (Math.Abs(r12) < 0.999999)
-                {
-                    ay = Math.Atan2(r02, r22);
-                    az = Math.Atan2(r10, r11);
-                }
-                else
-                {
-                    ay = Math.Atan2(-r20, r00);
-                    az = 0;
-                }
+                double r00 = 1 - 2 * (qy * qy + qz * qz), r01 = 2 * (qx * qy - qw * qz), r02 = 2 * (qx * qz + qw * qy);
+                double r10 = 2 * (qx * qy + qw * qz), r11 = 1 - 2 * (qx * qx + qz * qz), r12 = 2 * (qy * qz - qw * qx);
+                double r20 = 2 * (qx * qz - qw * qy), r21 = 2 * (qy * qz + qw * qx), r22 = 1 - 2 * (qx * qx + qy * qy);
+                double cosX = Math.Sqrt(r10 * r10 + r11 * r11);
+                double ax = Math.Atan2(-r12, cosX);
+                double ay = cosX > 1e-6 ? Math.Atan2(r02, r22) : Math.Atan2(-r20, r00);
+                double cy = Math.Cos(ay), sy = Math.Sin(ay);
+                double az = Math.Atan2(sy * r21 - cy * r01, cy * r00 - sy * r20);
                 return new Vector3(Degrees(ax), Degrees(ay), Degrees(az));
             }
         }
@@ -59,7 +53,7 @@ namespace UnityEngine
         {
             float d = (float)(radians * 180.0 / Math.PI);
             d %= 360f;
-            if (d < 0f) d += 360f;
+            if (d <= 0f) d += 360f;
             return d >= 360f ? 0f : d;
         }
 
@@ -109,8 +103,6 @@ namespace UnityEngine
 
         public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
-        public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-
         /// <summary>The rotation rhs followed by lhs.</summary>
         public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
         {
@@ -131,7 +123,7 @@ namespace UnityEngine
         }
 
         /// <summary>Same rotation when the dot product is close to 1, as Unity (so two all-zero quaternions are not equal).</summary>
-        public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
+        public static bool operator ==(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w > 0.999999f; }
         public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
 
         public override bool Equals(object other)

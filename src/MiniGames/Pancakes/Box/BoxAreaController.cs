@@ -12,9 +12,7 @@ using UnityEngine;
 
 using CytaVan.Core;
 using CytaVan.Core.MVC;
-using CytaVan.Core.Tween;
 using MiniGames.Pancakes.Box;
-using MiniGames.Pancakes.Events;
 
 namespace MiniGames.Pancakes.Box {
 public class BoxAreaController : BaseController< BoxAreaView, BoxAreaModel >

@@ -374,7 +374,7 @@ namespace MiniGames.Pancakes.Ingredient
             // The scale is reset to one first, so every pulse starts from the same size.
             t.localScale = Vector3.one;
             // Looping pulses use size 0.8 over 0.3 s; one-shot pulses use 1.5 over 0.18 s.
-            Tweener p = t.PulseTransform(null, true, repeat ? SCALE_HIGHLIGHT : 1.5f, repeat ? ANIMATION_TIME : ANIMATION_HIGHLIGHT_TIME, repeat);
+            Tweener p = CommonGUIUtils.PulseTransform(t, null, true, repeat ? SCALE_HIGHLIGHT : 1.5f, repeat ? ANIMATION_TIME : ANIMATION_HIGHLIGHT_TIME, repeat);
             if (!repeat)
             {
                 // One-shot pulses snap back to unit scale when done; looping ones are stopped

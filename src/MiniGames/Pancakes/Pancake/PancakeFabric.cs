@@ -17,7 +17,6 @@ using CytaVan.Core;
 
 using Zendanor;
 
-using MiniGames.Pancakes.Bonus;
 using MiniGames.Pancakes.Box;
 
 using Zendanor.UICommon;

@@ -12,7 +12,6 @@ using PathologicalGames;
 using Zendanor;
 using CytaVan.Core;
 
-using MiniGames.Pancakes.Bonus;
 
 using Zendanor.UICommon;
 

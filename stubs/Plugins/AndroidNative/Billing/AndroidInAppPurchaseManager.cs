@@ -1,8 +1,8 @@
-// Stand-in for the Android native plug-in's billing manager: it answers unpaid; only a test's CompletePurchase makes a purchase succeed.
+// Stand-in for the Android native plug-in's billing manager: it answers unpaid, on the next frame; only a test's CompletePurchase makes a purchase succeed.
 using System;
 using System.Collections.Generic;
 
-public class AndroidInAppPurchaseManager
+public class AndroidInAppPurchaseManager : AndroidNativeSingleton<AndroidInAppPurchaseManager>
 {
     public const int RESPONSE_OK = 0;
     public const int RESPONSE_USER_CANCELED = 1;
@@ -13,9 +13,8 @@ public class AndroidInAppPurchaseManager
     public static event Action<BillingResult> ActionProductPurchased;
     public static event Action<BillingResult> ActionProductConsumed;
 
-    private static readonly AndroidInAppPurchaseManager _instance = new AndroidInAppPurchaseManager();
-    public static AndroidInAppPurchaseManager instance { get { return _instance; } }
-    public static AndroidInAppPurchaseManager Instance { get { return _instance; } }
+    // The game's code uses both spellings.
+    public static AndroidInAppPurchaseManager Instance { get { return instance; } }
 
     public readonly AndroidInventory inventory = new AndroidInventory();
 
@@ -29,7 +28,7 @@ public class AndroidInAppPurchaseManager
 
     public void loadStore(string base64Key)
     {
-        Raise(ActionBillingSetupFinished, new BillingResult(RESPONSE_OK, "Billing set up", null));
+        Raise(() => ActionBillingSetupFinished, new BillingResult(RESPONSE_OK, "Billing set up", null));
     }
 
     // Lists the added products; the store's prices are unknown here, so price stays empty.
@@ -40,13 +39,13 @@ public class AndroidInAppPurchaseManager
             if (inventory.GetProductDetails(sku) == null)
                 inventory.products.Add(new GoogleProductTemplate { SKU = sku, price = string.Empty });
         }
-        Raise(ActionRetrieveProducsFinished, new BillingResult(RESPONSE_OK, "Inventory loaded", null));
+        Raise(() => ActionRetrieveProducsFinished, new BillingResult(RESPONSE_OK, "Inventory loaded", null));
     }
 
     public void purchase(string sku)
     {
-        GooglePurchaseTemplate unpaid = new GooglePurchaseTemplate { SKU = sku };
-        Raise(ActionProductPurchased, new BillingResult(RESPONSE_USER_CANCELED, "Not paid", unpaid));
+        GooglePurchaseTemplate unpaid = new GooglePurchaseTemplate { SKU = sku, state = GooglePurchaseState.CANCELED };
+        Raise(() => ActionProductPurchased, new BillingResult(RESPONSE_USER_CANCELED, "Not paid", unpaid));
     }
 
     public void consume(string sku)
@@ -54,11 +53,11 @@ public class AndroidInAppPurchaseManager
         GooglePurchaseTemplate owned = inventory.GetPurchaseDetails(sku);
         if (owned == null)
         {
-            Raise(ActionProductConsumed, new BillingResult(RESPONSE_ITEM_NOT_OWNED, "Item not owned", new GooglePurchaseTemplate { SKU = sku }));
+            Raise(() => ActionProductConsumed, new BillingResult(RESPONSE_ITEM_NOT_OWNED, "Item not owned", new GooglePurchaseTemplate { SKU = sku }));
             return;
         }
         inventory.purchases.Remove(owned);
-        Raise(ActionProductConsumed, new BillingResult(RESPONSE_OK, "Consumed", owned));
+        Raise(() => ActionProductConsumed, new BillingResult(RESPONSE_OK, "Consumed", owned));
     }
 
     public void Consume(string sku)
@@ -66,7 +65,7 @@ public class AndroidInAppPurchaseManager
         consume(sku);
     }
 
-    // Test hook (the game never calls it): the player paid for sku; the purchase joins the inventory and is reported.
+    // Test hook (the game never calls it): the player paid for sku; the purchase joins the inventory and is reported on the next frame.
     public void CompletePurchase(string sku)
     {
         _orderCount++;
@@ -82,11 +81,26 @@ public class AndroidInAppPurchaseManager
             time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()
         };
         inventory.purchases.Add(paid);
-        Raise(ActionProductPurchased, new BillingResult(RESPONSE_OK, "Purchased", paid));
+        Raise(() => ActionProductPurchased, new BillingResult(RESPONSE_OK, "Purchased", paid));
     }
 
-    private static void Raise(Action<BillingResult> action, BillingResult result)
+    // The listeners go with the object (e.g. when the engine is reset).
+    protected override void OnDestroy()
     {
-        if (action != null) action(result);
+        base.OnDestroy();
+        ActionBillingSetupFinished = null;
+        ActionRetrieveProducsFinished = null;
+        ActionProductPurchased = null;
+        ActionProductConsumed = null;
+    }
+
+    // The handlers are read when the answer runs, as on a device.
+    private void Raise(Func<Action<BillingResult>> action, BillingResult result)
+    {
+        Answer(() =>
+        {
+            Action<BillingResult> handlers = action();
+            if (handlers != null) handlers(result);
+        });
     }
 }

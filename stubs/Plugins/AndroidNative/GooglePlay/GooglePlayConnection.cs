@@ -1,30 +1,38 @@
-// Stand-in for the Android native plug-in's Play Games connection: connect() signs in a local player at once.
+// Stand-in for the Android native plug-in's Play Games connection: connect() signs in a local player, answered on the next frame.
 using System;
 
 public enum GPConnectionState { STATE_CONNECTED, STATE_DISCONNECTED }
 
-public class GooglePlayConnection
+public class GooglePlayConnection : AndroidNativeSingleton<GooglePlayConnection>
 {
     public static event Action ActionPlayerConnected;
     public static event Action ActionPlayerDisconnected;
     public static event Action<GooglePlayConnectionResult> ActionConnectionResultReceived;
     public static event Action<GPConnectionState> ActionConnectionStateChanged;
 
-    private static readonly GooglePlayConnection _instance = new GooglePlayConnection();
-    public static GooglePlayConnection instance { get { return _instance; } }
-
-    // The stand-in is never destroyed.
-    public static bool IsDestroyed { get { return false; } }
-
     public static GPConnectionState state { get; private set; } = GPConnectionState.STATE_DISCONNECTED;
 
     public void connect()
     {
-        if (state == GPConnectionState.STATE_CONNECTED) return;
-        GooglePlayManager.instance.SignInLocalPlayer();
-        state = GPConnectionState.STATE_CONNECTED;
-        if (ActionConnectionStateChanged != null) ActionConnectionStateChanged(state);
-        if (ActionPlayerConnected != null) ActionPlayerConnected();
-        if (ActionConnectionResultReceived != null) ActionConnectionResultReceived(new GooglePlayConnectionResult(GP_ConnectionResultCode.SUCCESS));
+        Answer(() =>
+        {
+            if (state == GPConnectionState.STATE_CONNECTED) return;
+            GooglePlayManager.instance.SignInLocalPlayer();
+            state = GPConnectionState.STATE_CONNECTED;
+            if (ActionConnectionStateChanged != null) ActionConnectionStateChanged(state);
+            if (ActionPlayerConnected != null) ActionPlayerConnected();
+            if (ActionConnectionResultReceived != null) ActionConnectionResultReceived(new GooglePlayConnectionResult(GP_ConnectionResultCode.SUCCESS));
+        });
+    }
+
+    // The connection and its listeners go with its object (e.g. when the engine is reset).
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        state = GPConnectionState.STATE_DISCONNECTED;
+        ActionPlayerConnected = null;
+        ActionPlayerDisconnected = null;
+        ActionConnectionResultReceived = null;
+        ActionConnectionStateChanged = null;
     }
 }

@@ -1,9 +1,9 @@
-// Stand-in for the Android native plug-in's Play Games manager: the local player, the achievements unlocked and the leaderboards reported; the UI calls do nothing.
+// Stand-in for the Android native plug-in's Play Games manager: the local player, the achievements unlocked and the leaderboards reported, answered on the next frame; the UI calls do nothing.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class GooglePlayManager
+public class GooglePlayManager : AndroidNativeSingleton<GooglePlayManager>
 {
     public const string LOCAL_PLAYER_ID = "local_player";
     public const string LOCAL_PLAYER_NAME = "Player";
@@ -19,12 +19,6 @@ public class GooglePlayManager
     public static event Action<List<GPGameRequest>> ActionPendingGameRequestsDetected;
     public static event Action<List<string>> ActionAvailableDeviceAccountsLoaded;
     public static event Action<string> ActionOAuthTokenLoaded;
-
-    private static readonly GooglePlayManager _instance = new GooglePlayManager();
-    public static GooglePlayManager instance { get { return _instance; } }
-
-    // The stand-in is never destroyed.
-    public static bool IsDestroyed { get { return false; } }
 
     public GooglePlayerTemplate player { get; private set; }
     public readonly Dictionary<string, GooglePlayerTemplate> players = new Dictionary<string, GooglePlayerTemplate>();
@@ -46,11 +40,11 @@ public class GooglePlayManager
     {
         if (!IsConnected)
         {
-            Raise(ActionAchievementUpdated, new GP_AchievementResult(achievementId, GooglePlayResult.STATUS_NOT_CONNECTED, "Not connected"));
+            Raise(() => ActionAchievementUpdated, new GP_AchievementResult(achievementId, GooglePlayResult.STATUS_NOT_CONNECTED, "Not connected"));
             return;
         }
         if (!unlockedAchievements.Contains(achievementId)) unlockedAchievements.Add(achievementId);
-        Raise(ActionAchievementUpdated, new GP_AchievementResult(achievementId, GooglePlayResult.STATUS_OK, "Unlocked"));
+        Raise(() => ActionAchievementUpdated, new GP_AchievementResult(achievementId, GooglePlayResult.STATUS_OK, "Unlocked"));
     }
 
     // On success the result's message is the leaderboard id.
@@ -58,7 +52,7 @@ public class GooglePlayManager
     {
         if (!IsConnected)
         {
-            Raise(ActionScoreSubmited, new GP_LeaderboardResult(GooglePlayResult.STATUS_NOT_CONNECTED, "Not connected"));
+            Raise(() => ActionScoreSubmited, new GP_LeaderboardResult(GooglePlayResult.STATUS_NOT_CONNECTED, "Not connected"));
             return;
         }
         GPLeaderBoard board;
@@ -68,7 +62,7 @@ public class GooglePlayManager
             _leaderBoards.Add(leaderboardId, board);
         }
         board.Submit(player.playerId, score);
-        Raise(ActionScoreSubmited, new GP_LeaderboardResult(GooglePlayResult.STATUS_OK, leaderboardId));
+        Raise(() => ActionScoreSubmited, new GP_LeaderboardResult(GooglePlayResult.STATUS_OK, leaderboardId));
     }
 
     // Raises the loaded event with the boards held; returns whether the load started.
@@ -76,10 +70,10 @@ public class GooglePlayManager
     {
         if (!IsConnected)
         {
-            Raise(ActionLeaderboardsLoaded, new GooglePlayResult(GooglePlayResult.STATUS_NOT_CONNECTED, "Not connected"));
+            Raise(() => ActionLeaderboardsLoaded, new GooglePlayResult(GooglePlayResult.STATUS_NOT_CONNECTED, "Not connected"));
             return false;
         }
-        Raise(ActionLeaderboardsLoaded, new GooglePlayResult(GooglePlayResult.STATUS_OK, _leaderBoards.Count + " leaderboards"));
+        Raise(() => ActionLeaderboardsLoaded, new GooglePlayResult(GooglePlayResult.STATUS_OK, _leaderBoards.Count + " leaderboards"));
         return true;
     }
 
@@ -93,13 +87,13 @@ public class GooglePlayManager
     // Only the local player is connected here.
     public void LoadConnectedPlayers()
     {
-        Raise(ActionFriendsListLoaded, new GooglePlayResult(GooglePlayResult.STATUS_OK, players.Count + " players"));
+        Raise(() => ActionFriendsListLoaded, new GooglePlayResult(GooglePlayResult.STATUS_OK, players.Count + " players"));
     }
 
     public void SendGiftRequest(GPGameRequestType type, int requestLifetimeDays, Texture2D icon, string description, string playload)
     {
         int code = IsConnected ? GooglePlayResult.STATUS_OK : GooglePlayResult.STATUS_NOT_CONNECTED;
-        Raise(ActionSendGiftResultReceived, new GooglePlayGiftRequestResult(code));
+        Raise(() => ActionSendGiftResultReceived, new GooglePlayGiftRequestResult(code));
     }
 
     public void ShowLeaderBoardById(string leaderboardId)
@@ -115,8 +109,30 @@ public class GooglePlayManager
     {
     }
 
-    private static void Raise<T>(Action<T> action, T result)
+    // The listeners go with the object (e.g. when the engine is reset).
+    protected override void OnDestroy()
     {
-        if (action != null) action(result);
+        base.OnDestroy();
+        ActionAchievementUpdated = null;
+        ActionAchievementsLoaded = null;
+        ActionScoreSubmited = null;
+        ActionScoresListLoaded = null;
+        ActionLeaderboardsLoaded = null;
+        ActionFriendsListLoaded = null;
+        ActionSendGiftResultReceived = null;
+        ActionGameRequestsAccepted = null;
+        ActionPendingGameRequestsDetected = null;
+        ActionAvailableDeviceAccountsLoaded = null;
+        ActionOAuthTokenLoaded = null;
+    }
+
+    // The handlers are read when the answer runs, so those subscribed after the call hear it too, as on a device.
+    private void Raise<T>(Func<Action<T>> action, T result)
+    {
+        Answer(() =>
+        {
+            Action<T> handlers = action();
+            if (handlers != null) handlers(result);
+        });
     }
 }

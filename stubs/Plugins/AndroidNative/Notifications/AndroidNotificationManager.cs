@@ -2,11 +2,8 @@
 using System;
 using System.Collections.Generic;
 
-public class AndroidNotificationManager
+public class AndroidNotificationManager : AndroidNativeSingleton<AndroidNotificationManager>
 {
-    private static readonly AndroidNotificationManager _instance = new AndroidNotificationManager();
-    public static AndroidNotificationManager instance { get { return _instance; } }
-
     public readonly List<AndroidLocalNotification> scheduled = new List<AndroidLocalNotification>();
     private int _lastId;
 
