@@ -2,7 +2,6 @@
  * Draws a bonus cell: the sprite name is built from the bonus type, and the depth is set from the
  * grid position.
  */
-using SA.Common.Animation;
 using UnityEngine;
 namespace MiniGames.PetRescue.Bonus
 {
