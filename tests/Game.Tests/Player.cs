@@ -1,0 +1,51 @@
+// Plays the game as the start does, in a fresh data folder, stepping frames instead of waiting.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    public static class Player
+    {
+        /// <summary>A new data folder and a fresh engine: the first run of the game on a device.</summary>
+        public static string NewDevice(bool network = false)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
+            Environment.SetEnvironmentVariable("GAME_NETWORK", network ? "1" : null);
+            Relaunch();
+            return dir;
+        }
+
+        /// <summary>Closes the game and opens it again on the same device.</summary>
+        public static void Relaunch()
+        {
+            Engine.Reset();
+            SceneTable.Register();
+        }
+
+        /// <summary>Steps frames until the condition holds; fails after the given seconds of game time.</summary>
+        public static void RunUntil(Func<bool> condition, float seconds = 60f)
+        {
+            for (float t = 0; t < seconds; t += 1f / 30f)
+            {
+                if (condition()) return;
+                Engine.Step(1f / 30f);
+            }
+            Assert.True(condition(), "not reached in " + seconds + " s of game time");
+        }
+
+        public static void Run(float seconds) { for (float t = 0; t < seconds; t += 1f / 30f) Engine.Step(1f / 30f); }
+
+        /// <summary>Plays the Preloader and runs until the map is loaded.</summary>
+        public static void Boot()
+        {
+            Engine.Play("Preloader");
+            RunUntil(() => Application.loadedLevelName == "MainGame", 60f);
+        }
+    }
+}
