@@ -19,6 +19,7 @@ public class GooglePlayConnection : AndroidNativeSingleton<GooglePlayConnection>
             if (state == GPConnectionState.STATE_CONNECTED) return;
             GooglePlayManager.instance.SignInLocalPlayer();
             state = GPConnectionState.STATE_CONNECTED;
+            UnityEngine.Debug.Log("GooglePlayConnection :: signed in the local player " + GooglePlayManager.instance.player.playerId);
             if (ActionConnectionStateChanged != null) ActionConnectionStateChanged(state);
             if (ActionPlayerConnected != null) ActionPlayerConnected();
             if (ActionConnectionResultReceived != null) ActionConnectionResultReceived(new GooglePlayConnectionResult(GP_ConnectionResultCode.SUCCESS));
