@@ -1,33 +1,7 @@
-// Stand-in for the Chartboost ad network (no SDK here): ready once initialized; a shown ad is reported watched to the end.
-using System;
-using UnityEngine;
-
+// Stand-in for the Chartboost ad network (no SDK here): see PlainAdsNetwork.
 namespace CytaVan.Core.Ads
 {
-    public class ChartboostAds : MonoBehaviour, IAds
+    public class ChartboostAds : PlainAdsNetwork
     {
-        private bool _isInitialized;
-
-        public void Initialize()
-        {
-            _isInitialized = true;
-        }
-
-        public void ShowAds(Action<AdsShowResult> callback, RewardForAdsSee reward = RewardForAdsSee.Default)
-        {
-            Debug.Log("ChartboostAds :: ShowAds " + reward);
-            if (callback != null)
-                callback(AdsShowResult.Finished);
-        }
-
-        public bool IsReadyToShowVideo(RewardForAdsSee reward = RewardForAdsSee.Default)
-        {
-            return _isInitialized;
-        }
-
-        public bool IsReadyToShowPicture(RewardForAdsSee reward = RewardForAdsSee.Default)
-        {
-            return false;
-        }
     }
 }
