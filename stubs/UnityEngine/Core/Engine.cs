@@ -54,12 +54,18 @@ namespace UnityEngine
             double next = 0;
             while (!HasQuit)
             {
+                if (quitRequested) { Quit(); break; }
                 Step(1f / fps);
                 next += 1.0 / fps;
                 int wait = (int)((next - clock.Elapsed.TotalSeconds) * 1000);
                 if (wait > 0) System.Threading.Thread.Sleep(wait);
             }
         }
+
+        static volatile bool quitRequested;
+
+        /// <summary>Asks the running loop, from any thread, to quit as Application.Quit does before its next frame.</summary>
+        public static void RequestQuit() { quitRequested = true; }
 
         /// <summary>Runs one frame of the given length (seconds of unscaled time).</summary>
         public static void Step(float dt = 1f / 30f)
@@ -113,6 +119,7 @@ namespace UnityEngine
             PlayerPrefs.Unload();
             Resources.ClearCache();
             HasQuit = false;
+            quitRequested = false;
         }
 
         // ---- scenes ----
