@@ -720,7 +720,7 @@ namespace Zendanor
 
         void OnDragEvent(InputData e)
         {
-            // Drags only pan while the GUI state is Active_GUI.
+            // Drags only pan while the GUI state is NONE (the plain map).
             if (MainGameFacade.Instance.InputLogic.GetGUIState() == InputLogic.GUIStateEnum.NONE)
             {
                 if (e.State == InputData.State_description.START)

@@ -297,7 +297,7 @@ namespace Zendanor.UICommon {
                 }
             }
             InputLogicBase inputLogic = CytaVan.Core.MonoSingleton<InsideDataController>.Instance.InputLogic;
-            // Navigation is also blocked while InputLogic reports a GUI state other than DEFAULT.
+            // Navigation is also blocked while InputLogic reports a GUI state other than NONE.
             if (inputLogic is InputLogic && (inputLogic as InputLogic).GetGUIState() != InputLogic.GUIStateEnum.NONE) {
                 return;
             }
