@@ -385,21 +385,24 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly || f.IsLiteral) continue;
-                    if (t == typeof(MonoBehaviour) && f.Name != "<useGUILayout>k__BackingField") continue;
-                    if (!stub && !IsSerialized(f)) continue;
+                    if (t == typeof(MonoBehaviour)) continue;
+                    if (t != typeof(Behaviour) && !stub && !IsSerialized(f)) continue;
                     f.SetValue(to, CopyValue(f.GetValue(from), map, stub));
                 }
         }
 
         static bool IsStub(Type t) { return t.Assembly == typeof(Engine).Assembly || t.Assembly.GetName().Name == "Plugins"; }
 
-        static bool IsSerialized(FieldInfo f)
+        /// <summary>Unity's rule for what a scene or prefab keeps of a field: public or [SerializeField], not [NonSerialized].</summary>
+        public static bool IsSerialized(FieldInfo f)
         {
-            if (f.IsNotSerialized) return false;
+            if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
             if (f.IsPublic) return true;
             foreach (var a in f.GetCustomAttributes(true)) if (a.GetType().Name == "SerializeField") return true;
             return false;
         }
+
+        public static bool IsSerializable(Type t) { return t.IsDefined(typeof(SerializableAttribute), false); }
 
         static object CopyValue(object v, Dictionary<Object, Object> map, bool shallow)
         {
@@ -418,7 +421,7 @@ namespace UnityEngine
                 foreach (var item in list) copy.Add(CopyValue(item, map, false));
                 return copy;
             }
-            if (v.GetType().IsSerializable && v.GetType().GetConstructor(Type.EmptyTypes) != null && !(v is IDictionary))
+            if (IsSerializable(v.GetType()) && v.GetType().GetConstructor(Type.EmptyTypes) != null && !(v is IDictionary))
             {
                 var copy = Activator.CreateInstance(v.GetType());
                 foreach (var f in v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
