@@ -1,5 +1,0 @@
-// Stand-in for Unity's ParticleSystem: the code only looks it up.
-namespace UnityEngine
-{
-    public class ParticleSystem : Component { }
-}
