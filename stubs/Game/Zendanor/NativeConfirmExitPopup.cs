@@ -1,9 +1,8 @@
 /*
  * Stand-in for the platform's native exit dialog, asked when the back button reaches the map with
- * nothing left to close. No player is there to answer, so it logs the question and answers no.
+ * nothing left to close: the player answers it (NativeDialog).
  */
 using System;
-using UnityEngine;
 
 namespace Zendanor
 {
@@ -11,11 +10,7 @@ namespace Zendanor
     {
         public static void Show(Action<bool> callback)
         {
-            Debug.Log("NativeConfirmExitPopup: exit the game? -> no");
-            if (callback != null)
-            {
-                callback(false);
-            }
+            NativeDialog.Ask("NativeConfirmExitPopup: exit the game?", callback);
         }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for 2D Toolkit's UI item (a button): no touches arrive, so a click is a call to SimulateClick.
+// Stand-in for 2D Toolkit's UI item (a button): a touch on it is a call, SimulateClick for a tap, SimulateHold
+// for a touch that stays down until it is let go.
 using System;
 using UnityEngine;
 
@@ -14,8 +15,16 @@ public class tk2dUIItem : MonoBehaviour
     public event Action OnUp;
     public event Action OnClick;
 
-    /// <summary>No touch holds the item down between frames.</summary>
-    public bool IsPressed { get { return false; } }
+    /// <summary>True while a touch holds the item down.</summary>
+    public bool IsPressed { get; private set; }
+
+    /// <summary>A touch goes down on the item (true) and stays; let go (false), it was released over the item: a click.</summary>
+    public void SimulateHold(bool down)
+    {
+        bool was = IsPressed;
+        IsPressed = down && isActiveAndEnabled;
+        if (was && !down) SimulateClick();
+    }
 
     /// <summary>A tap on the item, pressed and released over it: OnRelease, OnUp, OnClick,
     /// each with its message to sendMessageTarget. A disabled or inactive item gets no touches.</summary>

@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public static class Engine
+    public static partial class Engine
     {
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -46,8 +46,8 @@ namespace UnityEngine
         /// <summary>Loads a scene now, as the player does with its first scene.</summary>
         public static void Play(string scene) { LoadNow(scene, false, null); }
 
-        /// <summary>Plays the scene and runs frames at the given rate until Application.Quit.</summary>
-        public static void Run(string scene, float fps = 30f)
+        /// <summary>Plays the scene and runs frames at the given rate until Application.Quit; betweenFrames runs after each frame.</summary>
+        public static void Run(string scene, float fps = 30f, Action betweenFrames = null)
         {
             Play(scene);
             var clock = System.Diagnostics.Stopwatch.StartNew();
@@ -56,6 +56,7 @@ namespace UnityEngine
             {
                 if (quitRequested) { Quit(); break; }
                 Step(1f / fps);
+                if (betweenFrames != null && !HasQuit) betweenFrames();
                 next += 1.0 / fps;
                 int wait = (int)((next - clock.Elapsed.TotalSeconds) * 1000);
                 if (wait > 0) System.Threading.Thread.Sleep(wait);
@@ -115,6 +116,8 @@ namespace UnityEngine
             pendingLoadQueue.Clear(); pendingOps.Clear(); deferDepth = 0;
             Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = 0f; Time.timeScale = 1f; Time.frameCount = 0;
             levelLoadTime = 0f;
+            Input.mouseDownFrame = Input.mouseUpFrame = Input.keyDownFrame = Input.keyUpFrame = -1;
+            Touched = null;
             Application.loadedLevelName = ""; Application.loadedLevel = -1;
             PlayerPrefs.Unload();
             Resources.ClearCache();

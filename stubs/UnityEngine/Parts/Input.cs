@@ -1,14 +1,17 @@
-// Stand-in for Unity's Input: no keys, no mouse buttons and no tilt; a tap is a call to the game's handler.
+// Stand-in for Unity's Input: no tilt; the first touch (mouse button 0) and the back key (Escape) come from the
+// player's part that the start plays (Engine.Press, Engine.PressBack), each on the frames that Unity gives it.
 namespace UnityEngine
 {
     public static class Input
     {
+        internal static int mouseDownFrame = -1, mouseUpFrame = -1, keyDownFrame = -1, keyUpFrame = -1;
+
         public static Vector3 acceleration { get { return Vector3.zero; } }
 
-        public static bool GetKeyDown(KeyCode key) { return false; }
-        public static bool GetKeyUp(KeyCode key) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
+        public static bool GetKeyDown(KeyCode key) { return key == KeyCode.Escape && keyDownFrame == Time.frameCount; }
+        public static bool GetKeyUp(KeyCode key) { return key == KeyCode.Escape && keyUpFrame == Time.frameCount; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDownFrame == Time.frameCount; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUpFrame == Time.frameCount; }
     }
 
     public enum KeyCode { Escape = 27, Space = 32 }

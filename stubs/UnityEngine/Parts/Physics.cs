@@ -1,4 +1,5 @@
-// Stand-in for Unity's Physics: the gravity setting is kept; no physics runs, so a ray hits nothing.
+// Stand-in for Unity's Physics: the gravity setting is kept; no physics runs, so a ray hits only the collider of
+// the object under the finger while the start delivers a touch there (Engine.Touched).
 namespace UnityEngine
 {
     public static class Physics
@@ -7,8 +8,10 @@ namespace UnityEngine
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            var touched = Engine.Touched;
+            var collider = touched != null && touched.activeInHierarchy ? touched.GetComponent<Collider>() : null;
+            hitInfo = collider != null && collider.enabled ? new RaycastHit(collider) : new RaycastHit();
+            return hitInfo.collider != null;
         }
     }
 }

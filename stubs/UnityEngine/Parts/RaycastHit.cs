@@ -1,8 +1,10 @@
-// Stand-in for Unity's RaycastHit: what a ray hit; rays hit nothing here, so it stays empty.
+// Stand-in for Unity's RaycastHit: the collider that a ray hit.
 namespace UnityEngine
 {
     public struct RaycastHit
     {
+        internal RaycastHit(Collider collider) { this.collider = collider; point = collider.transform.position; }
+
         public Collider collider { get; }
         public Vector3 point { get; }
     }

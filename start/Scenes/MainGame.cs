@@ -1,0 +1,7 @@
+// The map: MainGame.
+public static partial class SceneTable
+{
+    static void MainGame()
+    {
+    }
+}
