@@ -81,6 +81,7 @@ namespace UnityEngine
                 if (!mb.started && mb.awoken && mb.isActiveAndEnabled && !mb.destroyed) { mb.started = true; Message(mb, "Start"); }
             foreach (var mb in Behaviours()) if (mb.started && mb.isActiveAndEnabled && !mb.destroyed) Message(mb, "FixedUpdate");
             foreach (var mb in Behaviours()) if (mb.started && mb.isActiveAndEnabled && !mb.destroyed) Message(mb, "Update");
+            foreach (var agent in FindObjects(typeof(NavMeshAgent))) ((NavMeshAgent)agent).Walk(Time.deltaTime);
             ResumeCoroutines(false);
             RunInvokes();
             foreach (var mb in Behaviours()) if (mb.started && mb.isActiveAndEnabled && !mb.destroyed) Message(mb, "LateUpdate");
@@ -111,7 +112,9 @@ namespace UnityEngine
         /// <summary>Destroys every object and forgets time, prefs read and loads: a fresh player for the next run.</summary>
         public static void Reset()
         {
-            foreach (var go in Live()) if (go.transform.parent == null) DestroyNow(go);
+            // An OnDestroy may make a new object (a singleton asked for while its scene goes): that goes too.
+            for (int pass = 0; pass < 5 && Live().Count > 0; pass++)
+                foreach (var go in Live()) if (go.transform.parent == null) DestroyNow(go);
             objects.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); deferred.Clear(); prefabs.Clear();
             pendingLoadQueue.Clear(); pendingOps.Clear(); deferDepth = 0;
             Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = 0f; Time.timeScale = 1f; Time.frameCount = 0;

@@ -1,11 +1,48 @@
-// Stand-in for Unity's AnimationCurve: a curve without keys, which reads 0 everywhere as Unity's empty curve does.
+// Stand-in for Unity's AnimationCurve: keys of time and value with their tangents, evaluated as Unity does (a
+// cubic Hermite between two keys, the end values outside them); a curve without keys reads 0 everywhere.
 using System;
 
 namespace UnityEngine
 {
     [Serializable]
+    public struct Keyframe
+    {
+        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
+        public Keyframe(float time, float value, float inTangent, float outTangent)
+        {
+            this.time = time;
+            this.value = value;
+            this.inTangent = inTangent;
+            this.outTangent = outTangent;
+        }
+
+        public float time { get; set; }
+        public float value { get; set; }
+        public float inTangent { get; set; }
+        public float outTangent { get; set; }
+    }
+
+    [Serializable]
     public class AnimationCurve
     {
-        public float Evaluate(float time) { return 0f; }
+        public AnimationCurve() : this(new Keyframe[0]) { }
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
+
+        public Keyframe[] keys { get; set; }
+
+        public float Evaluate(float time)
+        {
+            if (keys.Length == 0) return 0f;
+            if (time <= keys[0].time) return keys[0].value;
+            for (int i = 1; i < keys.Length; i++)
+            {
+                Keyframe a = keys[i - 1], b = keys[i];
+                if (time > b.time) continue;
+                float dt = b.time - a.time, s = (time - a.time) / dt, s2 = s * s, s3 = s2 * s;
+                return (2f * s3 - 3f * s2 + 1f) * a.value + (s3 - 2f * s2 + s) * dt * a.outTangent
+                     + (-2f * s3 + 3f * s2) * b.value + (s3 - s2) * dt * b.inTangent;
+            }
+            return keys[keys.Length - 1].value;
+        }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for Unity's colliders: the switch and the shapes are kept; no physics runs, so a ray hits nothing.
+// Stand-in for Unity's colliders: the switch and the shapes are kept; no physics runs. A collider's own Raycast
+// meets the box of its shape (the map's ground turns a screen point into a map point).
 using System;
 
 namespace UnityEngine
@@ -10,10 +11,24 @@ namespace UnityEngine
         /// <summary>The shape's box in world space, scaled with the object (rotation aside); a point for a plain collider.</summary>
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
+        /// <summary>Where the ray first enters the shape's box (its bounds), within the distance; nothing while disabled.</summary>
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = new RaycastHit();
-            return false;
+            Bounds b = bounds;
+            float near = 0f, far = maxDistance;
+            for (int axis = 0; axis < 3; axis++)
+            {
+                float o = ray.origin[axis], d = ray.direction[axis], min = b.center[axis] - b.extents[axis], max = b.center[axis] + b.extents[axis];
+                if (Math.Abs(d) < 1e-8f) { if (o < min || o > max) return false; continue; }
+                float t1 = (min - o) / d, t2 = (max - o) / d;
+                near = Math.Max(near, Math.Min(t1, t2));
+                far = Math.Min(far, Math.Max(t1, t2));
+                if (near > far) return false;
+            }
+            if (!enabled) return false;
+            hitInfo = new RaycastHit(this, ray.origin + ray.direction * near, near);
+            return true;
         }
 
         internal Vector3 Scale { get { Vector3 s = transform.lossyScale; return new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)); } }
