@@ -1,7 +1,264 @@
-// The map: MainGame.
+// The map: MainGame. The town's ground (Terrain, the camera's drag and zoom), its buildings, the puzzle sets of
+// decor elements, the dolls' walkway, the cut scenes, the main GUI (its buttons, the build shop and the build menu)
+// and the common GUI. Objects are made in the order their Awake needs: the facade first, the map before the
+// controllers that read it.
+using System.Collections.Generic;
+using UnityEngine;
+using CytaVan.Core;
+using MiniGames;
+using Zendanor;
+using Zendanor.BuildShop;
+using Zendanor.Core;
+using static Zendanor.CutScenesManager;
+
 public static partial class SceneTable
 {
     static void MainGame()
     {
+        if (GameObject.Find("PersistentRoot") == null) Object.DontDestroyOnLoad(PersistentRoot());
+        var facade = Obj("MainGameFacade", typeof(MainGameFacade)).GetComponent<MainGameFacade>();
+        var camera = Obj("Main Camera", typeof(Camera));
+        camera.tag = "MainCamera";
+        camera.transform.position = new Vector3(0f, 270f, 530f);
+        camera.transform.rotation = Quaternion.Euler(50f, 0f, 0f);
+        camera.GetComponent<Camera>().orthographicSize = 150f;
+
+        var terrain = Obj("Terrain", typeof(BoxCollider), typeof(MapScrollController));
+        terrain.transform.position = new Vector3(0f, -1f, 700f);
+        terrain.GetComponent<BoxCollider>().size = new Vector3(3000f, 2f, 3000f);
+        Set(terrain.GetComponent<MapScrollController>(), ("_camObject", Obj("CamTarget")), ("koefSlow", 10f),
+            ("maxCamSize", 270f), ("minCamSize", 60f), ("worldMinZ", 200f),
+            ("worldMinXDown", Curve(-800f)), ("worldMaxXDown", Curve(800f)), ("worldMaxZDown", Curve(1500f)));
+        Set(facade, ("Map", terrain), ("MapObjects", Obj("MapObjects")));
+
+        var map = Obj("Map", typeof(MapController), typeof(MiniGamesMapController), typeof(MapDollsController), typeof(CutScenesManager));
+        var mapController = map.GetComponent<MapController>();
+        var buildings = new List<ActiveItemController>();
+        var miniGames = new List<MiniGameActiveItemController>();
+        MiniGameEnum[] games = { MiniGameEnum.Pancakes, MiniGameEnum.PetRescue, MiniGameEnum.BalloonRush, MiniGameEnum.WheelLaunch, MiniGameEnum.Ball };
+        for (int i = 0; i < games.Length; i++)
+        {
+            var mg = Building<MiniGameActiveItemController>(map, "MiniGame" + (i + 1), new Vector3(-400f + 200f * i, 0f, 950f));
+            Set(mg, ("minigame", games[i]));
+            miniGames.Add(mg);
+        }
+        var dollShop = Building<BuildingActiveItemController>(map, "prf_DollShop", new Vector3(-300f, 0f, 650f));
+        Set(dollShop, ("_nameOpeningScene", "DollShop"), ("_type", BuildingActiveItemController.BuildingActiveType.DOLL_SHOP));
+        var stage = Building<BuildingActiveItemController>(map, "prf_Stage", new Vector3(300f, 0f, 650f));
+        Set(stage, ("_nameOpeningScene", "Showroom"), ("_type", BuildingActiveItemController.BuildingActiveType.SHOW_ROOM));
+        var collection = Child(map, "prf_Collection", typeof(BoxCollider), typeof(MapItemController));
+        collection.transform.position = new Vector3(0f, 0f, 1100f);
+        Set(mapController, ("DollShop", dollShop), ("Collection", collection.GetComponent<MapItemController>()),
+            ("MiniGame1", miniGames[0]), ("MiniGame2", miniGames[1]), ("MiniGame3", miniGames[2]), ("MiniGame4", miniGames[3]), ("MiniGame5", miniGames[4]),
+            ("_prf_BonusCookie", Resources.Load<GameObject>("Prefabs/MainGame/prf_BonusCookie")));
+
+        // The puzzle sets of PuzzleManagerData: their decor elements wait under covers until built.
+        var puzzleManager = Obj("PuzzleManager", typeof(PuzzleManager)).GetComponent<PuzzleManager>();
+        var puzzles = new List<PuzzleController>();
+        int[][] sets = { new[] { 1, 2, 3 }, new[] { 4, 5, 6 }, new[] { 7, 8, 9, 10 } };
+        int[] levels = { 1, 2, 4 };
+        for (int p = 0; p < sets.Length; p++)
+            puzzles.Add(Puzzle(puzzleManager.gameObject, p + 1, levels[p], sets[p], new Vector3(-250f + 250f * p, 0f, 800f)));
+        Set(puzzleManager, ("_allPuzzles", puzzles));
+
+        // The dolls' walkway: their places on the map and the waypoints they stroll to.
+        var places = Child(map, "DollPlaces");
+        for (int i = 0; i < 9; i++) Child(places, "Place" + (i + 1)).transform.position = new Vector3(-200f + 50f * i, 0f, 720f);
+        for (int i = 0; i < 4; i++)
+        {
+            var point = Child(map, "WayPoint" + (i + 1));
+            point.tag = "WayPoint";
+            point.transform.position = new Vector3(-150f + 100f * i, 0f, 760f + 40f * (i % 2));
+        }
+        Set(map.GetComponent<MapDollsController>(), ("_basePositionsTransform", places.transform),
+            ("_dollMapContainerPrf", Resources.Load<DollMapController>("Prefabs/MainGame/MapCharacters/prf_MapDoll")),
+            ("_petMapContainerPrf", Resources.Load<PetMapController>("Prefabs/MainGame/MapCharacters/prf_MapPet")));
+        CutScenes(map, stage, miniGames);
+
+        Obj("Effects", typeof(ParticlesStorageMainGame), typeof(CloudTasksEffectStorage));
+        var input = Obj("InputController", typeof(ScreenRaycaster), typeof(InputLogic), typeof(InputController));
+        Set(input.GetComponent<InputController>(), ("_camera", camera.GetComponent<Camera>()));
+        input.GetComponent<ScreenRaycaster>().IgnoreLayerMask = 1 << LayerMask.NameToLayer("Ignore Raycast");
+        var build = Obj("BuildMode", typeof(Camera), typeof(BuildModeController));
+        build.GetComponent<Camera>().orthographicSize = 150f;
+        var drag = Obj("DragObject", typeof(BoxCollider), typeof(DragObject));
+        drag.GetComponent<BoxCollider>().size = new Vector3(10f, 10f, 10f);
+        var main = Obj("MainGameController", typeof(MainGameController));
+        Set(main.GetComponent<MainGameController>(), ("_musicManager", Music<MusicManagerMap>(main)));
+        Obj("Background", typeof(BackGround), typeof(Parallax));
+
+        MainGUI(build.GetComponent<BuildModeController>());
+        CommonGUI();
+    }
+
+    /// <summary>A map building that a tap opens: its collider under the finger, its doll's respawn point in front.</summary>
+    static T Building<T>(GameObject map, string name, Vector3 position) where T : ActiveItemController
+    {
+        var go = Child(map, name, typeof(BoxCollider), typeof(T));
+        go.transform.position = position;
+        go.GetComponent<BoxCollider>().size = new Vector3(60f, 40f, 60f);
+        Child(go, "PointRespawnDoll").transform.localPosition = new Vector3(0f, 0f, -40f);
+        var building = go.GetComponent<T>();
+        Set(building, ("_pointRespawnDoll", go.transform.Find("PointRespawnDoll")));
+        return building;
+    }
+
+    static PuzzleController Puzzle(GameObject manager, int id, int level, int[] decors, Vector3 position)
+    {
+        var go = Child(manager, "Puzzle" + id, typeof(PuzzleController));
+        go.transform.position = position;
+        var elements = new List<PuzzleElement>();
+        for (int i = 0; i < decors.Length; i++)
+        {
+            string name = "prf_decor" + decors[i];
+            var decor = Child(go, name, typeof(BoxCollider), typeof(MapDecor));
+            decor.tag = "MapDecor";
+            decor.transform.localPosition = new Vector3(-40f + 40f * i, 0f, 0f);
+            Child(decor, "Model", typeof(MeshRenderer));
+            Child(decor, "PointRespawnBonus").transform.localPosition = new Vector3(0f, 5f, -10f);
+            var mapDecor = decor.GetComponent<MapDecor>();
+            mapDecor.IdInPuzzle = decors[i];
+            Set(mapDecor, ("_model", decor.transform.Find("Model").gameObject), ("_pointRespawnBonus", decor.transform.Find("PointRespawnBonus")),
+                ("_coverPrf", Resources.Load<GameObject>("Prefabs/MainGame/prf_DecorCover")));
+            elements.Add(new PuzzleElement { id = decors[i], decorSource = Resources.Load("Prefabs/MainGame/MapItems/" + name), decorOnMap = mapDecor,
+                positionLocal = decor.transform.localPosition, rotationLocal = Quaternion.identity });
+        }
+        Set(go.GetComponent<PuzzleController>(), ("_id", id), ("_level", level), ("_elements", elements));
+        return go.GetComponent<PuzzleController>();
+    }
+
+    /// <summary>The cut scenes and, for each building that a task leads to, where the camera and the doll stand.</summary>
+    static void CutScenes(GameObject map, BuildingActiveItemController stage, List<MiniGameActiveItemController> miniGames)
+    {
+        Child(map, "CutSceneBuyDoll", typeof(CutSceneBuyDoll));
+        Child(map, "CutSceneEnterToGame", typeof(CutSceneEnterToGame));
+        Child(map, "CutSceneQuitFromMG", typeof(CutSceneQuitFromMG));
+        Child(map, "CutSceneBuyNewGarment", typeof(CutSceneBuyNewGarment));
+        var info = new List<CutSceneBuildingInfo> { Spot(stage, MapBuildingsForCutScene.SHOWROOM) };
+        MapBuildingsForCutScene[] spots = { MapBuildingsForCutScene.MGP, MapBuildingsForCutScene.MGRP, MapBuildingsForCutScene.MGBR, MapBuildingsForCutScene.MGWL, MapBuildingsForCutScene.MGB };
+        for (int i = 0; i < spots.Length; i++) info.Add(Spot(miniGames[i], spots[i]));
+        var decor = Child(map, "DecorSpot");
+        decor.transform.position = new Vector3(0f, 0f, 760f);
+        info.Add(Spot(decor.transform, MapBuildingsForCutScene.DECOR));
+        Set(map.GetComponent<CutScenesManager>(), ("_buildingInfo", info.ToArray()));
+    }
+
+    static CutSceneBuildingInfo Spot(Component at, MapBuildingsForCutScene building)
+    {
+        var t = new List<Transform>();
+        for (int i = 1; i <= 6; i++)
+        {
+            var go = Child(at.gameObject, (i <= 3 ? "CameraSpot" : "DollSpot") + (i <= 3 ? i : i - 3));
+            go.transform.localPosition = i <= 3 ? new Vector3(0f, 150f, -150f) : new Vector3(10f * (i - 4), 0f, -40f);
+        }
+        Transform s(string n) => at.transform.Find(n);
+        return new CutSceneBuildingInfo { Building = building, CameraTransform1 = s("CameraSpot1"), CameraTransform2 = s("CameraSpot2"),
+            CameraTransform3 = s("CameraSpot3"), PosDollTransform1 = s("DollSpot1"), PosDollTransform2 = s("DollSpot2"), PosDollTransform3 = s("DollSpot3") };
+    }
+
+    static AnimationCurve Curve(float value) { return new AnimationCurve(new Keyframe(0f, value), new Keyframe(1000f, value)); }
+
+    /// <summary>The main GUI (tagged GUI, whose buttons the input locks): the level, the avatar, the tasks' clouds,
+    /// the buttons, the doll chooser, the build shop and the build menu.</summary>
+    static void MainGUI(BuildModeController buildMode)
+    {
+        var gui = Obj("MainGUI", typeof(MainGUIView), typeof(MainGUIController));
+        gui.tag = "GUI";
+        gui.layer = LayerMask.NameToLayer("GUI");
+        gui.transform.localScale = Vector3.one * 0.01f;
+        var c = gui.GetComponent<MainGUIController>();
+        var avatar = Child(gui, "Avatar");
+        avatar.transform.localPosition = new Vector3(-440f, 250f, 0f);
+        var loader = Child(Child(Child(avatar, "Frame"), "Holder"), "DollLoader", typeof(CharacterPrefabLoader));
+        Button(avatar, "BtnAvatar", c, "OnAvatarClick");
+        Button(gui, "BtnSettings", c, "BtnOpenSettings").transform.localPosition = new Vector3(450f, 330f, 0f);
+        Button(gui, "BtnCollection", c, "BtnOpenCollection").transform.localPosition = new Vector3(450f, -330f, 0f);
+        var gameCenter = Button(gui, "BtnGameCenter", c, "BtnOpenGameCenter");
+        gameCenter.transform.localPosition = new Vector3(350f, -330f, 0f);
+        var openShop = Button(gui, "BtnOpenShop", c, "OpenShop");
+        openShop.transform.localPosition = new Vector3(450f, -230f, 0f);
+        var tasks = Child(gui, "TasksGroup");
+        tasks.transform.localPosition = new Vector3(0f, 280f, 0f);
+        var openTask = Button(tasks, "BtnOpenTask", c, "BtnOpenTask");
+        var openDaily = Button(tasks, "BtnOpenDailyTask", c, "BtnOpenDailyTask");
+        openDaily.transform.localPosition = new Vector3(-300f, 0f, 0f);
+
+        var menu = Child(gui, "BuildMenu", typeof(BuildMenuController));
+        menu.SetActive(false);
+        var ok = Button(menu, "BtnBuild", c, "BtnBuild");
+        ok.gameObject.AddComponent<tk2dSprite>();
+        ok.tag = "BuildDialog";
+        var cancel = Button(menu, "BtnCancel", c, "BtnCancel");
+        cancel.tag = "BuildDialog";
+        cancel.transform.localPosition = new Vector3(60f, 0f, 0f);
+        Set(buildMode, ("BuildSprite", ok.GetComponent<tk2dSprite>()));
+
+        Set(gui.GetComponent<MainGUIView>(), ("shopController", Shop(gui)), ("buildMenuController", menu.GetComponent<BuildMenuController>()),
+            ("levelNum", Child(gui, "LevelNum", typeof(tk2dTextMesh)).GetComponent<tk2dTextMesh>()),
+            ("ButtonSettings", gui.transform.Find("BtnSettings").gameObject), ("TasksGroup", tasks),
+            ("BtnOpenTask", openTask), ("BtnOpenShop", openShop), ("BtnOpenDailyTask", openDaily), ("BtnGameCenter", gameCenter),
+            ("DollChooser", DollChooser(gui)), ("dollLoader", loader.GetComponent<CharacterPrefabLoader>()),
+            ("cloudTasksController", Clouds(tasks)));
+    }
+
+    /// <summary>The build shop: it slides in from the right; its plates (prf_ShopItem) are made from the active puzzles.</summary>
+    static ShopController Shop(GameObject gui)
+    {
+        var shop = Child(gui, "prf_Shop", typeof(ShopView), typeof(ShopController));
+        var layout = Child(shop, "Layout");
+        layout.transform.localPosition = new Vector3(400f, 0f, 0f);
+        var hidden = Child(shop, "HiddenShopPosition");
+        hidden.transform.localPosition = new Vector3(800f, 0f, 0f);
+        var panel = Child(layout, "ShopPanel", typeof(tk2dUIScrollableArea));
+        Child(panel, "Content");
+        var tabs = Child(layout, "Tabs", typeof(TabGUIController));
+        var tabController = tabs.GetComponent<TabGUIController>();
+        for (int i = 1; i <= 4; i++) Button(tabs, "BtnTab" + i, tabController, "BtnTab" + i).transform.localPosition = new Vector3(-150f, 250f - 60f * i, 0f);
+        Set(shop.GetComponent<ShopView>(), ("shopPanel1", panel.GetComponent<tk2dUIScrollableArea>()), ("layout", layout), ("tabPanel", tabs));
+        Set(shop.GetComponent<ShopController>(), ("HiddenShopPosition", hidden.transform));
+        return shop.GetComponent<ShopController>();
+    }
+
+    static MainGUIDollChooserController DollChooser(GameObject gui)
+    {
+        var chooser = Child(gui, "DollChooser", typeof(MainGUIDollChooserController));
+        chooser.transform.localPosition = new Vector3(-440f, 150f, 0f);
+        var list = Child(chooser, "List");
+        list.SetActive(false);
+        var scroll = Child(list, "Scroll", typeof(tk2dUIScrollableArea));
+        var c = chooser.GetComponent<MainGUIDollChooserController>();
+        Set(c, ("ChooserGO", list), ("Scroll", scroll.GetComponent<tk2dUIScrollableArea>()), ("Content", Child(scroll, "Content").transform),
+            ("DollChooseItemPrefab", Resources.Load<GameObject>("Prefabs/GUI/prf_DollChooseItem")));
+        return c;
+    }
+
+    /// <summary>The active task series' clouds over the map, with the chest at their end.</summary>
+    static CloudTasksControllerMainGUI Clouds(GameObject tasks)
+    {
+        var row = Child(Child(Child(tasks, "Clouds"), "Layout"), "CloudTasks", typeof(tk2dUILayoutContainerSizer), typeof(CloudTasksControllerMainGUI));
+        var clouds = new List<CloudTaskItem>();
+        for (int i = 1; i <= 5; i++)
+        {
+            var cloud = Child(row, "CloudTask" + i, typeof(BoxCollider), typeof(CloudTaskItem));
+            cloud.layer = LayerMask.NameToLayer("GUI");
+            Child(cloud, "Content");
+            Set(cloud.GetComponent<CloudTaskItem>(), ("badgeIcon", Badge(cloud)), ("content", cloud.transform.Find("Content")));
+            clouds.Add(cloud.GetComponent<CloudTaskItem>());
+        }
+        var chest = Child(row, "ChestGroup", typeof(CloudsUILayoutItem));
+        Child(chest, "Chest", typeof(MeshRenderer));
+        var equals = Child(row, "SpriteEquals", typeof(CloudsUILayoutItem));
+        Child(equals, "Sprite");
+        Set(row.GetComponent<CloudTasksControllerMainGUI>(), ("clouds", clouds), ("chestGroup", chest.GetComponent<CloudsUILayoutItem>()),
+            ("spriteEquals", equals.GetComponent<CloudsUILayoutItem>()), ("groupDotsThoughts", Child(row, "DotsThoughts").transform));
+        return row.GetComponent<CloudTasksControllerMainGUI>();
+    }
+
+    /// <summary>A task's badge: a cloud with the icon of the task's goal.</summary>
+    static DollMapBadge Badge(GameObject owner)
+    {
+        var badge = Child(owner, "Badge", typeof(DollMapBadge));
+        Set(badge.GetComponent<DollMapBadge>(), ("_cloudTaskItem", Child(badge, "Icon", typeof(Zendanor.Award.AwardIconHolder)).GetComponent<Zendanor.Award.AwardIconHolder>()));
+        return badge.GetComponent<DollMapBadge>();
     }
 }
