@@ -240,6 +240,7 @@ public class MainGUIController : MonoBehaviour, IObserverGeneric<GameStatisticDa
 
 	public void OpenShop()
 	{
+		MainGameFacade.Instance.ShopController.OpenShop();
 	}
 
 	/// <summary>
