@@ -129,9 +129,14 @@ public static class Touches
         }
     }
 
+    /// <summary>Where the object is on the screen: through the GUI camera (tk2dUICamera) for an object on the GUI
+    /// layer or under one, else through the main camera.</summary>
     static Vector2 ScreenPoint(GameObject target)
     {
         Camera camera = Camera.main;
+        var gui = UnityEngine.Object.FindObjectOfType<tk2dUICamera>();
+        for (Transform t = target.transform; t != null && gui != null; t = t.parent)
+            if (t.gameObject.layer == LayerMask.NameToLayer("GUI")) { camera = gui.GetComponent<Camera>(); break; }
         return camera == null ? Vector2.zero : (Vector2)camera.WorldToScreenPoint(target.transform.position);
     }
 

@@ -17,6 +17,7 @@ public static partial class SceneTable
     {
         if (GameObject.Find("PersistentRoot") == null) Object.DontDestroyOnLoad(PersistentRoot());
         var facade = Obj("MainGameFacade", typeof(MainGameFacade)).GetComponent<MainGameFacade>();
+        Obj("Effects", typeof(ParticlesStorageMainGame), typeof(CloudTasksEffectStorage));
         var camera = Obj("Main Camera", typeof(Camera));
         camera.tag = "MainCamera";
         camera.transform.position = new Vector3(0f, 270f, 530f);
@@ -73,9 +74,8 @@ public static partial class SceneTable
         Set(map.GetComponent<MapDollsController>(), ("_basePositionsTransform", places.transform),
             ("_dollMapContainerPrf", Resources.Load<DollMapController>("Prefabs/MainGame/MapCharacters/prf_MapDoll")),
             ("_petMapContainerPrf", Resources.Load<PetMapController>("Prefabs/MainGame/MapCharacters/prf_MapPet")));
-        CutScenes(map, stage, miniGames);
+        CutScenes(map, dollShop, stage, miniGames);
 
-        Obj("Effects", typeof(ParticlesStorageMainGame), typeof(CloudTasksEffectStorage));
         var input = Obj("InputController", typeof(ScreenRaycaster), typeof(InputLogic), typeof(InputController));
         Set(input.GetComponent<InputController>(), ("_camera", camera.GetComponent<Camera>()));
         input.GetComponent<ScreenRaycaster>().IgnoreLayerMask = 1 << LayerMask.NameToLayer("Ignore Raycast");
@@ -128,32 +128,42 @@ public static partial class SceneTable
     }
 
     /// <summary>The cut scenes and, for each building that a task leads to, where the camera and the doll stand.</summary>
-    static void CutScenes(GameObject map, BuildingActiveItemController stage, List<MiniGameActiveItemController> miniGames)
+    static void CutScenes(GameObject map, BuildingActiveItemController dollShop, BuildingActiveItemController stage, List<MiniGameActiveItemController> miniGames)
     {
-        Child(map, "CutSceneBuyDoll", typeof(CutSceneBuyDoll));
-        Child(map, "CutSceneEnterToGame", typeof(CutSceneEnterToGame));
+        Transform[] shop = Spots(dollShop), room = Spots(stage);
+        foreach (var type in new[] { typeof(CutSceneBuyDoll), typeof(CutSceneEnterToGame) })
+            Set(Child(map, type.Name, type).GetComponent(type), ("_cameraTransformDollShop", shop[0]), ("_cameraTransformShowRoom", room[0]),
+                ("_cameraTransformShowRoom2", room[1]), ("_posDollTransformDollShop", shop[3]), ("_posDollTransformShowRoom", room[4]));
+        Set(map.transform.Find("CutSceneBuyDoll").GetComponent<CutSceneBuyDoll>(), ("_cameraTransformDollShop2", shop[1]));
         Child(map, "CutSceneQuitFromMG", typeof(CutSceneQuitFromMG));
         Child(map, "CutSceneBuyNewGarment", typeof(CutSceneBuyNewGarment));
-        var info = new List<CutSceneBuildingInfo> { Spot(stage, MapBuildingsForCutScene.SHOWROOM) };
+        var info = new List<CutSceneBuildingInfo> { Spot(room, MapBuildingsForCutScene.SHOWROOM) };
         MapBuildingsForCutScene[] spots = { MapBuildingsForCutScene.MGP, MapBuildingsForCutScene.MGRP, MapBuildingsForCutScene.MGBR, MapBuildingsForCutScene.MGWL, MapBuildingsForCutScene.MGB };
-        for (int i = 0; i < spots.Length; i++) info.Add(Spot(miniGames[i], spots[i]));
+        for (int i = 0; i < spots.Length; i++) info.Add(Spot(Spots(miniGames[i]), spots[i]));
         var decor = Child(map, "DecorSpot");
-        decor.transform.position = new Vector3(0f, 0f, 760f);
-        info.Add(Spot(decor.transform, MapBuildingsForCutScene.DECOR));
+        decor.transform.position = new Vector3(0f, 0f, 800f);
+        info.Add(Spot(Spots(decor.transform), MapBuildingsForCutScene.DECOR));
         Set(map.GetComponent<CutScenesManager>(), ("_buildingInfo", info.ToArray()));
     }
 
-    static CutSceneBuildingInfo Spot(Component at, MapBuildingsForCutScene building)
+    /// <summary>Three places of the camera, looking down on the building as the map's camera does, and three of the doll.</summary>
+    static Transform[] Spots(Component at)
     {
-        var t = new List<Transform>();
-        for (int i = 1; i <= 6; i++)
+        var t = new Transform[6];
+        for (int i = 0; i < 6; i++)
         {
-            var go = Child(at.gameObject, (i <= 3 ? "CameraSpot" : "DollSpot") + (i <= 3 ? i : i - 3));
-            go.transform.localPosition = i <= 3 ? new Vector3(0f, 150f, -150f) : new Vector3(10f * (i - 4), 0f, -40f);
+            var go = Child(at.gameObject, (i < 3 ? "CameraSpot" : "DollSpot") + (i % 3 + 1));
+            go.transform.localPosition = i < 3 ? new Vector3(0f, 150f - 20f * i, -130f + 15f * i) : new Vector3(10f * (i - 3), 0f, -40f);
+            if (i < 3) go.transform.rotation = Quaternion.Euler(50f, 0f, 0f);
+            t[i] = go.transform;
         }
-        Transform s(string n) => at.transform.Find(n);
-        return new CutSceneBuildingInfo { Building = building, CameraTransform1 = s("CameraSpot1"), CameraTransform2 = s("CameraSpot2"),
-            CameraTransform3 = s("CameraSpot3"), PosDollTransform1 = s("DollSpot1"), PosDollTransform2 = s("DollSpot2"), PosDollTransform3 = s("DollSpot3") };
+        return t;
+    }
+
+    static CutSceneBuildingInfo Spot(Transform[] t, MapBuildingsForCutScene building)
+    {
+        return new CutSceneBuildingInfo { Building = building, CameraTransform1 = t[0], CameraTransform2 = t[1], CameraTransform3 = t[2],
+            PosDollTransform1 = t[3], PosDollTransform2 = t[4], PosDollTransform3 = t[5] };
     }
 
     static AnimationCurve Curve(float value) { return new AnimationCurve(new Keyframe(0f, value), new Keyframe(1000f, value)); }

@@ -66,6 +66,7 @@ public static partial class SceneTable
                 Field(typeof(GemsToCookiesAnimation), field).SetValue(animation, Child(popup, field));
             Set(c, ("animation", animation), ("objectsToHide", new[] { panel }));
         });
+        Prefab("Prefabs/GUI/PopUp/prf_TriggerPopup", () => Obj("prf_TriggerPopup", typeof(TriggerPopupController)));
         Prefab("Prefabs/GUI/PopUp/prf_DeletePopup", () =>
         {
             var popup = Obj("prf_DeletePopup", typeof(DelPopupController));
