@@ -245,7 +245,7 @@ namespace Zendanor
             if (ele != null)
             {
                 // Unknown element ids do nothing.
-                MonoSingleton<InsideDataController>.Instance.PuzzleManager.NeedBuildElement(ele, Id);
+                MonoSingleton<InsideDataController>.Instance.PuzzleManager.NeedBuildElement(ele, Id, true, true);
             }
         }
 

@@ -106,6 +106,45 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void A_tap_on_the_cover_that_the_active_task_names_builds_it_for_cookies()
+        {
+            EnterMap();
+            // The doll's tasks before its decor task (a garment's, a mini-game's) are done.
+            var series = Inside.GetActiveTaskSeriesInfos().Find(s => s.dollId == 1);
+            int at = series.tasks.FindIndex(t => t.condition.keyNameEnum == Zendanor.Constants.GameTaskKeys.BUILD_PUZZLE_ELEMENT);
+            for (int i = 0; i < at; i++) series.tasks[i].state = (int)GameTaskState.COMPLITE_AND_PROCESSED;
+            GameTaskController.Instance.ChooseActiveTasksSeries(true);
+            int[] element = (int[])series.tasks[at].condition.parameters;
+            MapDecor decor = InsideDataController.Instance.PuzzleManager.GetPuzzleFromId(element[0]).GetElementFromId(element[1]).decorOnMap;
+            int cookies = PlayerModel.GetCookies(), price = ShopDataController.Instance.GetShopItem(element[1]).price * 10;
+
+            Object.FindObjectsOfType<DecorCoverController>().First(c => c.transform.position == decor.transform.position).OnTapEvent();
+            Player.RunUntil(() => Map.BuildModeController.IsBuildDialogActive(), 3f);
+            Map.GuiMainController.SendMessage("BtnBuild");
+            Player.Run(0.1f);
+
+            Assert.Equal(cookies - price, PlayerModel.GetCookies());
+            Assert.Contains(element[1], PlayerModel.GetIdDecorFromPuzzle(element[0]));
+            Assert.Null(Object.FindObjectsOfType<DecorCoverController>().FirstOrDefault(c => c.transform.position == decor.transform.position));
+        }
+
+        [Fact]
+        public void Level_ups_unlock_the_next_puzzle_sets_and_their_shop_plates()
+        {
+            EnterMap();
+            PuzzleManager puzzles = InsideDataController.Instance.PuzzleManager;
+            Assert.Equal(new[] { 1 }, puzzles.GetActivePuzzlesDict().Keys);
+
+            PlayerLevelManager.Instance.AddExperience(600);
+            Player.Run(0.1f);
+
+            Assert.Equal(4, PlayerModel.GetPlayerLevel());
+            Assert.Equal(new[] { 1, 2 }, puzzles.GetActivePuzzlesDict().Keys.OrderBy(id => id));
+            Assert.Equal(3, puzzles.PuzzleToShow.Id);
+            Assert.Equal(6, Object.FindObjectsOfType<GUIBuildShopItem>().Length);
+        }
+
+        [Fact]
         public void A_collected_bonus_adds_its_cookie_and_is_gone_from_the_save()
         {
             string dir = EnterMap();
