@@ -55,7 +55,7 @@ namespace Zendanor
 
 		public void OpenDelMenu()
 		{
-			
+			GetComponent<MapItemController>().OpenDelMenu();
 		}
 	}
 }

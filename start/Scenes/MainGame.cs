@@ -47,6 +47,9 @@ public static partial class SceneTable
         Set(dollShop, ("_nameOpeningScene", "DollShop"), ("_type", BuildingActiveItemController.BuildingActiveType.DOLL_SHOP));
         var stage = Building<BuildingActiveItemController>(map, "prf_Stage", new Vector3(300f, 0f, 650f));
         Set(stage, ("_nameOpeningScene", "Showroom"), ("_type", BuildingActiveItemController.BuildingActiveType.SHOW_ROOM));
+        var item = Child(map, "prf_MapItem", typeof(BoxCollider), typeof(MapItemController), typeof(MapItemBuild));
+        item.tag = "Decoration";
+        item.transform.position = new Vector3(150f, 0f, 850f);
         var collection = Child(map, "prf_Collection", typeof(BoxCollider), typeof(MapItemController));
         collection.transform.position = new Vector3(0f, 0f, 1100f);
         Set(mapController, ("DollShop", dollShop), ("Collection", collection.GetComponent<MapItemController>()),

@@ -145,6 +145,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void A_tap_on_a_bought_doll_makes_it_active_and_the_avatar_takes_the_camera_to_it()
+        {
+            string dir = EnterMap();
+            PlayerModel.AddPurchasedDoll(2);
+            Map.MapDollsController.InitMapDoll(2);
+            DollMapController second = Map.MapController.dollsMapDict[2];
+
+            second.OnTapEvent(new InputData());
+            Player.Run(0.5f);
+
+            Assert.Equal(2, Inside.GetActiveDollId());
+            Assert.Equal("Doll2(Clone)", GameObject.Find("MainGUI/Avatar/Frame/Holder/DollLoader").transform.GetChild(0).name);
+            InsideDataController.Instance.SaveData();
+            Assert.Contains("\"activeDollId\":2", Saved(dir, "InsideData"));
+
+            Map.GuiMainController.SendMessage("OnAvatarClick");
+            Player.Run(2f);
+            Assert.True(Mathf.Abs(Map.MapCameraController.CamObject.transform.position.x - second.transform.position.x) < 1f);
+        }
+
+        [Fact]
         public void A_collected_bonus_adds_its_cookie_and_is_gone_from_the_save()
         {
             string dir = EnterMap();
@@ -161,6 +182,64 @@ namespace Game.Tests
             Assert.Null(Object.FindObjectOfType<MapBonusController>());
             InsideDataController.Instance.SaveData();
             Assert.Contains("\"notCollectedBonuses\":[]", Saved(dir, "InsideData"));
+        }
+
+        [Fact]
+        public void Removing_a_map_item_costs_ten_crystals()
+        {
+            EnterMap();
+            int crystals = PlayerModel.GetCrystals();
+
+            GameObject.Find("prf_MapItem").SendMessage("OnTapEvent", new InputData());
+            Player.Run(0.1f);
+            Object.FindObjectOfType<DelPopupController>().GetComponentInChildren<GUIButtonViewHolder>().OnClickMy();
+            Player.Run(0.1f);
+
+            Assert.Equal(crystals - 10, PlayerModel.GetCrystals());
+            Assert.Null(Object.FindObjectOfType<DelPopupController>());
+            Assert.Null(PopUpManager.Instance.TopPopUpController);
+        }
+
+        [Fact]
+        public void A_building_opens_its_scene()
+        {
+            EnterMap();
+            GameObject.Find("prf_Stage").SendMessage("OnTapEvent", new InputData());
+            Player.Run(0.1f);
+            Assert.Equal("LoadingScreen", Application.loadedLevelName);
+            Assert.Equal("Showroom", Loader.GetNextScene());
+        }
+
+        [Fact]
+        public void A_task_that_leads_to_a_shop_dives_in_a_wormhole_with_its_payload()
+        {
+            EnterMap();
+            Map.MapController.ExecuteActionFromTask(Zendanor.Constants.GameTaskKeys.BUY_DOLL, 3);
+            Player.Run(0.1f);
+            object payload;
+            Assert.Equal("DollShop", Loader.GetNextScene());
+            Assert.True(Inside.Interscener.TryWormhole("DollShop", out payload));
+            Assert.Equal(3, payload);
+        }
+
+        [Fact]
+        public void A_save_from_before_the_gems_exchange_turns_its_crystals_into_cookies_once()
+        {
+            EnterMap();
+            Inside.SetCrystalsRecalculated(false);
+            InsideDataController.Instance.SaveData();
+            Player.Relaunch();
+            Player.Boot();
+            int cookies = PlayerModel.GetCookies(), crystals = PlayerModel.GetCrystals();
+
+            Player.RunUntil(() => Object.FindObjectOfType<GoodbuyGemsPopupController>() != null, 5f);
+            Object.FindObjectOfType<GoodbuyGemsPopupController>().OnClick();
+            Player.RunUntil(() => Inside.IsCrystalsRecalculated(), 20f);
+            Player.Run(0.1f);
+
+            Assert.Equal(cookies + 10 * crystals, PlayerModel.GetCookies());
+            Assert.Equal(0, PlayerModel.GetCrystals());
+            Assert.Null(Object.FindObjectOfType<GoodbuyGemsPopupController>());
         }
 
         [Fact]

@@ -13,6 +13,7 @@ namespace Game.Tests
         /// <summary>A new data folder and a fresh engine: the first run of the game on a device.</summary>
         public static string NewDevice(bool network = false)
         {
+            Engine.Reset();   // the last game ends on its own device
             string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
@@ -25,6 +26,7 @@ namespace Game.Tests
         public static void Relaunch()
         {
             Engine.Reset();
+            Holoville.HOTween.HOTween.Kill();   // a tween of the last game's objects ends with them
             SceneTable.Register();
         }
 

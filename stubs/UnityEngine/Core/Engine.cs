@@ -430,8 +430,8 @@ namespace UnityEngine
             if (IsSerializable(v.GetType()) && v.GetType().GetConstructor(Type.EmptyTypes) != null && !(v is IDictionary))
             {
                 var copy = Activator.CreateInstance(v.GetType());
-                foreach (var f in v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-                    if (!f.IsInitOnly) f.SetValue(copy, CopyValue(f.GetValue(v), map, false));
+                foreach (var f in v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (IsSerialized(f)) f.SetValue(copy, CopyValue(f.GetValue(v), map, false));
                 return copy;
             }
             return v;
