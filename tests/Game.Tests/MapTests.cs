@@ -44,6 +44,44 @@ namespace Game.Tests
             Assert.True(Vector3.Distance(door, Map.MapController.dollsMapDict[1].transform.position) < 3f);
         }
 
+        [Theory]
+        [InlineData("doll bought in the doll shop")]
+        [InlineData("garment bought in the showroom")]
+        [InlineData("task done in a mini-game")]
+        [InlineData("launch with a task series")]
+        public void Coming_back_to_the_map_plays_the_cut_scene_of_what_happened_elsewhere(string what)
+        {
+            EnterMap();
+            switch (what)
+            {
+                case "doll bought in the doll shop": PlayerModel.AddPurchasedDoll(2); MotivationSystem.Instance.LastAddDollsId.Add(2); break;
+                case "garment bought in the showroom": InsideDataController.Instance.IsBuyNewGarment = true; break;
+                case "task done in a mini-game": InsideDataController.Instance.TaskToShowInCutScene = GameTaskController.Instance.GetTasksSeriesActive().ActiveTask; break;
+            }
+            if (what == "launch with a task series")
+            {
+                InsideDataController.Instance.SaveData();
+                Player.Relaunch();
+                Player.Boot();
+                InsideDataController.Instance.LastLoadedSceneName = string.Empty;   // as in a new process: no scene came before
+            }
+            else
+            {
+                Loader.LoadScene("MainGame");
+                Player.RunUntil(() => Application.loadedLevelName == "LoadingScreen", 1f);
+                Player.RunUntil(() => Application.loadedLevelName == "MainGame", 10f);
+            }
+
+            Player.RunUntil(() => Map.CutScenesManager.IsCutScenePlayed, 5f);
+            Player.RunUntil(() => !Map.CutScenesManager.IsCutScenePlayed, 60f);
+            Player.Run(0.5f);
+
+            Assert.NotEmpty(Map.MapController.dollsMapDict);
+            Assert.Null(InsideDataController.Instance.TaskToShowInCutScene);
+            Assert.False(InsideDataController.Instance.IsBuyNewGarment);
+            Assert.Equal(what == "doll bought in the doll shop" ? 2 : 1, Inside.GetActiveDollId());
+        }
+
         [Fact]
         public void A_drag_pans_the_map_and_a_pinch_zooms_it()
         {
