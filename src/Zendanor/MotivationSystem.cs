@@ -1,7 +1,7 @@
 /*
  * Chooses what to suggest to the player next and shows it as an image bubble beside a doll.
- * ExecuteMotivatioAction walks a fixed priority chain: the tutorial gate, a one-time rate
- * dialogue, the active task series, the first unplayed mini-game, then a suggestion cached per
+ * ExecuteMotivatioAction walks a fixed priority chain: the tutorial gate, a one-time Google Play
+ * gift popup, the active task series, the first unplayed mini-game, then a suggestion cached per
  * active doll. The persistent flags live in InsideDataController's data model, and CheckActivity
  * marks mini-games as played so they leave the chain. CheckGUIActivity starts or stops a single
  * delayed pulse of one visible menu button. GetTaskForCSEnterToGame separately picks a doll whose
@@ -52,7 +52,7 @@ namespace Zendanor
 		private bool IsNeedShowGoogleGiftPopup
 		{
 			// The flag is kept in the persistent common motivation info and cleared the first time
-			// the rate dialogue is shown, so the dialogue appears once.
+			// the gift popup is shown, so the popup appears once.
 			get{return MonoSingleton<InsideDataController>.Instance.insideDataModel.GetCommonMotivationInfo().isNeedShowGoogleGistPopup;}
 			set { MonoSingleton<InsideDataController>.Instance.insideDataModel.GetCommonMotivationInfo().isNeedShowGoogleGistPopup = value; }
 		}
@@ -131,7 +131,7 @@ namespace Zendanor
 			   && MonoSingleton<PlayerDataController>.Instance.playerDataModel.GetPlayerLevel() >= MonoSingleton<InsideDataController>.Instance.gameConstants.levelUnlockTasks+1)
 			{
 				IsNeedShowGoogleGiftPopup = false;
-				MainGameFacade.Instance.MainGameController.ShowRateDialogueDelayed();
+				MonoSingleton<PopUpManager>.Instance.ShowPopUp<GiftPopupController>(null);
 				return;
 			}
 

@@ -66,6 +66,11 @@ public static partial class SceneTable
                 Field(typeof(GemsToCookiesAnimation), field).SetValue(animation, Child(popup, field));
             Set(c, ("animation", animation), ("objectsToHide", new[] { panel }));
         });
+        Prefab("Prefabs/GUI/PopUp/prf_GiftGCPopup", () =>
+        {
+            var popup = Obj("prf_GiftGCPopup", typeof(GiftPopupController));
+            Button(popup, "BtnPresent", popup.GetComponent<GiftPopupController>(), "OnPresent");
+        });
         Prefab("Prefabs/GUI/PopUp/prf_TriggerPopup", () => Obj("prf_TriggerPopup", typeof(TriggerPopupController)));
         Prefab("Prefabs/GUI/PopUp/prf_DeletePopup", () =>
         {

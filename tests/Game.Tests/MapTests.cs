@@ -280,6 +280,50 @@ namespace Game.Tests
             Assert.Null(Object.FindObjectOfType<GoodbuyGemsPopupController>());
         }
 
+        /// <summary>The first map entry with its task series done and awarded: nothing of it is left to do.</summary>
+        static void EnterMapWithSeriesDone()
+        {
+            EnterMap();
+            var series = Inside.GetActiveTaskSeriesInfos().Find(s => s.dollId == 1);
+            series.tasks.ForEach(t => t.state = (int)GameTaskState.COMPLITE_AND_PROCESSED);
+            series.state = (int)GameTasksSeriesState.TASKS_AND_AWARDED;
+            GameTaskController.Instance.ChooseActiveTasksSeries(true);
+        }
+
+        static GameObject BubbleIcon(string icon) { return GameObject.Find("prf_GUICommon/Bubble/DollSpace/ImageBubble/Icon/" + icon); }
+
+        [Fact]
+        public void With_nothing_to_do_a_tap_on_the_doll_raises_a_bubble_whose_picture_leads_to_an_unplayed_mini_game()
+        {
+            EnterMapWithSeriesDone();
+
+            Map.MapController.dollsMapDict[1].OnTapEvent(new InputData());
+            Player.Run(2f);
+            Assert.True(BubbleIcon("iconMinigames").activeSelf);
+
+            Object.FindObjectOfType<BubbleController>().OnBubbleImageClick();
+            Player.Run(2f);
+            Assert.False(Object.FindObjectOfType<BubbleController>().IsActive);
+            Assert.True(Mathf.Abs(Map.MapCameraController.CamObject.transform.position.x - Map.MapController.MiniGame5.transform.position.x) < 1f);
+        }
+
+        [Theory]
+        [InlineData(1, false, "iconMinigames")]   // nothing to do: the first mini-game not played yet
+        [InlineData(1, true, "iconGarment")]      // the active task: a garment's
+        [InlineData(3, false, "gift")]            // from level 3 once: the Google Play gift popup, not a bubble
+        public void The_motivation_offers_the_gift_once_then_the_active_task_then_an_unplayed_mini_game(int level, bool task, string offer)
+        {
+            if (task) EnterMap(); else EnterMapWithSeriesDone();
+            PlayerModel.SetPlayerLevel(level);
+
+            MotivationSystem.Instance.ExecuteMotivatioAction();
+            Player.Run(2f);
+
+            Assert.Equal(offer == "gift", Object.FindObjectOfType<GiftPopupController>() != null);
+            Assert.Equal(offer != "gift", Inside.GetCommonMotivationInfo().isNeedShowGoogleGistPopup);
+            if (offer != "gift") Assert.True(BubbleIcon(offer).activeSelf);
+        }
+
         [Fact]
         public void The_back_button_at_the_map_asks_to_exit_a_no_keeps_the_game_and_a_yes_quits_saving()
         {
