@@ -324,6 +324,26 @@ namespace Game.Tests
             if (offer != "gift") Assert.True(BubbleIcon(offer).activeSelf);
         }
 
+        [Theory]
+        [InlineData("Rate", 2)]
+        [InlineData("Later", 0)]   // asked again five launches later
+        [InlineData("No", 2)]
+        public void After_two_chests_and_five_launches_the_map_asks_for_a_rating_and_keeps_the_answer(string answer, int rated)
+        {
+            Player.NewDevice(network: true);
+            Player.Boot();
+            Player.RunUntil(() => Map.MapController.dollsMapDict.Count > 0 && !Map.CutScenesManager.IsCutScenePlayed, 90f);
+            Inside.GetDollMotivationInfo(1).countOpenChests = 2;
+            PlayerPrefs.SetInt("LaunchCount", 5);
+
+            Loader.LoadScene("MainGame");
+            Player.RunUntil(() => GameObject.Find("RateUsDialog/" + answer) != null, 20f);
+            Assert.Equal(0, PlayerPrefs.GetInt("LaunchCount"));
+            GameObject.Find("RateUsDialog/" + answer).SendMessage("OnMouseDown");
+
+            Assert.Equal(rated, PlayerPrefs.GetInt("Rated"));
+        }
+
         [Fact]
         public void The_back_button_at_the_map_asks_to_exit_a_no_keeps_the_game_and_a_yes_quits_saving()
         {
