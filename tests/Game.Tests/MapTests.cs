@@ -345,6 +345,46 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void The_counters_and_the_level_follow_the_players_data_and_the_life_timer_runs_while_lives_are_missing()
+        {
+            EnterMap();
+            GUICommonView view = Map.GUICommonController._view;
+
+            PlayerModel.AddCookie(1234 - PlayerModel.GetCookies());
+            PlayerModel.RemoveLife();
+            PlayerLevelManager.Instance.AddExperience(100);
+            Player.Run(0.1f);
+
+            Assert.Equal("1 234", view.counterCookie.text);
+            Assert.Equal("9", view.counterLife.text);
+            Assert.Equal("2", Map.MainGUIView.levelNum.text);
+            Assert.True(view.buttonAddLife.activeSelf);
+            Assert.Matches(@"^\d+:\d\d$", view.TimerAddLife.text);
+        }
+
+        [Theory]
+        [InlineData(-19, true)]   // the respawn time has passed: every built element's bonus is back, the next is 01:00
+        [InlineData(29, false)]   // not yet: a collected bonus stays gone
+        public void A_collected_bonus_comes_back_at_the_next_respawn_time(int hours, bool back)
+        {
+            EnterMap();
+            BuildFromShop(0);
+            Map.GuiMainController.SendMessage("BtnBuild");
+            Player.Run(0.5f);
+            Object.FindObjectOfType<MapBonusController>().SendMessage("OnTapEvent", new InputData());
+            Player.Run(0.1f);
+            Inside.SetDateRespawnBonus(System.DateTime.Today.AddHours(hours));
+
+            Map.MapController.CheckSpawnBonus();
+            Player.Run(0.1f);
+
+            Assert.Equal(back, Object.FindObjectOfType<MapBonusController>() != null);
+            Assert.Equal(back, Inside.GetBonusNotCollected().Count == 1);
+            Assert.True(Inside.GetDateRespawnBonus() > System.DateTime.Now);
+            Assert.Equal(back ? 1 : 5, Inside.GetDateRespawnBonus().Hour);
+        }
+
+        [Fact]
         public void The_back_button_at_the_map_asks_to_exit_a_no_keeps_the_game_and_a_yes_quits_saving()
         {
             string dir = EnterMap();
