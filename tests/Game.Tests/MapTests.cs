@@ -264,7 +264,8 @@ namespace Game.Tests
         public void A_save_from_before_the_gems_exchange_turns_its_crystals_into_cookies_once()
         {
             EnterMap();
-            Inside.SetCrystalsRecalculated(false);
+            Inside.SetCrystalsRecalculated(false);   // a save from before the exchange, and before the first doll's cut scene
+            MotivationSystem.Instance.IsShowFirstDoll = false;
             InsideDataController.Instance.SaveData();
             Player.Relaunch();
             Player.Boot();
@@ -278,6 +279,7 @@ namespace Game.Tests
             Assert.Equal(cookies + 10 * crystals, PlayerModel.GetCookies());
             Assert.Equal(0, PlayerModel.GetCrystals());
             Assert.Null(Object.FindObjectOfType<GoodbuyGemsPopupController>());
+            Player.RunUntil(() => Map.MapController.dollsMapDict.Count > 0 && !Map.CutScenesManager.IsCutScenePlayed, 90f);
         }
 
         /// <summary>The first map entry with its task series done and awarded: nothing of it is left to do.</summary>
