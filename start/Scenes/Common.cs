@@ -1,5 +1,5 @@
 // The common GUI that every scene holds (prf_GUICommon): the counters of lives, cookies and crystals and their shop
-// buttons, the doll-shop button, the bubble with its doll, the GUI camera, the GUI effects, the sounds and the
+// buttons, the life that flies to its counter (LifeBonus), the doll-shop button, the bubble with its doll, the GUI camera, the GUI effects, the sounds and the
 // phone's back button. PopUpManager parents every popup under it. Each scene's build calls CommonGUI().
 using System;
 using UnityEngine;
@@ -32,13 +32,18 @@ public static partial class SceneTable
         addLife.transform.localPosition = new Vector3(-360f, 350f, 0f);
         Button(hud, "BtnBuyCookie", controller, "BtnBuyCookie").transform.localPosition = new Vector3(-160f, 350f, 0f);
         Button(hud, "BtnBuyCrystal", controller, "BtnBuyCrystal").transform.localPosition = new Vector3(40f, 350f, 0f);
+        var lifeBonus = Child(hud.transform.Find("LifeHUD").gameObject, "LifeBonus", typeof(BonusSpawnerGUI));
+        var bonus = Child(lifeBonus, "BonusContainer", typeof(BonusContainerGUI));
+        bonus.SetActive(false);
+        Set(lifeBonus.GetComponent<BonusSpawnerGUI>(), ("_bonusContainerPrf", bonus.GetComponent<BonusContainerGUI>()),
+            ("_targetPositionGo", Find<tk2dTextMesh>(hud, "CounterLife").gameObject));
         var dollHud = Child(hud, "HUDDoll");
         Button(dollHud, "BtnDollShop", controller, "BtnOpenDollFactory").transform.localPosition = new Vector3(-450f, -330f, 0f);
         Set(root.GetComponent<GUICommonView>(), ("hudLayer", hud), ("HUDDOll", dollHud), ("buttonAddLife", addLife),
             ("_bubble", Bubble(root)),
             ("counterLife", Find<tk2dTextMesh>(hud, "CounterLife")), ("counterCookie", Find<tk2dTextMesh>(hud, "CounterCookie")),
             ("counterCrystal", Find<tk2dTextMesh>(hud, "CounterCrystal")), ("counterKeys", Find<tk2dTextMesh>(hud, "CounterKeys")),
-            ("UICamera", camera.GetComponent<tk2dUICamera>()));
+            ("UICamera", camera.GetComponent<tk2dUICamera>()), ("LifeBonus", lifeBonus.GetComponent<BonusSpawnerGUI>()));
         return root;
     }
 
