@@ -24,10 +24,10 @@ public static partial class SceneTable
         Set(controller, ("_musicManager", Music<MusicManagerCommonGUI>(root)));
 
         var hud = Child(root, "HUD");
-        Text(hud, "LifeHUD", "CounterLife", new Vector3(-420f, 350f, 0f));
-        Text(hud, "CookieHUD", "CounterCookie", new Vector3(-220f, 350f, 0f));
-        Text(hud, "CrystalHUD", "CounterCrystal", new Vector3(-20f, 350f, 0f));
-        Text(hud, "KeysHUD", "CounterKeys", new Vector3(180f, 350f, 0f));
+        Counter(hud, "LifeHUD", "CounterLife", new Vector3(-420f, 350f, 0f));
+        Counter(hud, "CookieHUD", "CounterCookie", new Vector3(-220f, 350f, 0f));
+        Counter(hud, "CrystalHUD", "CounterCrystal", new Vector3(-20f, 350f, 0f));
+        Counter(hud, "KeysHUD", "CounterKeys", new Vector3(180f, 350f, 0f));
         var addLife = Button(hud, "BtnBuyLife", controller, "BtnBuyLife").gameObject;
         addLife.transform.localPosition = new Vector3(-360f, 350f, 0f);
         Button(hud, "BtnBuyCookie", controller, "BtnBuyCookie").transform.localPosition = new Vector3(-160f, 350f, 0f);
@@ -36,26 +36,26 @@ public static partial class SceneTable
         var bonus = Child(lifeBonus, "BonusContainer", typeof(BonusContainerGUI));
         bonus.SetActive(false);
         Set(lifeBonus.GetComponent<BonusSpawnerGUI>(), ("_bonusContainerPrf", bonus.GetComponent<BonusContainerGUI>()),
-            ("_targetPositionGo", Find<tk2dTextMesh>(hud, "CounterLife").gameObject));
+            ("_targetPositionGo", ChildNamed<tk2dTextMesh>(hud, "CounterLife").gameObject));
         var dollHud = Child(hud, "HUDDoll");
         Button(dollHud, "BtnDollShop", controller, "BtnOpenDollFactory").transform.localPosition = new Vector3(-450f, -330f, 0f);
         Set(root.GetComponent<GUICommonView>(), ("hudLayer", hud), ("HUDDOll", dollHud), ("buttonAddLife", addLife),
-            ("_bubble", Bubble(root)),
-            ("counterLife", Find<tk2dTextMesh>(hud, "CounterLife")), ("counterCookie", Find<tk2dTextMesh>(hud, "CounterCookie")),
-            ("counterCrystal", Find<tk2dTextMesh>(hud, "CounterCrystal")), ("counterKeys", Find<tk2dTextMesh>(hud, "CounterKeys")),
+            ("_bubble", CommonBubble(root)),
+            ("counterLife", ChildNamed<tk2dTextMesh>(hud, "CounterLife")), ("counterCookie", ChildNamed<tk2dTextMesh>(hud, "CounterCookie")),
+            ("counterCrystal", ChildNamed<tk2dTextMesh>(hud, "CounterCrystal")), ("counterKeys", ChildNamed<tk2dTextMesh>(hud, "CounterKeys")),
             ("UICamera", camera.GetComponent<tk2dUICamera>()), ("LifeBonus", lifeBonus.GetComponent<BonusSpawnerGUI>()));
         return root;
     }
 
     /// <summary>A counter as the HUD holds one: its text two levels under its panel, which the gems' exchange flies.</summary>
-    static void Text(GameObject hud, string panel, string name, Vector3 position)
+    static void Counter(GameObject hud, string panel, string name, Vector3 position)
     {
         var group = Child(hud, panel);
         group.transform.localPosition = position;
         Child(Child(group, "Plate"), name, typeof(tk2dTextMesh));
     }
 
-    static T Find<T>(GameObject parent, string name) where T : Component
+    static T ChildNamed<T>(GameObject parent, string name) where T : Component
     {
         foreach (var c in parent.GetComponentsInChildren<T>(true)) if (c.name == name) return c;
         return null;
@@ -63,7 +63,7 @@ public static partial class SceneTable
 
     /// <summary>The bubble: a doll that rises from the bottom with a text or a picture; a tap on the bubble turns
     /// its page, a tap on the picture (ImageBubble) or on its doll (BubbleDoll) runs what it offers.</summary>
-    static BubbleController Bubble(GameObject gui)
+    static BubbleController CommonBubble(GameObject gui)
     {
         var bubble = Child(gui, "Bubble", typeof(BoxCollider), typeof(tk2dUIItem), typeof(BubbleController));
         bubble.layer = LayerMask.NameToLayer("GUI");

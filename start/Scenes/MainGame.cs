@@ -29,7 +29,7 @@ public static partial class SceneTable
         terrain.GetComponent<BoxCollider>().size = new Vector3(3000f, 2f, 3000f);
         Set(terrain.GetComponent<MapScrollController>(), ("_camObject", Obj("CamTarget")), ("koefSlow", 10f),
             ("maxCamSize", 270f), ("minCamSize", 60f), ("worldMinZ", 200f),
-            ("worldMinXDown", Curve(-800f)), ("worldMaxXDown", Curve(800f)), ("worldMaxZDown", Curve(1500f)));
+            ("worldMinXDown", MapCurve(-800f)), ("worldMaxXDown", MapCurve(800f)), ("worldMaxZDown", MapCurve(1500f)));
         Set(facade, ("Map", terrain), ("MapObjects", Obj("MapObjects")));
 
         var map = Obj("Map", typeof(MapController), typeof(MiniGamesMapController), typeof(MapDollsController), typeof(CutScenesManager));
@@ -39,13 +39,13 @@ public static partial class SceneTable
         MiniGameEnum[] games = { MiniGameEnum.Pancakes, MiniGameEnum.PetRescue, MiniGameEnum.BalloonRush, MiniGameEnum.WheelLaunch, MiniGameEnum.Ball };
         for (int i = 0; i < games.Length; i++)
         {
-            var mg = Building<MiniGameActiveItemController>(map, "MiniGame" + (i + 1), new Vector3(-400f + 200f * i, 0f, 950f));
+            var mg = MapBuilding<MiniGameActiveItemController>(map, "MiniGame" + (i + 1), new Vector3(-400f + 200f * i, 0f, 950f));
             Set(mg, ("minigame", games[i]));
             miniGames.Add(mg);
         }
-        var dollShop = Building<BuildingActiveItemController>(map, "prf_DollShop", new Vector3(-300f, 0f, 650f));
+        var dollShop = MapBuilding<BuildingActiveItemController>(map, "prf_DollShop", new Vector3(-300f, 0f, 650f));
         Set(dollShop, ("_nameOpeningScene", "DollShop"), ("_type", BuildingActiveItemController.BuildingActiveType.DOLL_SHOP));
-        var stage = Building<BuildingActiveItemController>(map, "prf_Stage", new Vector3(300f, 0f, 650f));
+        var stage = MapBuilding<BuildingActiveItemController>(map, "prf_Stage", new Vector3(300f, 0f, 650f));
         Set(stage, ("_nameOpeningScene", "Showroom"), ("_type", BuildingActiveItemController.BuildingActiveType.SHOW_ROOM));
         var item = Child(map, "prf_MapItem", typeof(BoxCollider), typeof(MapItemController), typeof(MapItemBuild));
         item.tag = "Decoration";
@@ -62,7 +62,7 @@ public static partial class SceneTable
         int[][] sets = { new[] { 1, 2, 3 }, new[] { 4, 5, 6 }, new[] { 7, 8, 9, 10 } };
         int[] levels = { 1, 2, 4 };
         for (int p = 0; p < sets.Length; p++)
-            puzzles.Add(Puzzle(puzzleManager.gameObject, p + 1, levels[p], sets[p], new Vector3(-250f + 250f * p, 0f, 800f)));
+            puzzles.Add(MapPuzzle(puzzleManager.gameObject, p + 1, levels[p], sets[p], new Vector3(-250f + 250f * p, 0f, 800f)));
         Set(puzzleManager, ("_allPuzzles", puzzles));
 
         // The dolls' walkway: their places on the map and the waypoints they stroll to.
@@ -77,7 +77,7 @@ public static partial class SceneTable
         Set(map.GetComponent<MapDollsController>(), ("_basePositionsTransform", places.transform),
             ("_dollMapContainerPrf", Resources.Load<DollMapController>("Prefabs/MainGame/MapCharacters/prf_MapDoll")),
             ("_petMapContainerPrf", Resources.Load<PetMapController>("Prefabs/MainGame/MapCharacters/prf_MapPet")));
-        CutScenes(map, dollShop, stage, miniGames);
+        MapCutScenes(map, dollShop, stage, miniGames);
 
         var input = Obj("InputController", typeof(ScreenRaycaster), typeof(InputLogic), typeof(InputController));
         Set(input.GetComponent<InputController>(), ("_camera", camera.GetComponent<Camera>()));
@@ -90,12 +90,12 @@ public static partial class SceneTable
         Set(main.GetComponent<MainGameController>(), ("_musicManager", Music<MusicManagerMap>(main)));
         Obj("Background", typeof(BackGround), typeof(Parallax));
 
-        MainGUI(build.GetComponent<BuildModeController>());
+        MapMainGUI(build.GetComponent<BuildModeController>());
         CommonGUI();
     }
 
     /// <summary>A map building that a tap opens: its collider under the finger, its doll's respawn point in front.</summary>
-    static T Building<T>(GameObject map, string name, Vector3 position) where T : ActiveItemController
+    static T MapBuilding<T>(GameObject map, string name, Vector3 position) where T : ActiveItemController
     {
         var go = Child(map, name, typeof(BoxCollider), typeof(T));
         go.transform.position = position;
@@ -106,7 +106,7 @@ public static partial class SceneTable
         return building;
     }
 
-    static PuzzleController Puzzle(GameObject manager, int id, int level, int[] decors, Vector3 position)
+    static PuzzleController MapPuzzle(GameObject manager, int id, int level, int[] decors, Vector3 position)
     {
         var go = Child(manager, "Puzzle" + id, typeof(PuzzleController));
         go.transform.position = position;
@@ -131,26 +131,26 @@ public static partial class SceneTable
     }
 
     /// <summary>The cut scenes and, for each building that a task leads to, where the camera and the doll stand.</summary>
-    static void CutScenes(GameObject map, BuildingActiveItemController dollShop, BuildingActiveItemController stage, List<MiniGameActiveItemController> miniGames)
+    static void MapCutScenes(GameObject map, BuildingActiveItemController dollShop, BuildingActiveItemController stage, List<MiniGameActiveItemController> miniGames)
     {
-        Transform[] shop = Spots(dollShop), room = Spots(stage);
+        Transform[] shop = MapSpots(dollShop), room = MapSpots(stage);
         foreach (var type in new[] { typeof(CutSceneBuyDoll), typeof(CutSceneEnterToGame) })
             Set(Child(map, type.Name, type).GetComponent(type), ("_cameraTransformDollShop", shop[0]), ("_cameraTransformShowRoom", room[0]),
                 ("_cameraTransformShowRoom2", room[1]), ("_posDollTransformDollShop", shop[3]), ("_posDollTransformShowRoom", room[4]));
         Set(map.transform.Find("CutSceneBuyDoll").GetComponent<CutSceneBuyDoll>(), ("_cameraTransformDollShop2", shop[1]));
         Child(map, "CutSceneQuitFromMG", typeof(CutSceneQuitFromMG));
         Child(map, "CutSceneBuyNewGarment", typeof(CutSceneBuyNewGarment));
-        var info = new List<CutSceneBuildingInfo> { Spot(room, MapBuildingsForCutScene.SHOWROOM) };
+        var info = new List<CutSceneBuildingInfo> { MapSpot(room, MapBuildingsForCutScene.SHOWROOM) };
         MapBuildingsForCutScene[] spots = { MapBuildingsForCutScene.MGP, MapBuildingsForCutScene.MGRP, MapBuildingsForCutScene.MGBR, MapBuildingsForCutScene.MGWL, MapBuildingsForCutScene.MGB };
-        for (int i = 0; i < spots.Length; i++) info.Add(Spot(Spots(miniGames[i]), spots[i]));
+        for (int i = 0; i < spots.Length; i++) info.Add(MapSpot(MapSpots(miniGames[i]), spots[i]));
         var decor = Child(map, "DecorSpot");
         decor.transform.position = new Vector3(0f, 0f, 800f);
-        info.Add(Spot(Spots(decor.transform), MapBuildingsForCutScene.DECOR));
+        info.Add(MapSpot(MapSpots(decor.transform), MapBuildingsForCutScene.DECOR));
         Set(map.GetComponent<CutScenesManager>(), ("_buildingInfo", info.ToArray()));
     }
 
     /// <summary>Three places of the camera, looking down on the building as the map's camera does, and three of the doll.</summary>
-    static Transform[] Spots(Component at)
+    static Transform[] MapSpots(Component at)
     {
         var t = new Transform[6];
         for (int i = 0; i < 6; i++)
@@ -163,17 +163,17 @@ public static partial class SceneTable
         return t;
     }
 
-    static CutSceneBuildingInfo Spot(Transform[] t, MapBuildingsForCutScene building)
+    static CutSceneBuildingInfo MapSpot(Transform[] t, MapBuildingsForCutScene building)
     {
         return new CutSceneBuildingInfo { Building = building, CameraTransform1 = t[0], CameraTransform2 = t[1], CameraTransform3 = t[2],
             PosDollTransform1 = t[3], PosDollTransform2 = t[4], PosDollTransform3 = t[5] };
     }
 
-    static AnimationCurve Curve(float value) { return new AnimationCurve(new Keyframe(0f, value), new Keyframe(1000f, value)); }
+    static AnimationCurve MapCurve(float value) { return new AnimationCurve(new Keyframe(0f, value), new Keyframe(1000f, value)); }
 
     /// <summary>The main GUI (tagged GUI, whose buttons the input locks): the level, the avatar, the tasks' clouds,
     /// the buttons, the doll chooser, the build shop and the build menu.</summary>
-    static void MainGUI(BuildModeController buildMode)
+    static void MapMainGUI(BuildModeController buildMode)
     {
         var gui = Obj("MainGUI", typeof(MainGUIView), typeof(MainGUIController));
         gui.tag = "GUI";
@@ -206,16 +206,16 @@ public static partial class SceneTable
         cancel.transform.localPosition = new Vector3(60f, 0f, 0f);
         Set(buildMode, ("BuildSprite", ok.GetComponent<tk2dSprite>()));
 
-        Set(gui.GetComponent<MainGUIView>(), ("shopController", Shop(gui)), ("buildMenuController", menu.GetComponent<BuildMenuController>()),
+        Set(gui.GetComponent<MainGUIView>(), ("shopController", MapShop(gui)), ("buildMenuController", menu.GetComponent<BuildMenuController>()),
             ("levelNum", Child(gui, "LevelNum", typeof(tk2dTextMesh)).GetComponent<tk2dTextMesh>()),
             ("ButtonSettings", gui.transform.Find("BtnSettings").gameObject), ("TasksGroup", tasks),
             ("BtnOpenTask", openTask), ("BtnOpenShop", openShop), ("BtnOpenDailyTask", openDaily), ("BtnGameCenter", gameCenter),
-            ("DollChooser", DollChooser(gui)), ("dollLoader", loader.GetComponent<CharacterPrefabLoader>()),
-            ("cloudTasksController", Clouds(tasks)));
+            ("DollChooser", MapDollChooser(gui)), ("dollLoader", loader.GetComponent<CharacterPrefabLoader>()),
+            ("cloudTasksController", MapClouds(tasks)));
     }
 
     /// <summary>The build shop: it slides in from the right; its plates (prf_ShopItem) are made from the active puzzles.</summary>
-    static ShopController Shop(GameObject gui)
+    static ShopController MapShop(GameObject gui)
     {
         var shop = Child(gui, "prf_Shop", typeof(ShopView), typeof(ShopController));
         var layout = Child(shop, "Layout");
@@ -232,7 +232,7 @@ public static partial class SceneTable
         return shop.GetComponent<ShopController>();
     }
 
-    static MainGUIDollChooserController DollChooser(GameObject gui)
+    static MainGUIDollChooserController MapDollChooser(GameObject gui)
     {
         var chooser = Child(gui, "DollChooser", typeof(MainGUIDollChooserController));
         chooser.transform.localPosition = new Vector3(-440f, 150f, 0f);
@@ -246,7 +246,7 @@ public static partial class SceneTable
     }
 
     /// <summary>The active task series' clouds over the map, with the chest at their end.</summary>
-    static CloudTasksControllerMainGUI Clouds(GameObject tasks)
+    static CloudTasksControllerMainGUI MapClouds(GameObject tasks)
     {
         var row = Child(Child(Child(tasks, "Clouds"), "Layout"), "CloudTasks", typeof(tk2dUILayoutContainerSizer), typeof(CloudTasksControllerMainGUI));
         var clouds = new List<CloudTaskItem>();
@@ -255,7 +255,7 @@ public static partial class SceneTable
             var cloud = Child(row, "CloudTask" + i, typeof(BoxCollider), typeof(CloudTaskItem));
             cloud.layer = LayerMask.NameToLayer("GUI");
             Child(cloud, "Content");
-            Set(cloud.GetComponent<CloudTaskItem>(), ("badgeIcon", Badge(cloud)), ("content", cloud.transform.Find("Content")));
+            Set(cloud.GetComponent<CloudTaskItem>(), ("badgeIcon", TaskBadge(cloud)), ("content", cloud.transform.Find("Content")));
             clouds.Add(cloud.GetComponent<CloudTaskItem>());
         }
         var chest = Child(row, "ChestGroup", typeof(CloudsUILayoutItem));
@@ -268,7 +268,7 @@ public static partial class SceneTable
     }
 
     /// <summary>A task's badge: a cloud with the icon of the task's goal.</summary>
-    static DollMapBadge Badge(GameObject owner)
+    static DollMapBadge TaskBadge(GameObject owner)
     {
         var badge = Child(owner, "Badge", typeof(DollMapBadge));
         Set(badge.GetComponent<DollMapBadge>(), ("_cloudTaskItem", Child(badge, "Icon", typeof(Zendanor.Award.AwardIconHolder)).GetComponent<Zendanor.Award.AwardIconHolder>()));

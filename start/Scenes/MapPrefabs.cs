@@ -30,11 +30,11 @@ public static partial class SceneTable
         Prefab("Prefabs/MainGame/MapCharacters/prf_MapDoll", () =>
         {
             var doll = Obj("prf_MapDoll", typeof(BoxCollider), typeof(NavMeshAgent), typeof(NavMeshObstacle), typeof(DollMapController));
-            Walker(doll);
+            MapWalker(doll);
             doll.GetComponent<BoxCollider>().size = new Vector3(10f, 20f, 10f);
-            Set(doll.GetComponent<DollMapController>(), ("_badge", Badge(doll)));
+            Set(doll.GetComponent<DollMapController>(), ("_badge", TaskBadge(doll)));
         });
-        Prefab("Prefabs/MainGame/MapCharacters/prf_MapPet", () => Walker(Obj("prf_MapPet", typeof(NavMeshAgent), typeof(NavMeshObstacle), typeof(PetMapController))));
+        Prefab("Prefabs/MainGame/MapCharacters/prf_MapPet", () => MapWalker(Obj("prf_MapPet", typeof(NavMeshAgent), typeof(NavMeshObstacle), typeof(PetMapController))));
         for (int id = 1; id <= 9; id++)
         {
             string doll = "Doll" + id, pet = "Pet" + id, n = id.ToString();
@@ -42,7 +42,7 @@ public static partial class SceneTable
             {
                 var model = Obj(doll, typeof(Animator), typeof(AnimationDollControllerExpansion), typeof(DollCustomizer), typeof(DollController));
                 var body = Child(model, "Body", typeof(SkinnedMeshRenderer)).GetComponent<SkinnedMeshRenderer>();
-                body.materials = new[] { Material("mat_shoes_" + n), Material("mat_dress_" + n), Material("mat_body_" + n) };
+                body.materials = new[] { BlankMaterial("mat_shoes_" + n), BlankMaterial("mat_dress_" + n), BlankMaterial("mat_body_" + n) };
                 Set(model.GetComponent<DollCustomizer>(), ("_skinnedMeshRenderer", body), ("_transformHeadDress", Child(model, "HeadDress").transform));
             });
             Prefab("Prefabs/Factory/Pets/" + pet, () => Obj(pet, typeof(Animator), typeof(AnimationPetController), typeof(PetCustomizer), typeof(PetController)));
@@ -85,7 +85,7 @@ public static partial class SceneTable
     }
 
     /// <summary>Missing art: a blank material by the name that the code looks for.</summary>
-    static Material Material(string name)
+    static Material BlankMaterial(string name)
     {
         var material = (Material)System.Activator.CreateInstance(typeof(Material), true);
         material.name = name;
@@ -93,7 +93,7 @@ public static partial class SceneTable
     }
 
     /// <summary>A doll or pet that walks the map: its agent stands within two units of where it goes.</summary>
-    static void Walker(GameObject go)
+    static void MapWalker(GameObject go)
     {
         var agent = go.GetComponent<NavMeshAgent>();
         agent.speed = 40f;
