@@ -1,7 +1,7 @@
 /*
  * Runs the collection scene. It registers with DollSeller on Awake and unregisters on OnDisable,
- * starts background music in Start when a MainMusicDraft exists, and moves the tutorial on when it
- * is waiting for the player to enter the collection. It also opens the big doll window for items
+ * starts background music in Start when a MainMusicDraft exists, fills the collection with an item a
+ * doll, and moves the tutorial on when it is waiting for the player to enter the collection. It also opens the big doll window for items
  * that have something purchased.
  */
 using UnityEngine;
@@ -33,6 +33,17 @@ namespace Zendanor.Collection
             MainMusicDraft mainMusic = FindObjectOfType<MainMusicDraft>();
             if(mainMusic != null)
                 mainMusic.PlayMusicBackGround();
+
+            // One item a doll, its doll and pet shown as bought, on sale or to come.
+            foreach (Doll doll in MonoSingleton<DollManager>.Instance.GetAllDolls())
+            {
+                GUICollectItem item = GUICollection.AddCollectItem(doll);
+                DollPetStateInCollection state = MonoSingleton<PlayerDataController>.Instance.playerDataModel.CheckDollIsPurchased(doll.id)
+                    ? DollPetStateInCollection.PURCHASE : doll.isComingSoon ? DollPetStateInCollection.FUTURE : DollPetStateInCollection.SALE;
+                item.SetDollState(state);
+                item.SetPetState(state);
+                _guiCollectItems.Add(item);
+            }
 
             // The tutorial state is checked only while a tutorial is running.
             if(MonoSingleton<InsideDataController>.Instance.TutorialController.isTutorial)
