@@ -1,9 +1,8 @@
 // The doll and pet models that DollManager, CharacterPrefabLoader and the scenes showing a doll load from
 // Prefabs/Factory/Dolls/<prefabName> and Prefabs/Factory/Pets/<prefabName>: one for each doll and pet of the game's
-// doll data (WeekDollsInfo). A model holds what the code asks of it: the controller, its animation and customizer
-// on the root, and below it an Animator with a skinned body whose materials are the dress and the shoes
-// (DollCustomizer finds them by name) and the head-dress anchor.
-using System;
+// doll data (WeekDollsInfo). A model holds what the code asks of it: its controller, animation and customizer on the
+// root; below it the body that the animation moves (a pet's rises when it flies), with the Animator and the skinned
+// mesh whose materials the customizer finds by name (shoes, dress, body); and the head-dress anchor above it.
 using UnityEngine;
 using Zendanor;
 using Zendanor.Data;
@@ -14,34 +13,22 @@ public static partial class SceneTable
     {
         foreach (var doll in new DollManagerModel().GetAllDolls())
         {
-            string dollName = doll.prefabName, petName = doll.pet.prefabName;
-            Prefab("Prefabs/Factory/Dolls/" + dollName, () => DollModel(dollName));
-            Prefab("Prefabs/Factory/Pets/" + petName, () => PetModel(petName));
+            string dollName = doll.prefabName, petName = doll.pet.prefabName, n = doll.id.ToString();
+            Prefab("Prefabs/Factory/Dolls/" + dollName, () => Model(dollName, typeof(DollController), typeof(AnimationDollControllerExpansion),
+                typeof(DollCustomizer)).materials = new[] { Material("mat_shoes_" + n), Material("mat_dress_" + n), Material("mat_body_" + n) });
+            Prefab("Prefabs/Factory/Pets/" + petName, () => Model(petName, typeof(PetController), typeof(AnimationPetController), typeof(PetCustomizer)));
         }
     }
 
-    static void DollModel(string name)
+    static SkinnedMeshRenderer Model(string name, params System.Type[] components)
     {
-        var root = Obj(name, typeof(DollController), typeof(AnimationDollControllerExpansion), typeof(DollCustomizer));
+        var root = Obj(name, components);
         var body = Child(root, "Body", typeof(Animator), typeof(SkinnedMeshRenderer)).GetComponent<SkinnedMeshRenderer>();
-        body.materials = new[] { Blank<Material>("mat_dress_0"), Blank<Material>("mat_shoes_0") };
         var head = Child(root, "HeadDress").transform;
         head.localPosition = new Vector3(0f, 1.5f, 0f);
-        Set(root.GetComponent<DollCustomizer>(), ("_skinnedMeshRenderer", body), ("_transformHeadDress", head));
-    }
-
-    static void PetModel(string name)
-    {
-        var root = Obj(name, typeof(PetController), typeof(AnimationPetController), typeof(PetCustomizer));
-        Child(root, "Body", typeof(Animator), typeof(SkinnedMeshRenderer));
-        Set(root.GetComponent<PetCustomizer>(), ("_transformHeadDress", Child(root, "HeadDress").transform));
-    }
-
-    /// <summary>A named asset of missing art (a material, a sound).</summary>
-    static T Blank<T>(string name) where T : UnityEngine.Object
-    {
-        var asset = (T)Activator.CreateInstance(typeof(T), true);
-        asset.name = name;
-        return asset;
+        var doll = root.GetComponent<DollCustomizer>();
+        if (doll != null) Set(doll, ("_skinnedMeshRenderer", body), ("_transformHeadDress", head));
+        else Set(root.GetComponent<PetCustomizer>(), ("_transformHeadDress", head));
+        return body;
     }
 }

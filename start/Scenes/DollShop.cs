@@ -10,16 +10,21 @@ public static partial class SceneTable
 {
     static void DollShop()
     {
+        if (GameObject.Find("PersistentRoot") == null) Object.DontDestroyOnLoad(PersistentRoot());
+        var common = CommonGUI();
         var gui = Obj("GUIFactory", typeof(GUIFactory));
         gui.tag = "GUI";
+        gui.transform.localScale = common.transform.localScale;
         var factory = gui.GetComponent<GUIFactory>();
+        var music = Music<MusicManagerDollShop>(gui);
+        Set(music, ("music", Blank<AudioClip>("music")));
         var area = Child(gui, "ScrollArea", typeof(BoxCollider), typeof(tk2dUIScrollableArea));
         area.transform.localPosition = new Vector3(-300f, 0f, 0f);
         area.transform.localScale = new Vector3(100f, 100f, 1f);
         Child(area, "Content");
         Set(factory, ("area", area.GetComponent<tk2dUIScrollableArea>()),
             ("btnRestore", Button(gui, "BtnRestore", factory, "RestorePurchases").gameObject),
-            ("_musicManager", Music(gui, new MusicManagerDollShop(), "music", "onClickGUIButton", "onBuyDoll", "onChooseDollForPlay")));
+            ("_musicManager", music));
 
         var sale = Child(gui, "GUIFactoryController", typeof(GUIFactoryController), typeof(GUIFactoryView));
         var saleScroll = Child(sale, "ScrollView", typeof(tk2dUIScrollableArea));
@@ -29,21 +34,15 @@ public static partial class SceneTable
         Child(gui, "FactoryHeader", typeof(FactoryHeader));
 
         Obj("DollFactory", typeof(DollFactoryController), typeof(DollFactoryView));
-        Obj("BackButton", typeof(CytaVan.Utils.GUIAndroidBackButtonHandler));
-
         var input = Obj("InputController", typeof(ScreenRaycaster), typeof(InputControllerFactory), typeof(InputLogicFactory));
-        Set(input.GetComponent<InputControllerFactory>(), ("_camera", Camera.main));
+        Set(input.GetComponent<InputControllerFactory>(), ("_camera", common.GetComponentInChildren<Camera>()));
     }
 
-    /// <summary>A scene's music manager as its scene file holds it: the music source, the sound effects' sources
-    /// (the first kept for single sounds) and the named clips, blank sounds of missing art.</summary>
-    static T Music<T>(GameObject owner, T manager, params string[] clips) where T : MusicManager
+    /// <summary>A named asset of missing art.</summary>
+    static T Blank<T>(string name) where T : Object
     {
-        var sources = Child(owner, "Sounds");
-        Set(manager, ("audioSourceMusic", Child(sources, "Music", typeof(AudioSource)).GetComponent<AudioSource>()),
-            ("audioSourcesFx", new[] { Child(sources, "Fx0", typeof(AudioSource)).GetComponent<AudioSource>(),
-                Child(sources, "Fx1", typeof(AudioSource)).GetComponent<AudioSource>(), Child(sources, "Fx2", typeof(AudioSource)).GetComponent<AudioSource>() }));
-        foreach (string clip in clips) Set(manager, (clip, Blank<AudioClip>(clip)));
-        return manager;
+        var asset = (T)System.Activator.CreateInstance(typeof(T), true);
+        asset.name = name;
+        return asset;
     }
 }

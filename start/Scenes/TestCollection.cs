@@ -10,6 +10,8 @@ public static partial class SceneTable
 {
     static void TestCollection()
     {
+        if (GameObject.Find("PersistentRoot") == null) Object.DontDestroyOnLoad(PersistentRoot());
+        var camera = CommonGUI().GetComponentInChildren<Camera>();
         var gui = Obj("Collection", typeof(CollectionGUIController), typeof(GUICollectionView));
         gui.tag = "GUI";
         var pages = gui.GetComponent<CollectionGUIController>();
@@ -31,12 +33,12 @@ public static partial class SceneTable
             closed.SetActive(false);
             Set(view, (popup, closed));
         }
-        Set(pages, ("UICamera", Camera.main));
+        Set(pages, ("UICamera", camera));
 
         Obj("DollCollection", typeof(DollCollectionController), typeof(DollCollectionView));
 
         var input = Obj("InputController", typeof(ScreenRaycaster), typeof(InputControllerCollection), typeof(InputLogicCollection));
-        Set(input.GetComponent<InputControllerCollection>(), ("_camera", Camera.main));
+        Set(input.GetComponent<InputControllerCollection>(), ("_camera", camera));
     }
 
     /// <summary>A collection item: the frame is the button that opens the big doll, the sale button buys.</summary>
