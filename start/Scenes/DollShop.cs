@@ -28,9 +28,10 @@ public static partial class SceneTable
 
         var sale = Child(gui, "GUIFactoryController", typeof(GUIFactoryController), typeof(GUIFactoryView));
         var saleScroll = Child(sale, "ScrollView", typeof(tk2dUIScrollableArea));
+        var exit = Button(gui, "BtnExit", sale.GetComponent<GUIFactoryController>(), "BtnExit");
+        exit.transform.localPosition = new Vector3(450f, -330f, 0f);   // below the band where a tap opens a doll
         Set(sale.GetComponent<GUIFactoryView>(), ("ScrollView", saleScroll.GetComponent<tk2dUIScrollableArea>()),
-            ("ScrollContent", Child(saleScroll, "ScrollContent")),
-            ("BtnExit", Button(gui, "BtnExit", sale.GetComponent<GUIFactoryController>(), "BtnExit")));
+            ("ScrollContent", Child(saleScroll, "ScrollContent")), ("BtnExit", exit));
         Child(gui, "FactoryHeader", typeof(FactoryHeader));
 
         Obj("DollFactory", typeof(DollFactoryController), typeof(DollFactoryView));

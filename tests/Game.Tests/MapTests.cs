@@ -253,7 +253,6 @@ namespace Game.Tests
         {
             EnterMap();
             Map.MapController.ExecuteActionFromTask(Zendanor.Constants.GameTaskKeys.BUY_DOLL, 3);
-            Player.Run(0.1f);
             object payload;
             Assert.Equal("DollShop", Loader.GetNextScene());
             Assert.True(Inside.Interscener.TryWormhole("DollShop", out payload));

@@ -80,6 +80,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void A_task_to_buy_a_doll_opens_the_shop_at_that_dolls_card()
+        {
+            Player.NewDevice();
+            Player.Boot();
+            MainGameFacade.Instance.MapController.ExecuteActionFromTask(Zendanor.Constants.GameTaskKeys.BUY_DOLL, 3);
+            Player.RunUntil(() => Application.loadedLevelName == "DollShop", 20f);
+            Player.Run(0.5f);
+
+            var content = Object.FindObjectOfType<GUIFactory>().area.transform.Find("Content");
+            Assert.Equal(-9f, content.localPosition.x);   // doll 3 is the fourth card (dolls 1, 2, 7, 3 ...)
+        }
+
+        [Fact]
         public void A_tap_on_an_owned_doll_opens_its_details_a_drag_turns_it_and_an_unowned_doll_stays_unowned_unpaid()
         {
             Player.NewDevice(network: true);
