@@ -48,6 +48,7 @@ namespace Game.Tests
             Player.Boot();
             var shop = EnterShop();
             Assert.Equal(9, Object.FindObjectsOfType<CollectionDoll3D>().Length);
+            Assert.True(shop.transform.Find("MusicManagerDollShop").GetComponent<AudioSource>().isPlaying);
 
             Buy(shop.GetDollItem(2));
             Player.Run(1f);
@@ -216,7 +217,11 @@ namespace Game.Tests
             Assert.Equal(-1024f, view.listCollection.transform.position.x);
             Assert.False(view.RIGHT_BUTTON.activeSelf);
 
-            pages.GetCollectItem(0).SendMessage("OnBtnDollWeekInfo");   // doll 1, not owned
+            Object.FindObjectOfType<ScreenRaycaster>().SendMessage("OnSwipe", new SwipeGesture { StartPosition = new Vector2(100f, 200f), Position = new Vector2(600f, 200f) });
+            Player.Run(1f);
+            Assert.Equal(0f, view.listCollection.transform.position.x);   // a swipe to the right turns back
+
+            pages.GetCollectItem(2).SendMessage("OnBtnDollWeekInfo");   // doll 3, not owned
             Assert.False(view.BigDollWindow.activeSelf);
             pages.GetCollectItem(1).SendMessage("OnBtnDollWeekInfo");   // doll 2
             Assert.True(view.BigDollWindow.activeSelf);
