@@ -263,7 +263,8 @@ namespace Game.Tests
         public void A_save_from_before_the_gems_exchange_turns_its_crystals_into_cookies_once()
         {
             EnterMap();
-            Inside.SetCrystalsRecalculated(false);
+            Inside.SetCrystalsRecalculated(false);   // a save from before the exchange, and before the first doll's cut scene
+            MotivationSystem.Instance.IsShowFirstDoll = false;
             InsideDataController.Instance.SaveData();
             Player.Relaunch();
             Player.Boot();
@@ -277,6 +278,111 @@ namespace Game.Tests
             Assert.Equal(cookies + 10 * crystals, PlayerModel.GetCookies());
             Assert.Equal(0, PlayerModel.GetCrystals());
             Assert.Null(Object.FindObjectOfType<GoodbuyGemsPopupController>());
+            Player.RunUntil(() => Map.MapController.dollsMapDict.Count > 0 && !Map.CutScenesManager.IsCutScenePlayed, 90f);
+        }
+
+        /// <summary>The first map entry with its task series done and awarded: nothing of it is left to do.</summary>
+        static void EnterMapWithSeriesDone()
+        {
+            EnterMap();
+            var series = Inside.GetActiveTaskSeriesInfos().Find(s => s.dollId == 1);
+            series.tasks.ForEach(t => t.state = (int)GameTaskState.COMPLITE_AND_PROCESSED);
+            series.state = (int)GameTasksSeriesState.TASKS_AND_AWARDED;
+            GameTaskController.Instance.ChooseActiveTasksSeries(true);
+        }
+
+        static GameObject BubbleIcon(string icon) { return GameObject.Find("prf_GUICommon/Bubble/DollSpace/ImageBubble/Icon/" + icon); }
+
+        [Fact]
+        public void With_nothing_to_do_a_tap_on_the_doll_raises_a_bubble_whose_picture_leads_to_an_unplayed_mini_game()
+        {
+            EnterMapWithSeriesDone();
+
+            Map.MapController.dollsMapDict[1].OnTapEvent(new InputData());
+            Player.Run(2f);
+            Assert.True(BubbleIcon("iconMinigames").activeSelf);
+
+            Object.FindObjectOfType<BubbleController>().OnBubbleImageClick();
+            Player.Run(2f);
+            Assert.False(Object.FindObjectOfType<BubbleController>().IsActive);
+            Assert.True(Mathf.Abs(Map.MapCameraController.CamObject.transform.position.x - Map.MapController.MiniGame5.transform.position.x) < 1f);
+        }
+
+        [Theory]
+        [InlineData(1, false, "iconMinigames")]   // nothing to do: the first mini-game not played yet
+        [InlineData(1, true, "iconGarment")]      // the active task: a garment's
+        [InlineData(3, false, "gift")]            // from level 3 once: the Google Play gift popup, not a bubble
+        public void The_motivation_offers_the_gift_once_then_the_active_task_then_an_unplayed_mini_game(int level, bool task, string offer)
+        {
+            if (task) EnterMap(); else EnterMapWithSeriesDone();
+            PlayerModel.SetPlayerLevel(level);
+
+            MotivationSystem.Instance.ExecuteMotivatioAction();
+            Player.Run(2f);
+
+            Assert.Equal(offer == "gift", Object.FindObjectOfType<GiftPopupController>() != null);
+            Assert.Equal(offer != "gift", Inside.GetCommonMotivationInfo().isNeedShowGoogleGistPopup);
+            if (offer != "gift") Assert.True(BubbleIcon(offer).activeSelf);
+        }
+
+        [Theory]
+        [InlineData("Rate", 2)]
+        [InlineData("Later", 0)]   // asked again five launches later
+        [InlineData("No", 2)]
+        public void After_two_chests_and_five_launches_the_map_asks_for_a_rating_and_keeps_the_answer(string answer, int rated)
+        {
+            Player.NewDevice(network: true);
+            Player.Boot();
+            Player.RunUntil(() => Map.MapController.dollsMapDict.Count > 0 && !Map.CutScenesManager.IsCutScenePlayed, 90f);
+            Inside.GetDollMotivationInfo(1).countOpenChests = 2;
+            PlayerPrefs.SetInt("LaunchCount", 5);
+
+            Loader.LoadScene("MainGame");
+            Player.RunUntil(() => GameObject.Find("RateUsDialog/" + answer) != null, 20f);
+            Assert.Equal(0, PlayerPrefs.GetInt("LaunchCount"));
+            GameObject.Find("RateUsDialog/" + answer).SendMessage("OnMouseDown");
+
+            Assert.Equal(rated, PlayerPrefs.GetInt("Rated"));
+        }
+
+        [Fact]
+        public void The_counters_and_the_level_follow_the_players_data_and_the_life_timer_runs_while_lives_are_missing()
+        {
+            EnterMap();
+            GUICommonView view = Map.GUICommonController._view;
+
+            PlayerModel.AddCookie(1234 - PlayerModel.GetCookies());
+            PlayerModel.RemoveLife();
+            PlayerLevelManager.Instance.AddExperience(100);
+            Player.Run(0.1f);
+
+            Assert.Equal("1 234", view.counterCookie.text);
+            Assert.Equal("9", view.counterLife.text);
+            Assert.Equal("2", Map.MainGUIView.levelNum.text);
+            Assert.True(view.buttonAddLife.activeSelf);
+            Assert.Matches(@"^\d+:\d\d$", view.TimerAddLife.text);
+        }
+
+        [Theory]
+        [InlineData(-19, true)]   // the respawn time has passed: every built element's bonus is back, the next is 01:00
+        [InlineData(29, false)]   // not yet: a collected bonus stays gone
+        public void A_collected_bonus_comes_back_at_the_next_respawn_time(int hours, bool back)
+        {
+            EnterMap();
+            BuildFromShop(0);
+            Map.GuiMainController.SendMessage("BtnBuild");
+            Player.Run(0.5f);
+            Object.FindObjectOfType<MapBonusController>().SendMessage("OnTapEvent", new InputData());
+            Player.Run(0.1f);
+            Inside.SetDateRespawnBonus(System.DateTime.Today.AddHours(hours));
+
+            Map.MapController.CheckSpawnBonus();
+            Player.Run(0.1f);
+
+            Assert.Equal(back, Object.FindObjectOfType<MapBonusController>() != null);
+            Assert.Equal(back, Inside.GetBonusNotCollected().Count == 1);
+            Assert.True(Inside.GetDateRespawnBonus() > System.DateTime.Now);
+            Assert.Equal(back ? 1 : 5, Inside.GetDateRespawnBonus().Hour);
         }
 
         [Fact]
