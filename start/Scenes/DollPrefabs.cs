@@ -15,9 +15,17 @@ public static partial class SceneTable
         {
             string dollName = doll.prefabName, petName = doll.pet.prefabName, n = doll.id.ToString();
             Prefab("Prefabs/Factory/Dolls/" + dollName, () => Model(dollName, typeof(DollController), typeof(AnimationDollControllerExpansion),
-                typeof(DollCustomizer)).materials = new[] { Material("mat_shoes_" + n), Material("mat_dress_" + n), Material("mat_body_" + n) });
+                typeof(DollCustomizer)).materials = new[] { BlankMaterial("mat_shoes_" + n), BlankMaterial("mat_dress_" + n), BlankMaterial("mat_body_" + n) });
             Prefab("Prefabs/Factory/Pets/" + petName, () => Model(petName, typeof(PetController), typeof(AnimationPetController), typeof(PetCustomizer)));
         }
+    }
+
+    /// <summary>Missing art: a blank material by the name that the code looks for.</summary>
+    static Material BlankMaterial(string name)
+    {
+        var material = (Material)System.Activator.CreateInstance(typeof(Material), true);
+        material.name = name;
+        return material;
     }
 
     static SkinnedMeshRenderer Model(string name, params System.Type[] components)

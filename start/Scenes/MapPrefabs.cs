@@ -1,6 +1,5 @@
 // The prefabs that the map loads or holds: its map items (the decor elements, their covers, the cookie bonus), the
-// dolls and pets that walk it and the models they wear (Prefabs/Factory, which the doll shop and the showroom load
-// too), the build shop's plate, the doll chooser's tile and the map's own popups.
+// dolls and pets that walk it (their models are DollPrefabs), the build shop's plate, the doll chooser's tile and the map's own popups.
 using UnityEngine;
 using Zendanor;
 using Zendanor.Award;
@@ -35,18 +34,6 @@ public static partial class SceneTable
             Set(doll.GetComponent<DollMapController>(), ("_badge", TaskBadge(doll)));
         });
         Prefab("Prefabs/MainGame/MapCharacters/prf_MapPet", () => MapWalker(Obj("prf_MapPet", typeof(NavMeshAgent), typeof(NavMeshObstacle), typeof(PetMapController))));
-        for (int id = 1; id <= 9; id++)
-        {
-            string doll = "Doll" + id, pet = "Pet" + id, n = id.ToString();
-            Prefab("Prefabs/Factory/Dolls/" + doll, () =>
-            {
-                var model = Obj(doll, typeof(Animator), typeof(AnimationDollControllerExpansion), typeof(DollCustomizer), typeof(DollController));
-                var body = Child(model, "Body", typeof(SkinnedMeshRenderer)).GetComponent<SkinnedMeshRenderer>();
-                body.materials = new[] { BlankMaterial("mat_shoes_" + n), BlankMaterial("mat_dress_" + n), BlankMaterial("mat_body_" + n) };
-                Set(model.GetComponent<DollCustomizer>(), ("_skinnedMeshRenderer", body), ("_transformHeadDress", Child(model, "HeadDress").transform));
-            });
-            Prefab("Prefabs/Factory/Pets/" + pet, () => Obj(pet, typeof(Animator), typeof(AnimationPetController), typeof(PetCustomizer), typeof(PetController)));
-        }
         Prefab("Prefabs/GUI/prf_ShopItem", () =>
         {
             var plate = Obj("prf_ShopItem", typeof(BoxCollider), typeof(GUIBuildShopItem));
@@ -82,14 +69,6 @@ public static partial class SceneTable
             delete.GetComponent<tk2dUIItem>().SendMessageOnClickMethodName = "OnClickMy";
             Button(popup, "BtnClose", popup.GetComponent<DelPopupController>(), "OnBtnClose");
         });
-    }
-
-    /// <summary>Missing art: a blank material by the name that the code looks for.</summary>
-    static Material BlankMaterial(string name)
-    {
-        var material = (Material)System.Activator.CreateInstance(typeof(Material), true);
-        material.name = name;
-        return material;
     }
 
     /// <summary>A doll or pet that walks the map: its agent stands within two units of where it goes.</summary>
