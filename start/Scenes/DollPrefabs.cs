@@ -1,7 +1,8 @@
-// The doll and pet models that DollManager, CharacterPrefabLoader and the showroom's dresser load from
-// Resources/Prefabs/Factory/Dolls/<prefabName> and Pets/<prefabName>: the doll with its DollController,
-// DollCustomizer (a skinned mesh whose materials the customizer finds by name, and a head-dress anchor) and
-// animation controller over an Animator; the pet with its PetController, PetCustomizer and animation controller.
+// The doll and pet models that DollManager, CharacterPrefabLoader and the scenes showing a doll load from
+// Prefabs/Factory/Dolls/<prefabName> and Prefabs/Factory/Pets/<prefabName>: one for each doll and pet of the game's
+// doll data (WeekDollsInfo). A model holds what the code asks of it: the controller, its animation and customizer
+// on the root, and below it an Animator with a skinned body whose materials are the dress and the shoes
+// (DollCustomizer finds them by name) and the head-dress anchor.
 using System;
 using UnityEngine;
 using Zendanor;
@@ -11,34 +12,33 @@ public static partial class SceneTable
 {
     static void DollPrefabs()
     {
-        var dolls = new DollManagerModel().GetAllDolls();
-        foreach (var doll in dolls)
+        foreach (var doll in new DollManagerModel().GetAllDolls())
         {
-            string name = doll.prefabName;
-            Prefab("Prefabs/Factory/Dolls/" + name, () =>
-            {
-                var root = Obj(name, typeof(DollController), typeof(DollCustomizer), typeof(AnimationDollControllerExpansion));
-                Child(root, "Model", typeof(Animator));
-                var mesh = Child(root, "Body", typeof(SkinnedMeshRenderer)).GetComponent<SkinnedMeshRenderer>();
-                mesh.materials = new[] { Asset<Material>("mat_dress_" + name), Asset<Material>("mat_shoes_" + name) };
-                var anchor = Child(root, "HeadDressAnchor");
-                Set(root.GetComponent<DollCustomizer>(), ("_skinnedMeshRenderer", mesh), ("_transformHeadDress", anchor.transform));
-            });
-        }
-        foreach (var doll in dolls)
-        {
-            string name = doll.pet.prefabName;
-            Prefab("Prefabs/Factory/Pets/" + name, () =>
-            {
-                var root = Obj(name, typeof(PetController), typeof(PetCustomizer), typeof(AnimationPetController));
-                Child(root, "Model", typeof(Animator));
-                Set(root.GetComponent<PetCustomizer>(), ("_transformHeadDress", Child(root, "HeadDressAnchor").transform));
-            });
+            string dollName = doll.prefabName, petName = doll.pet.prefabName;
+            Prefab("Prefabs/Factory/Dolls/" + dollName, () => DollModel(dollName));
+            Prefab("Prefabs/Factory/Pets/" + petName, () => PetModel(petName));
         }
     }
 
-    /// <summary>A named asset of an engine type (a material of a model, a sound), as a scene or prefab refers to one.</summary>
-    static T Asset<T>(string name) where T : UnityEngine.Object
+    static void DollModel(string name)
+    {
+        var root = Obj(name, typeof(DollController), typeof(AnimationDollControllerExpansion), typeof(DollCustomizer));
+        var body = Child(root, "Body", typeof(Animator), typeof(SkinnedMeshRenderer)).GetComponent<SkinnedMeshRenderer>();
+        body.materials = new[] { Blank<Material>("mat_dress_0"), Blank<Material>("mat_shoes_0") };
+        var head = Child(root, "HeadDress").transform;
+        head.localPosition = new Vector3(0f, 1.5f, 0f);
+        Set(root.GetComponent<DollCustomizer>(), ("_skinnedMeshRenderer", body), ("_transformHeadDress", head));
+    }
+
+    static void PetModel(string name)
+    {
+        var root = Obj(name, typeof(PetController), typeof(AnimationPetController), typeof(PetCustomizer));
+        Child(root, "Body", typeof(Animator), typeof(SkinnedMeshRenderer));
+        Set(root.GetComponent<PetCustomizer>(), ("_transformHeadDress", Child(root, "HeadDress").transform));
+    }
+
+    /// <summary>A named asset of missing art (a material, a sound).</summary>
+    static T Blank<T>(string name) where T : UnityEngine.Object
     {
         var asset = (T)Activator.CreateInstance(typeof(T), true);
         asset.name = name;

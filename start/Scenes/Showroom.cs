@@ -2,7 +2,6 @@
 // plates a slot) on the right, the buy and play buttons, the equip-task cloud, and the scene's own GUI camera, in
 // pixels (1 unit = 1 screen pixel at 1024x768, the camera on the origin), as the panel's and the shop's hit tests
 // measure it.
-using System;
 using UnityEngine;
 using Zendanor;
 using Zendanor.Award;
@@ -72,7 +71,8 @@ public static partial class SceneTable
             ("ButtonBuyHat", ViewButton<GUIPricedButton>(gui, "BtnBuyHat", 150f, -300f)),
             ("ButtonBuyShoes", ViewButton<GUIPricedButton>(gui, "BtnBuyShoes", 150f, -350f)),
             ("curtainsLeft", left.transform), ("curtainsRight", right.transform), ("curtainsAll", curtains),
-            ("MusicManager", Music<MusicManagerShowroom>(gui, 4)));
+            ("MusicManager", Music(gui, new MusicManagerShowroom(), "music", "onClickGUIButton", "onBuyGarment", "onChooseDoll",
+                "onEquip", "onOpenDollChooser", "onCloseDollChooser")));
         Button(gui, "BtnExit", shop, "OnExit").transform.localPosition = new Vector3(-450f, 330f, 0f);
         Button(gui, "BtnRotateLeft", shop, "OnRotateClickLeft").transform.localPosition = new Vector3(-150f, -330f, 0f);
         Button(gui, "BtnRotateRight", shop, "OnRotateClickRight").transform.localPosition = new Vector3(-50f, -330f, 0f);
@@ -93,21 +93,6 @@ public static partial class SceneTable
         item.sendMessageTarget = item.gameObject;
         Child(item.gameObject, "Text", typeof(tk2dTextMesh));
         return item.gameObject.AddComponent<T>();
-    }
-
-    /// <summary>A scene's music manager: its music source, its effect sources (the first for single effects) and its clips.</summary>
-    static T Music<T>(GameObject host, int effects) where T : MusicManager, new()
-    {
-        var music = new T();
-        var audio = Child(host, "Audio");
-        var fx = new AudioSource[effects];
-        for (int i = 0; i < effects; i++) fx[i] = Child(audio, "Fx" + i, typeof(AudioSource)).GetComponent<AudioSource>();
-        Field(typeof(T), "audioSourceMusic").SetValue(music, Child(audio, "Music", typeof(AudioSource)).GetComponent<AudioSource>());
-        Field(typeof(T), "audioSourcesFx").SetValue(music, fx);
-        for (Type t = typeof(T); t != typeof(MusicManager); t = t.BaseType)
-            foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
-                if (f.FieldType == typeof(AudioClip)) f.SetValue(music, Asset<AudioClip>(f.Name));
-        return music;
     }
 
     /// <summary>An effect prefab that a particles storage refers to: missing art, a blank prefab.</summary>
