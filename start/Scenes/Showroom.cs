@@ -12,6 +12,7 @@ public static partial class SceneTable
 {
     static void Showroom()
     {
+        if (GameObject.Find("PersistentRoot") == null) Object.DontDestroyOnLoad(PersistentRoot());
         var camera = Obj("ShowroomCamera", typeof(Camera));
         camera.tag = "MainCamera";
         camera.transform.position = new Vector3(0f, 0f, -500f);
@@ -81,8 +82,8 @@ public static partial class SceneTable
         var input = Obj("InputController", typeof(ScreenRaycaster), typeof(InputLogicShowroom), typeof(InputControllerShowroom));
         Set(input.GetComponent<InputControllerShowroom>(), ("_camera", camera.GetComponent<Camera>()));
 
-        Set(Obj("ParticlesStorageShowroom", typeof(ParticlesStorageShowroom)).GetComponent<ParticlesStorageShowroom>(),
-            ("effectBuy", Effect("fx_buy")), ("effectChangeDoll", Effect("fx_change_doll")), ("effectEquip", Effect("fx_equip")));
+        Obj("ParticlesStorageShowroom", typeof(ParticlesStorageShowroom));
+        CommonGUI();
     }
 
     /// <summary>A button whose view holder handles its own click (OnClickMy) and shows its label on a text child.</summary>
@@ -93,11 +94,5 @@ public static partial class SceneTable
         item.sendMessageTarget = item.gameObject;
         Child(item.gameObject, "Text", typeof(tk2dTextMesh));
         return item.gameObject.AddComponent<T>();
-    }
-
-    /// <summary>An effect prefab that a particles storage refers to: missing art, a blank prefab.</summary>
-    static GameObject Effect(string name)
-    {
-        return (GameObject)Resources.Load("Prefabs/Effects/" + name);
     }
 }
