@@ -51,11 +51,13 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>Missing art: a blank object of the asked type, named after its path.</summary>
+        /// <summary>Missing art: a blank object of the asked type, named after its path; asked for no type, what the
+        /// path's folder holds (a texture under Textures/, else a prefab).</summary>
         static Object Placeholder(string path, Type type)
         {
             if (type == typeof(TextAsset)) return null;
             string name = Path.GetFileName(path);
+            if (type == typeof(Object) && path.StartsWith("Textures/")) type = typeof(Texture);
             if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 var go = Engine.NewAsset(name);
