@@ -329,7 +329,8 @@ namespace Zendanor.Showroom
 
         /// <summary>
         /// Completion callback of AnimateOnShown. It releases the screen and the shared GUI input,
-        /// tells the tutorial the showroom was entered, and starts the endless idle spin.
+        /// tells the tutorial the showroom was entered, starts the endless idle spin and shows a
+        /// garment gifted since the last visit.
         /// </summary>
         private void OnShown()
         {
@@ -342,6 +343,7 @@ namespace Zendanor.Showroom
             }
 
             StartCoroutine("RotateDollAuto");
+            ProcessPresentedGarments();
         }
         #endregion
 
