@@ -1,7 +1,7 @@
 // The showroom: Showroom. A doll on its stand behind curtains, the garment panel (a tab and a scrolling list of
 // plates a slot) on the right, the buy and play buttons, the equip-task cloud, and the scene's own GUI camera, in
 // pixels (1 unit = 1 screen pixel at 1024x768, the camera on the origin), as the panel's and the shop's hit tests
-// measure it.
+// measure it; the input (InputControllerShowroom on the gestures' object), the effects and the common GUI.
 using UnityEngine;
 using Zendanor;
 using Zendanor.Award;
