@@ -2,6 +2,7 @@
 // buttons, the life that flies to its counter (LifeBonus), the doll-shop button, the bubble with its doll, the GUI camera, the GUI effects, the sounds and the
 // phone's back button. PopUpManager parents every popup under it. Each scene's build calls CommonGUI().
 using System;
+using System.Reflection;
 using UnityEngine;
 using CytaVan.Utils;
 using Zendanor;
@@ -82,7 +83,8 @@ public static partial class SceneTable
         return c;
     }
 
-    /// <summary>A scene's sound manager as its component holds one: a music source and a pool of effect sources.</summary>
+    /// <summary>A scene's sound manager as its component holds one: a music source, a pool of effect sources, and
+    /// its clips (missing art: blank sounds by their field names).</summary>
     static T Music<T>(GameObject owner) where T : MusicManager, new()
     {
         var music = new T();
@@ -90,6 +92,10 @@ public static partial class SceneTable
         var all = sources.GetComponents<AudioSource>();
         Field(typeof(T), "audioSourceMusic").SetValue(music, all[0]);
         Field(typeof(T), "audioSourcesFx").SetValue(music, new[] { all[1], all[2], all[3] });
+        for (Type t = typeof(T); t != typeof(MusicManager); t = t.BaseType)
+            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                if (f.FieldType == typeof(AudioClip)) f.SetValue(music, Blank(f.FieldType, f.Name, owner));
+                else if (f.FieldType == typeof(AudioClip[])) f.SetValue(music, new[] { (AudioClip)Blank(typeof(AudioClip), f.Name, owner) });
         return music;
     }
 }

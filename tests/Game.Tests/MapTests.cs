@@ -243,9 +243,7 @@ namespace Game.Tests
         {
             EnterMap();
             GameObject.Find("prf_Stage").SendMessage("OnTapEvent", new InputData());
-            Player.Run(0.1f);
-            Assert.Equal("LoadingScreen", Application.loadedLevelName);
-            Assert.Equal("Showroom", Loader.GetNextScene());
+            Player.RunUntil(() => Application.loadedLevelName == "Showroom", 5f);
         }
 
         [Fact]

@@ -76,7 +76,7 @@ namespace Game.Tests
         public void The_stage_opens_the_showroom_and_buying_the_task_garment_completes_the_task_and_leads_back_to_the_map()
         {
             EnterShowroom();
-            Assert.True(GameObject.Find("GUIShowroom/Sounds/Music").GetComponent<AudioSource>().isPlaying);
+            Assert.True(GameObject.Find("GUIShowroom/MusicManagerShowroom").GetComponent<AudioSource>().isPlaying);
             GameTask task = GameTaskController.Instance.GetTasksSeriesActive().ActiveTask;
 
             TryOnAndBuy(TaskGarment(task));
