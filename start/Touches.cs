@@ -29,7 +29,7 @@ public static class Touches
         if (words.Length == 0) return;
         Console.WriteLine("[touch] " + string.Join(" ", words));
         GameObject target = words.Length > 1 && words[0] != "wait" && words[0] != "pinch" ? Find(words[1]) : null;
-        if (target == null && words.Length > 1 && (words[0] == "tap" || words[0] == "drag" || words[0] == "hold"))
+        if (target == null && words.Length > 1 && (words[0] == "tap" || words[0] == "drag" || words[0] == "hold" || words[0] == "look"))
         {
             Console.WriteLine("[touch] no active object " + words[1]);
             return;
@@ -42,6 +42,7 @@ public static class Touches
             case "hold": Hold(target); break;
             case "release": Release(); break;
             case "back": Engine.PressBack(); break;
+            case "look": Look(target); break;
             case "wait": waitUntil = Time.unscaledTime + Number(words, 1); break;
             case "quit": Application.Quit(); break;
             default: Console.WriteLine("[touch] unknown command " + words[0]); break;
@@ -104,6 +105,21 @@ public static class Touches
             target.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
             target.GetComponent<tk2dUIItem>()?.SimulateHold(false);
         });
+    }
+
+    /// <summary>What the screen shows of the object and of each active child: its sprite or text and its place.</summary>
+    static void Look(GameObject target)
+    {
+        Console.WriteLine("[look] " + Seen(target.transform));
+        foreach (Transform child in target.transform)
+            if (child.gameObject.activeSelf) Console.WriteLine("[look]   " + Seen(child));
+    }
+
+    static string Seen(Transform t)
+    {
+        var sprite = t.GetComponent<tk2dBaseSprite>();
+        var text = t.GetComponent<tk2dTextMesh>();
+        return t.name + (sprite != null ? " " + sprite.CurrentSpriteName : "") + (text != null ? " \"" + text.text + "\"" : "") + " " + t.localPosition;
     }
 
     /// <summary>Delivers a touch on the object: while it runs, a ray from its screen point hits the object.</summary>
