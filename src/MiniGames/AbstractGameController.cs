@@ -275,7 +275,6 @@ namespace MiniGames
 		/// </summary>
 		public virtual bool BeforeStartGame()
 		{
-			isNeedInitBonusPopup = false;
 			if (this.ProxyData.GetLifes() < 0)
 			{
 				IsGameInProgress = (false);

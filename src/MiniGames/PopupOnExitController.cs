@@ -74,9 +74,8 @@ public class PopupOnExitController : IPopupController
 	{
         Zendanor.InsideDataController.Instance.GUICommon.MusicManager.PlayOnClickGUIButton();
 		AbstractGameController gameController = Object.FindObjectOfType<AbstractGameController>();
-		// The DollShop flag from OnShow is passed through unchanged.
+		// The DollShop flag from OnShow is passed through unchanged; OnExited closes this popup.
 		gameController.OnExited(DollShop);
-		Close();
 	}
 	// buttons hadlers //////////////////////////////////////////////////
 }

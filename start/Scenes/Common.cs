@@ -34,7 +34,9 @@ public static partial class SceneTable
         Button(hud, "BtnBuyCrystal", controller, "BtnBuyCrystal").transform.localPosition = new Vector3(40f, 350f, 0f);
         var dollHud = Child(hud, "HUDDoll");
         Button(dollHud, "BtnDollShop", controller, "BtnOpenDollFactory").transform.localPosition = new Vector3(-450f, -330f, 0f);
-        Set(root.GetComponent<GUICommonView>(), ("hudLayer", hud), ("HUDDOll", dollHud), ("buttonAddLife", addLife),
+        var lifeBonus = Child(Find<Transform>(hud, "LifeHUD").gameObject, "LifeBonus", typeof(BonusSpawnerGUI)).GetComponent<BonusSpawnerGUI>();
+        Set(lifeBonus, ("_bonusContainerPrf", BonusContainer()));
+        Set(root.GetComponent<GUICommonView>(), ("hudLayer", hud), ("HUDDOll", dollHud), ("buttonAddLife", addLife), ("LifeBonus", lifeBonus),
             ("_bubble", Bubble(root)),
             ("counterLife", Find<tk2dTextMesh>(hud, "CounterLife")), ("counterCookie", Find<tk2dTextMesh>(hud, "CounterCookie")),
             ("counterCrystal", Find<tk2dTextMesh>(hud, "CounterCrystal")), ("counterKeys", Find<tk2dTextMesh>(hud, "CounterKeys")),
