@@ -33,9 +33,9 @@ namespace MiniGames.Pancakes.Box
 			Width = CellMatrix.Count;
             HeightVisibleBoxes = visibleMaxHeight;
             Height = CellMatrix[0].Count;
-            // The selection covers gameMaxHeight rows, while CellMatrix columns may be shorter or
-            // grow later.
-            selected = new bool[Width, gameMaxHeight];
+            // The selection covers every row the line scans reach: the visible rows, which the
+            // view fills up to visibleMaxHeight.
+            selected = new bool[Width, visibleMaxHeight];
 		}
 		
 		public static int MAX_INGREDIENT = 5;
@@ -118,15 +118,16 @@ namespace MiniGames.Pancakes.Box
         }
 		
 	/// <summary>
-	/// Scans column by column from the bottom row, trying the swap to the right before the upward
-	/// one, and returns the first pair that would make a line. Each probe swaps the real cells and
-	/// swaps them back, and CleanSelection afterwards drops the marks the checks left.
+	/// Scans column by column from the bottom row, trying the swap to the right (where a column
+	/// lies there) before the upward one, and returns the first pair that would make a line. Each
+	/// probe swaps the real cells and swaps them back, and CleanSelection afterwards drops the marks
+	/// the checks left.
 	/// </summary>
 	public Point[] FindClue()
 	{
 		//// board [col] [row]
 		
-		for (int col = 0; col < Width - 1; col++)
+		for (int col = 0; col < Width; col++)
 		{
 			for (int row = 0; row < GetColumn(col).Count - 1; row++)
 			{
@@ -136,13 +137,16 @@ namespace MiniGames.Pancakes.Box
 				Point cell_1 = new Point(col, row);
 				Point cell_2 = new Point(col + 1, row);
 
-				SwapCells(cell_1, cell_2);
-
 				int affected = 0;
-				affected += CheckCellForSimilarNeighbours(cell_1);
-				affected += CheckCellForSimilarNeighbours(cell_2);
+				if (col < Width - 1)
+				{
+					SwapCells(cell_1, cell_2);
 
-				SwapCells(cell_1, cell_2);
+					affected += CheckCellForSimilarNeighbours(cell_1);
+					affected += CheckCellForSimilarNeighbours(cell_2);
+
+					SwapCells(cell_1, cell_2);
+				}
 
 				CleanSelection();
 				

@@ -197,9 +197,10 @@ namespace MiniGames.Pancakes.Box
             // Stopping the pending coroutine keeps an arrival event for the old board from firing
             // after it is cleared.
             StopCoroutine("OnNewCellsArrivedDelayed");// остановить корутину
-            // DespawnAll empties the whole shared pool. That includes backgrounds and any panel
-            // boxes spawned from the same pool.
-            pool.DespawnAll(); // all cells will be removed
+            // Only the board's own boxes and backgrounds go back to the shared pool; the pancake
+            // tower and the panel's boxes come from it too and stay.
+            for (int i = transform.childCount - 1; i >= 0; i--)
+                pool.Despawn(transform.GetChild(i)); // all cells will be removed
 
             // Children left after despawning are only logged.
             if (transform.childCount > 0)
