@@ -710,8 +710,9 @@ namespace MiniGames
 		private GameTask GetCurrentMinigameTask()
 		{
 			// Returns the active task only when its key is MINI_GAME and its first parameter
-			// equals this game's type; otherwise null.
-			var task = MonoSingleton<GameTaskController>.Instance.GetTasksSeriesActive().ActiveTask;
+			// equals this game's type; otherwise null, also when no series is active.
+			var series = MonoSingleton<GameTaskController>.Instance.GetTasksSeriesActive();
+			var task = series == null ? null : series.ActiveTask;
 			Debug.LogWarning("MiniGame :: GetCurrentMinigameTask active task = "+task);
             if (task == null 
 			    || task.Condition.keyNameEnum != GameTaskKeys.MINI_GAME 

@@ -132,6 +132,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Played_first_with_no_task_series_the_round_starts_and_hides_the_task_cloud()
+        {
+            Player.NewDevice();
+            Engine.Play("MiniGame_Pancakes");
+            Player.RunUntil(() => Find<TimerController>().IsActive, 5f);
+
+            Assert.Null(GameObject.Find("GUIMiniGame/MenuCommon/TaskCloud/ProgressCloud"));
+            Assert.Equal(MiniGameEnum.Pancakes, InsideDataController.Instance.LastOpenMinigame);
+        }
+
+        [Fact]
         public void A_round_lays_a_board_a_swap_that_makes_a_line_collapses_it_into_the_panel_and_a_cake_raises_the_score()
         {
             EnterPancakes();
