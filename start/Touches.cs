@@ -29,7 +29,7 @@ public static class Touches
         if (words.Length == 0) return;
         Console.WriteLine("[touch] " + string.Join(" ", words));
         GameObject target = words.Length > 1 && words[0] != "wait" && words[0] != "pinch" ? Find(words[1]) : null;
-        if (target == null && words.Length > 1 && (words[0] == "tap" || words[0] == "drag" || words[0] == "hold" || words[0] == "look"))
+        if (target == null && words.Length > 1 && (words[0] == "tap" || words[0] == "drag" || words[0] == "swipe" || words[0] == "hold" || words[0] == "look"))
         {
             Console.WriteLine("[touch] no active object " + words[1]);
             return;
@@ -38,6 +38,7 @@ public static class Touches
         {
             case "tap": Tap(target); break;
             case "drag": Drag(target, new Vector2(Number(words, 2), Number(words, 3))); break;
+            case "swipe": Swipe(target, new Vector2(Number(words, 2), Number(words, 3))); break;
             case "pinch": Pinch(Number(words, 1)); break;
             case "hold": Hold(target); break;
             case "release": Release(); break;
@@ -72,6 +73,19 @@ public static class Touches
         Under(target, () => Send("OnDrag", new DragGesture { State = GestureRecognitionState.Started }, target, from));
         gesture.Enqueue(() => Send("OnDrag", new DragGesture { State = GestureRecognitionState.InProgress, StartSelection = target, StartPosition = from }, null, to));
         gesture.Enqueue(() => Send("OnDrag", new DragGesture { State = GestureRecognitionState.Ended, StartSelection = target, StartPosition = from }, null, to));
+    }
+
+    /// <summary>A quick flick from the object: the touch goes down on it (OnMouseDown, OnMouseUp) and a SwipeGesture
+    /// from its screen point by the delta is sent as OnSwipe.</summary>
+    static void Swipe(GameObject target, Vector2 delta)
+    {
+        Vector2 from = ScreenPoint(target);
+        Under(target, () =>
+        {
+            target.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+            target.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
+            Send("OnSwipe", new SwipeGesture { StartSelection = target, StartPosition = from }, null, new Vector2(from.x + delta.x, from.y + delta.y));
+        });
     }
 
     static void Pinch(float delta)

@@ -23,7 +23,10 @@ public static partial class SceneTable
         if (GameObject.Find("PersistentRoot") == null) UnityEngine.Object.DontDestroyOnLoad(PersistentRoot());
         CommonGUI();
         var game = Obj("GameController", controller, typeof(TimerController), typeof(ScoreProgressAwardsManager));
-        Obj("InputLogic", input);
+        var camera = Obj("Main Camera", typeof(Camera));
+        camera.tag = "MainCamera";
+        camera.transform.position = new Vector3(0f, 4f, -20f);
+        Set(Obj("InputController", typeof(ScreenRaycaster), input, typeof(InputController)).GetComponent<InputController>(), ("_camera", camera.GetComponent<Camera>()));
 
         var gui = Obj("GUIMiniGame");
         var menu = Child(gui, "MenuCommon", typeof(MinigamesCommonMenu));
