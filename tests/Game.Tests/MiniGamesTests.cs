@@ -173,6 +173,47 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void A_swipe_from_a_selected_box_swaps_it_with_its_neighbour()
+        {
+            EnterPancakes();
+            var clue = Board().FindClue();
+            CellModel a = Board().GetCell(clue[0].x, clue[0].y), b = Board().GetCell(clue[1].x, clue[1].y);
+            TapBox(clue[0]);
+            var swipe = new InputData { StartPos = Vector2.zero, Pos = new Vector2(clue[1].x - clue[0].x, clue[1].y - clue[0].y) * 50f };
+            Find<InputLogicPan>().OnSwipeRedirect(swipe);
+            Player.Run(3f);
+
+            Assert.True(a.Collapsing || b.Collapsing);
+        }
+
+        [Fact]
+        public void The_shop_sells_five_of_an_ingredient_for_cookies()
+        {
+            EnterPancakes();
+            int cookies = Data.GetCookies();
+            Tap("BtnShop");
+            Tap("GUIMiniGame/Popups/PopupShopIngredients/ItemEGG/BtnBuyEGG");
+
+            Assert.Equal(cookies - 10, Data.GetCookies());
+            Assert.Equal(5, ((IngredientPanelModel)typeof(IngredientPanelController).BaseType.GetField("_model", BindingFlags.Instance | BindingFlags.NonPublic)
+                .GetValue(Find<IngredientPanelController>())).GetIngredientsCount(IngredientEnum.EGG));
+        }
+
+        [Fact]
+        public void A_watched_ad_adds_ten_pancakes_to_the_tower()
+        {
+            EnterPancakes(network: true);
+            Tap("BtnBuyPancakes");
+            Tap("GUIMiniGame/Popups/PopupWatch/BtnWatch");
+            Player.Run(1f);
+            Tap("GUIMiniGame/Popups/PopupWatch/BtnWatch");
+            Player.Run(3f);
+
+            Assert.Equal(10, Find<PancakesStorage>().CakesHeight);
+            Assert.False(Shown("PopupWatch"));
+        }
+
+        [Fact]
         public void A_swap_that_makes_no_line_goes_back()
         {
             EnterPancakes();
