@@ -91,7 +91,7 @@ public static partial class SceneTable
         {
             var popup = Obj("prf_FinishMinigamePopup", typeof(FinishMinigamePopupView), typeof(FinishMinigamePopupController));
             var c = popup.GetComponent<FinishMinigamePopupController>();
-            var buy = Button(popup, "BtnBuyCookie", c, "OnPurchase");
+            var buy = Button(popup, "BtnBuyForCookies", c, "OnPurchase");
             buy.gameObject.AddComponent<GUIButtonViewHolder>();
             Child(buy.gameObject, "Label", typeof(tk2dTextMesh));
             Set(popup.GetComponent<FinishMinigamePopupView>(), ("btnPlay", Button(popup, "BtnPlay", c, "OnPlay")), ("btnBuyCookie", buy),
