@@ -1,7 +1,8 @@
-// What every mini-game scene holds of the shared layer (src/MiniGames): the game controller's object with the
-// timer and the score awards, the input logic, the menu (pause and exit, shop, leaderboard, task cloud), the time
-// bar, the bonus animation and the popups that MiniGamePopupManager shows. A mini-game's scene file calls
-// MiniGame with its controller, its input logic and a build of its own objects.
+// What every mini-game scene holds of the shared layer (src/MiniGames): the common GUI, the game controller's
+// object with the timer and the score awards, the main camera, the input controller that hands taps and swipes to the
+// game's input logic, the menu (pause and exit, shop, leaderboard, task cloud), the time bar, the bonus animation and
+// the popups that MiniGamePopupManager shows. A mini-game's scene file calls MiniGame with its controller, its input
+// logic and a build of its own objects and popups (MiniGame_Pancakes.cs shows how).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -100,6 +101,12 @@ public static partial class SceneTable
                 ("Pet3D", Child(popup, "Pet3D", typeof(CharacterPrefabLoader)).GetComponent<CharacterPrefabLoader>()));
             Button(popup, "BtnClose", c, "OnBtnClose");
         });
+    }
+
+    /// <summary>A score target of the scene's award sequences (ScoreProgressAwardsManager.GameAwardsPacks) and its award.</summary>
+    static ScoreAwardItem Target(int score, AwardEnum award, int value)
+    {
+        return new ScoreAwardItem { ScoreTarget = score, awards = new[] { new AwardItem { Bonus = award, value = value } } };
     }
 
     /// <summary>A popup of the scene, under the popup manager: hidden until MiniGamePopupManager shows it.</summary>

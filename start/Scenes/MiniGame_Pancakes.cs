@@ -95,11 +95,6 @@ public static partial class SceneTable
         });
     }
 
-    static ScoreAwardItem Target(int score, AwardEnum award, int value)
-    {
-        return new ScoreAwardItem { ScoreTarget = score, awards = new[] { new AwardItem { Bonus = award, value = value } } };
-    }
-
     /// <summary>An animated part of the scenery: its prefab (the model with its animator) loaded as the scene starts.</summary>
     static GameObject Animated(GameObject parent, string name, Type controller, Type model)
     {
