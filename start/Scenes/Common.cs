@@ -34,9 +34,7 @@ public static partial class SceneTable
         Button(hud, "BtnBuyCookie", controller, "BtnBuyCookie").transform.localPosition = new Vector3(-160f, 350f, 0f);
         Button(hud, "BtnBuyCrystal", controller, "BtnBuyCrystal").transform.localPosition = new Vector3(40f, 350f, 0f);
         var lifeBonus = Child(hud.transform.Find("LifeHUD").gameObject, "LifeBonus", typeof(BonusSpawnerGUI));
-        var bonus = Child(lifeBonus, "BonusContainer", typeof(BonusContainerGUI));
-        bonus.SetActive(false);
-        Set(lifeBonus.GetComponent<BonusSpawnerGUI>(), ("_bonusContainerPrf", bonus.GetComponent<BonusContainerGUI>()),
+        Set(lifeBonus.GetComponent<BonusSpawnerGUI>(), ("_bonusContainerPrf", BonusContainer()),
             ("_targetPositionGo", ChildNamed<tk2dTextMesh>(hud, "CounterLife").gameObject));
         var dollHud = Child(hud, "HUDDoll");
         Button(dollHud, "BtnDollShop", controller, "BtnOpenDollFactory").transform.localPosition = new Vector3(-450f, -330f, 0f);
