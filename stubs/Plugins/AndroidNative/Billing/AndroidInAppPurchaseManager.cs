@@ -1,4 +1,4 @@
-// Stand-in for the Android native plug-in's billing manager: it answers unpaid, on the next frame; only a test's CompletePurchase makes a purchase succeed.
+// Stand-in for the Android native plug-in's billing manager: it answers unpaid, on the next frame, and logs so, as the store's sheet tells the player; only a test's CompletePurchase makes a purchase succeed.
 using System;
 using System.Collections.Generic;
 
@@ -44,6 +44,7 @@ public class AndroidInAppPurchaseManager : AndroidNativeSingleton<AndroidInAppPu
 
     public void purchase(string sku)
     {
+        UnityEngine.Debug.Log("Google Play billing :: " + sku + " not paid");
         GooglePurchaseTemplate unpaid = new GooglePurchaseTemplate { SKU = sku, state = GooglePurchaseState.CANCELED };
         Raise(() => ActionProductPurchased, new BillingResult(RESPONSE_USER_CANCELED, "Not paid", unpaid));
     }
