@@ -25,14 +25,14 @@ public class DemoAdsOtherApps : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (Input.GetKeyDown (KeyCode.Space)) {
-			// Caps the loop at the shorter array. For example, 5 apps and 4 transforms give i =
-			// 1..3.
-			int cnt = Mathf.Min(adsOtherApps.AppsList.Length, children.Length);
+			// Child i shows app i - 1. For example, 5 apps and 4 transforms give i = 1..3, apps
+			// 0..2.
+			int cnt = Mathf.Min(adsOtherApps.AppsList.Length + 1, children.Length);
 			for (int i = 1; i < cnt; i++) {
 				// Declared inside the loop so each lambda captures its own transform rather than
 				// the last one.
 				Transform tr = children [i];
-				StartCoroutine (adsOtherApps.LoadImageInUnity (adsOtherApps.AppsList [i], (Texture tex, CytaVan.Core.AdsOtherApps.AdsOtherAppModel appsModel) => {
+				StartCoroutine (adsOtherApps.LoadImageInUnity (adsOtherApps.AppsList [i - 1], (Texture tex, CytaVan.Core.AdsOtherApps.AdsOtherAppModel appsModel) => {
 					tr.renderer.material.mainTexture = tex;
 				}));
 

@@ -28,7 +28,7 @@ public static class Touches
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return;
         Console.WriteLine("[touch] " + string.Join(" ", words));
-        GameObject target = words.Length > 1 && words[0] != "wait" && words[0] != "pinch" ? Find(words[1]) : null;
+        GameObject target = words.Length > 1 && words[0] != "wait" && words[0] != "pinch" && words[0] != "key" ? Find(words[1]) : null;
         if (target == null && words.Length > 1 && (words[0] == "tap" || words[0] == "drag" || words[0] == "hold"))
         {
             Console.WriteLine("[touch] no active object " + words[1]);
@@ -42,6 +42,7 @@ public static class Touches
             case "hold": Hold(target); break;
             case "release": Release(); break;
             case "back": Engine.PressBack(); break;
+            case "key": if (Enum.TryParse(words.Length > 1 ? words[1] : "", true, out KeyCode key)) Engine.PressKey(key); else Console.WriteLine("[touch] no key " + line); break;
             case "wait": waitUntil = Time.unscaledTime + Number(words, 1); break;
             case "quit": Application.Quit(); break;
             default: Console.WriteLine("[touch] unknown command " + words[0]); break;

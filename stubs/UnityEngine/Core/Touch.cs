@@ -15,8 +15,12 @@ namespace UnityEngine
         }
 
         /// <summary>The phone's back button: down on the next frame, up on the frame after.</summary>
-        public static void PressBack()
+        public static void PressBack() { PressKey(KeyCode.Escape); }
+
+        /// <summary>A key, as the editor's keyboard gives one: down on the next frame, up on the frame after.</summary>
+        public static void PressKey(KeyCode key)
         {
+            Input.pressedKey = key;
             Input.keyDownFrame = Time.frameCount + 1;
             Input.keyUpFrame = Time.frameCount + 2;
         }
