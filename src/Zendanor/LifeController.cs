@@ -178,14 +178,14 @@ namespace Zendanor
         }
 
         /// <summary>
-        /// Acts only when GetPlayerLevel is under 10. With more than one pending time it grants a
+        /// Acts only when lives are under 10. With more than one pending time it grants a
         /// life and drops the latest time, so the earliest countdown keeps running: pending 12:30,
         /// 13:00 and 13:30 become 12:30 and 13:00. With one or no pending time it fills all lives
         /// instead.
         /// </summary>
         public void FillOneLife()
         {
-            if (PlayerDataController.Instance.playerDataModel.GetPlayerLevel() < 10 && InsideDataController.Instance.insideDataModel.GetListDateAddLife() != null)
+            if (PlayerDataController.Instance.playerDataModel.GetLifes() < 10 && InsideDataController.Instance.insideDataModel.GetListDateAddLife() != null)
             {
                 if (InsideDataController.Instance.insideDataModel.GetListDateAddLife().Count > 1)
                 {
