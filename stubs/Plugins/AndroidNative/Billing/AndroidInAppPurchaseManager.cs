@@ -1,4 +1,4 @@
-// Stand-in for the Android native plug-in's billing manager: it answers unpaid, on the next frame, and logs so, as the store's sheet tells the player; only a test's CompletePurchase makes a purchase succeed.
+// Stand-in for the Android native plug-in's billing manager: it answers unpaid, on the next frame, and logs so, as the store's sheet tells the player; only a test's CompletePurchase makes a purchase succeed (and its RefundPurchase refunds one).
 using System;
 using System.Collections.Generic;
 
@@ -83,6 +83,18 @@ public class AndroidInAppPurchaseManager : AndroidNativeSingleton<AndroidInAppPu
         };
         inventory.purchases.Add(paid);
         Raise(() => ActionProductPurchased, new BillingResult(RESPONSE_OK, "Purchased", paid));
+    }
+
+    // Test hook (the game never calls it): the store refunded the player's purchase of sku; the inventory that the next query reports lists it as refunded.
+    public void RefundPurchase(string sku)
+    {
+        GooglePurchaseTemplate refunded = inventory.GetPurchaseDetails(sku);
+        if (refunded == null)
+        {
+            refunded = new GooglePurchaseTemplate { SKU = sku, orderId = "local.refund." + sku };
+            inventory.purchases.Add(refunded);
+        }
+        refunded.state = GooglePurchaseState.REFUNDED;
     }
 
     // The listeners go with the object (e.g. when the engine is reset).
