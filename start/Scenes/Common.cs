@@ -30,6 +30,7 @@ public static partial class SceneTable
         Text(hud, "KeysHUD", "CounterKeys", new Vector3(180f, 350f, 0f));
         var addLife = Button(hud, "BtnBuyLife", controller, "BtnBuyLife").gameObject;
         addLife.transform.localPosition = new Vector3(-360f, 350f, 0f);
+        addLife.SetActive(false);   // shown by the controller while a life is on its way
         Button(hud, "BtnBuyCookie", controller, "BtnBuyCookie").transform.localPosition = new Vector3(-160f, 350f, 0f);
         Button(hud, "BtnBuyCrystal", controller, "BtnBuyCrystal").transform.localPosition = new Vector3(40f, 350f, 0f);
         var dollHud = Child(hud, "HUDDoll");
