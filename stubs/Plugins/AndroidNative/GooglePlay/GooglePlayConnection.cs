@@ -1,4 +1,5 @@
-// Stand-in for the Android native plug-in's Play Games connection: connect() signs in a local player, answered on the next frame.
+// Stand-in for the Android native plug-in's Play Games connection: connect() signs in a local player, answered on the next frame;
+// without the network (Application.internetReachability) the connection fails with NETWORK_ERROR.
 using System;
 
 public enum GPConnectionState { STATE_CONNECTED, STATE_DISCONNECTED }
@@ -17,6 +18,12 @@ public class GooglePlayConnection : AndroidNativeSingleton<GooglePlayConnection>
         Answer(() =>
         {
             if (state == GPConnectionState.STATE_CONNECTED) return;
+            if (UnityEngine.Application.internetReachability == UnityEngine.NetworkReachability.NotReachable)
+            {
+                UnityEngine.Debug.Log("GooglePlayConnection :: no network, the sign-in fails");
+                if (ActionConnectionResultReceived != null) ActionConnectionResultReceived(new GooglePlayConnectionResult(GP_ConnectionResultCode.NETWORK_ERROR));
+                return;
+            }
             GooglePlayManager.instance.SignInLocalPlayer();
             state = GPConnectionState.STATE_CONNECTED;
             UnityEngine.Debug.Log("GooglePlayConnection :: signed in the local player " + GooglePlayManager.instance.player.playerId);

@@ -1,5 +1,5 @@
 // Stand-in for the Android native plug-in's connection result.
-public enum GP_ConnectionResultCode { SUCCESS, CANCELED }
+public enum GP_ConnectionResultCode { SUCCESS, CANCELED, NETWORK_ERROR }
 
 public class GooglePlayConnectionResult
 {

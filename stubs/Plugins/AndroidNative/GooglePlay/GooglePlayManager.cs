@@ -1,4 +1,4 @@
-// Stand-in for the Android native plug-in's Play Games manager: the local player, the achievements unlocked and the leaderboards reported, answered on the next frame; the UI calls do nothing.
+// Stand-in for the Android native plug-in's Play Games manager: the local player, the achievements unlocked and the leaderboards reported, answered on the next frame; the screens log what they would show.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -98,10 +98,16 @@ public class GooglePlayManager : AndroidNativeSingleton<GooglePlayManager>
 
     public void ShowLeaderBoardById(string leaderboardId)
     {
+        if (!IsConnected) return;
+        GPLeaderBoard board = GetLeaderBoard(leaderboardId);
+        GPScore score = board == null ? null : board.GetScoreByPlayerId(player.playerId, GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL);
+        Debug.Log("GooglePlayManager :: leaderboard " + leaderboardId + ": " + (score == null ? "no score" : "score " + score.score + ", rank " + score.rank));
     }
 
     public void ShowAchievementsUI()
     {
+        if (!IsConnected) return;
+        Debug.Log("GooglePlayManager :: achievements unlocked: " + string.Join(", ", unlockedAchievements));
     }
 
     // No requests come in here, so the dialog accepts none.

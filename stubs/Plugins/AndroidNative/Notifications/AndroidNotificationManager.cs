@@ -11,11 +11,13 @@ public class AndroidNotificationManager : AndroidNativeSingleton<AndroidNotifica
     {
         _lastId++;
         scheduled.Add(new AndroidLocalNotification(_lastId, title, message, DateTime.Now.AddSeconds(seconds)));
+        UnityEngine.Debug.Log("AndroidNotificationManager :: scheduled #" + _lastId + " in " + seconds + " s: " + title + " / " + message);
         return _lastId;
     }
 
     public void CancelAllLocalNotifications()
     {
+        UnityEngine.Debug.Log("AndroidNotificationManager :: cancelled all " + scheduled.Count);
         scheduled.Clear();
     }
 
