@@ -388,8 +388,8 @@ public class PlayContext : CytaVan.Core.MonoSingleton<PlayContext>
     private void OnAchievmentUpdated (string id)
     {
         MonoLog.Log (MonoLog.Channel.GameCenter, "PlayContext::OnAchievmentUpdated, id "+id);
-        // The confirmed id is cut out of the stored string. Example: "a,b,c" with id "b" becomes
-        // "a,,c", then "a,c"; a leading or trailing id leaves a stray comma that the Trim removes.
+        // The entries equal to the confirmed id are cut out of the stored list. Example: "a,b,c"
+        // with id "b" becomes "a,c"; an id that only contains it, such as "b0", stays.
         string str = PlayerPrefs.GetString ("GC_UNPROCESSED_ACHIEVMENTS", string.Empty);
         // An id that is not in the list leaves the stored list unchanged.
         if (!str.Contains (id))
@@ -398,7 +398,7 @@ public class PlayContext : CytaVan.Core.MonoSingleton<PlayContext>
             return;
         }
         
-        str = str.Replace(id, string.Empty);
+        str = string.Join(",", Array.FindAll(str.Split(','), entry => entry != id));
         // An empty result skips the comma clean-up and is stored as an empty string, which
         // SendPendingAchievments reads as an empty list.
         if(str.Length > 0)
