@@ -1,5 +1,5 @@
 /*
- * Looks up achievement identifiers for mini-game scores. OnCreate fills five static tables, one
+ * Looks up achievement identifiers for mini-game scores. OnCreate fills five tables, one
  * per mini-game, each mapping a score threshold to an identifier. GetAchievmentsMiniGames picks a
  * table from the game enum and collects every identifier whose threshold the score reaches.
  * GetMinigameForAchievment does the reverse search, from identifier to game. Both lookups read
@@ -38,15 +38,14 @@ namespace Zendanor.Core.GameCenter
             "YOUR_ACHIEVEMENT_ID_LEVEL_14"
         };
         /// <summary>
-        /// These tables are static and shared by all instances, yet they are filled in the
-        /// per-instance OnCreate. Dictionary.Add throws on a repeated key, so the filling may run
-        /// only once per process.
+        /// Each instance fills its own tables in OnCreate, so a manager made again after a scene
+        /// change holds them once.
         /// </summary>
-        static Dictionary<int, string> A_MGP = new Dictionary<int, string>();
-        static Dictionary<int, string> A_MGBR = new Dictionary<int, string>();
-        static Dictionary<int, string> A_MGRP = new Dictionary<int, string>();
-        static Dictionary<int, string> A_MGB = new Dictionary<int, string>();
-        static Dictionary<int, string> A_MGWL = new Dictionary<int, string>();
+        Dictionary<int, string> A_MGP = new Dictionary<int, string>();
+        Dictionary<int, string> A_MGBR = new Dictionary<int, string>();
+        Dictionary<int, string> A_MGRP = new Dictionary<int, string>();
+        Dictionary<int, string> A_MGB = new Dictionary<int, string>();
+        Dictionary<int, string> A_MGWL = new Dictionary<int, string>();
 
         protected override void OnCreate()
         {
