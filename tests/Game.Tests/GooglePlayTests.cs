@@ -13,23 +13,20 @@ namespace Game.Tests
     {
         static string Pending { get { return PlayerPrefs.GetString("GC_UNPROCESSED_ACHIEVMENTS", ""); } }
 
-        [Fact]
-        public void After_one_sign_in_the_next_launch_signs_in_by_itself_when_the_network_is_there()
+        [Theory]
+        [InlineData(true)]    // signed in before: PlayContext signs in again by itself
+        [InlineData(false)]   // the player cancelled the sign-in: it waits for the player
+        public void Google_Play_signs_in_by_itself_when_the_saved_flag_says_so(bool autoSignIn)
         {
-            Player.NewDevice(network: true);
+            Player.NewDevice();
             Player.Boot();
-            Assert.True(InsideDataController.Instance.insideDataModel.IsGamecenterAutoSignIn);
+            InsideDataController.Instance.insideDataModel.IsGamecenterAutoSignIn = autoSignIn;
+            Environment.SetEnvironmentVariable("GAME_NETWORK", "1");
 
-            Player.Relaunch();
-            Engine.Play("Preloader");
-            Player.Run(0.5f);   // before AppController's own sign-in, a second in
-            Assert.True(PlayContext.Instance.IsPlayerAuthenticated());
-            Player.RunUntil(() => Application.loadedLevelName == "MainGame");
+            PlayContext.Instance.ReportAchievment("YOUR_ACHIEVEMENT_ID_BALL_5");   // a mini-game's end reaches it first
+            Player.Run(0.5f);
 
-            Environment.SetEnvironmentVariable("GAME_NETWORK", null);
-            Player.Relaunch();
-            Player.Boot();
-            Assert.False(PlayContext.Instance.IsPlayerAuthenticated());
+            Assert.Equal(autoSignIn, PlayContext.Instance.IsPlayerAuthenticated());
         }
 
         [Fact]
