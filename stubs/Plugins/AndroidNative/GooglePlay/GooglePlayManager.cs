@@ -93,6 +93,7 @@ public class GooglePlayManager : AndroidNativeSingleton<GooglePlayManager>
     public void SendGiftRequest(GPGameRequestType type, int requestLifetimeDays, Texture2D icon, string description, string playload)
     {
         int code = IsConnected ? GooglePlayResult.STATUS_OK : GooglePlayResult.STATUS_NOT_CONNECTED;
+        Debug.Log("GooglePlayManager :: gift request " + type + " for " + requestLifetimeDays + " days: " + description + (IsConnected ? ", sent" : ", not signed in"));
         Raise(() => ActionSendGiftResultReceived, new GooglePlayGiftRequestResult(code));
     }
 
