@@ -35,6 +35,11 @@ public static class Touches
             Console.WriteLine("[touch] no active object " + words[1]);
             return;
         }
+        if (named && target.GetComponent<Collider>() is Collider collider && !collider.enabled && words[0] != "look")
+        {
+            Console.WriteLine("[touch] " + words[1] + " takes no touch: its collider is off");
+            return;
+        }
         switch (words[0])
         {
             case "tap": Tap(target); break;
