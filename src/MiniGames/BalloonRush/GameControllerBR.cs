@@ -122,6 +122,7 @@ namespace MiniGames.BalloonRush
 			}
 			LevelSceneManager.OnGameStart();
 			resumeCount = 0;
+			BestLevelScore = 0;
 			return true;
 		}
 
