@@ -20,9 +20,11 @@ public static class Touches
         new Thread(() => { string line; while ((line = Console.ReadLine()) != null) lines.Add(line); }) { IsBackground = true }.Start();
     }
 
-    /// <summary>Between two frames: the next step of a gesture under way, else the next line once a wait is over.</summary>
+    /// <summary>Between two frames: a held object's OnMouseDrag; the next step of a gesture under way, else the next
+    /// line once a wait is over.</summary>
     public static void Next()
     {
+        if (held != null && held.activeInHierarchy) Under(held, () => held.SendMessage("OnMouseDrag", SendMessageOptions.DontRequireReceiver));
         if (gesture.Count > 0) { gesture.Dequeue()(); return; }
         if (Time.unscaledTime < waitUntil || !lines.TryTake(out string line)) return;
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
