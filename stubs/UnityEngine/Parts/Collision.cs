@@ -1,4 +1,5 @@
-// Stand-in for Unity's Collision: the other object and the contact points; no physics runs, so none is made here.
+// Stand-in for Unity's Collision: the other object and the contact points; no physics runs, so only a contact that
+// a test delivers (Engine.Collide) makes one.
 namespace UnityEngine
 {
     public class Collision
