@@ -65,7 +65,7 @@ namespace MiniGames.WheelLauncher
     }
 
 		/// <summary>
-		/// Starting a new game clears any stop that was put off in the previous one.
+		/// Starting a new game clears any stop that was put off in the previous one, and its best distance.
 		/// </summary>
 		public override bool StartGame(float delay)
 		{
@@ -73,6 +73,7 @@ namespace MiniGames.WheelLauncher
         return false;
 			TimerController.Launch( GameTime );
 			IsToStop = false;
+			BestLevelScore = 0;
       return true;
 		}
 

@@ -37,7 +37,7 @@ namespace MiniGames.WheelLauncher {
 		}
 
 		///<summary>Бонус подобран</summary>
-		public void PlayOnBonus( AwardEnum b) {
+		public override void PlayOnBonus( AwardEnum b) {
 			// Award types other than these four play nothing.
 			switch (b) {
 				case AwardEnum.COOKIE:

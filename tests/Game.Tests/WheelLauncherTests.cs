@@ -1,0 +1,141 @@
+// Wheel Launcher (MiniGame_WheelLauncher) played through the start's table: the wheel button's taps and holds spin,
+// the doll's flight is followed through the code and its contacts (the launch trigger, bonuses, the popcorn marker,
+// the floor) are delivered as the physics step would.
+using MiniGames;
+using MiniGames.WheelLauncher;
+using MiniGames.WheelLauncher.Map;
+using UnityEngine;
+using Xunit;
+using Zendanor.Data.Proxy;
+
+namespace Game.Tests
+{
+    public class WheelLauncherTests
+    {
+        static DollLauncher Doll { get { return Object.FindObjectOfType<DollLauncher>(); } }
+
+        static bool Shown(string popup) { return GameObject.Find("GUIMiniGame/Popups/" + popup) != null; }
+
+        static float Best { get { return PlayerPrefs.GetFloat("MINIGAME_BEST_SCORE_WheelLaunch", 0); } }
+
+        static void Enter()
+        {
+            Player.NewDevice();
+            Engine.Play("MiniGame_WheelLauncher");
+            Player.RunUntil(() => Doll.CurrentState == LaunchState.READY && Object.FindObjectOfType<TimerController>().IsActive, 5f);
+        }
+
+        /// <summary>Taps on the wheel button (OnMouseDown), then a hold of some frames (OnMouseDrag on each), as the start's
+        /// tap and hold deliver them.</summary>
+        static void Spin(int taps, int holdFrames = 0)
+        {
+            var button = GameObject.Find("WheelButton");
+            for (int i = 0; i < taps; i++) button.SendMessage("OnMouseDown");
+            for (int i = 0; i < holdFrames; i++) { button.SendMessage("OnMouseDrag"); Engine.Step(1f / 30f); }
+        }
+
+        static void Launch() { Engine.Trigger(Doll.gameObject, GameObject.Find("Wheel/LaunchTrigger")); }
+
+        /// <summary>The flight ends at the popcorn marker (its tween goes to the predicted touchdown): the doll meets it, then the floor.</summary>
+        static float Land()
+        {
+            var popcorn = GameObject.Find("PopCorn");
+            Player.Run(16f);
+            Doll.transform.position = popcorn.transform.position;
+            Engine.Trigger(Doll.gameObject, popcorn);
+            Engine.Trigger(Doll.gameObject, GameObject.Find("Floor"));
+            return popcorn.transform.position.x * 1.2f;
+        }
+
+        [Fact]
+        public void A_spin_launches_the_doll_past_a_bonus_and_its_landing_scores_the_distance()
+        {
+            Enter();
+            Spin(3);
+            Assert.Equal(LaunchState.SPINNING, Doll.CurrentState);
+            Launch();
+            Assert.True(Doll.rigidbody.velocity.x > 0 && Doll.rigidbody.velocity.y > 0);
+
+            Player.RunUntil(() => GameObject.Find(Constants.POOL_BONUS + "001") != null, 3f);
+            var bonus = GameObject.Find(Constants.POOL_BONUS + "001").GetComponent<MapBonusWL>();
+            int cookies = ProxyData.Instance.GetCookies(), gems = ProxyData.Instance.GetCrystals();
+            AwardEnum kind = bonus.BonusType;
+            Engine.Trigger(Doll.gameObject, bonus.gameObject);
+            Assert.False(bonus.gameObject.activeSelf);
+            Assert.Equal(cookies + (kind == AwardEnum.COOKIE ? 1 : 0), ProxyData.Instance.GetCookies());
+            Assert.Equal(gems + (kind == AwardEnum.GEM ? 1 : 0), ProxyData.Instance.GetCrystals());
+
+            float distance = Land();
+            Assert.Equal(LaunchState.LANDED, Doll.CurrentState);
+            Player.RunUntil(() => Doll.CurrentState == LaunchState.READY, 10f);
+            Player.RunUntil(() => Shown("PopupGameOver"), 200f);
+            Assert.Equal(distance, Best, 2);
+        }
+
+        [Fact]
+        public void A_landing_past_a_score_target_brings_its_award_with_its_sound()
+        {
+            Enter();
+            Spin(1);
+            Launch();
+            int cookies = ProxyData.Instance.GetCookies();
+            Assert.True(Land() > 10f);
+            Player.Run(2f);
+
+            Assert.True(ProxyData.Instance.GetCookies() > cookies);
+            Assert.Contains(GameObject.Find("GameController/MG4MusicManager").GetComponents<AudioSource>(), s => s.isPlaying && s.clip.name == "bonusCake");
+        }
+
+        [Theory]
+        [InlineData(1, 0, 0.2f)]
+        [InlineData(10, 0, 2f)]
+        [InlineData(10, 100, 3f)]
+        public void Taps_and_a_hold_add_up_the_spin_and_the_launch_impulse_grows_with_it_from_a_floor(int taps, int holdFrames, float spin)
+        {
+            Enter();
+            Spin(taps, holdFrames);
+            Assert.Equal(spin, Object.FindObjectOfType<WheelScript>().SpinSpeed, 3);
+
+            Launch();
+            Vector3 direction = Doll.rigidbody.velocity / Mathf.Max(spin * 1.6f, 2f);
+            Assert.InRange(direction.x, 1.9f / 1.4f, 3f / 1.4f);
+            Assert.InRange(direction.y, 2.9f / 1.9f, 3.5f / 1.9f);
+        }
+
+        [Fact]
+        public void The_clock_running_out_in_flight_ends_the_game_once_the_doll_has_landed()
+        {
+            Enter();
+            Spin(1);
+            Launch();
+            Player.Run(185f);
+            Assert.False(Object.FindObjectOfType<TimerController>().IsActive);
+            Assert.False(Shown("PopupGameOver"));
+
+            Land();
+            Player.RunUntil(() => Shown("PopupGameOver"), 5f);
+            Assert.NotEqual(LaunchState.READY, Doll.CurrentState);
+        }
+
+        [Fact]
+        public void A_replayed_round_scores_its_own_distance()
+        {
+            Enter();
+            Spin(1);
+            Launch();
+            Land();
+            Player.RunUntil(() => Shown("PopupGameOver"), 200f);
+            var log = new System.IO.StringWriter();
+            var console = System.Console.Out;
+            System.Console.SetOut(log);
+            try
+            {
+                GameObject.Find("GUIMiniGame/Popups/PopupGameOver/BtnReplay").GetComponent<tk2dUIItem>().SimulateClick();
+                Player.RunUntil(() => Object.FindObjectOfType<TimerController>().IsActive, 5f);
+                Player.RunUntil(() => Shown("PopupGameOver"), 200f);
+            }
+            finally { System.Console.SetOut(console); }
+            Assert.Contains("OnEvent score / " + MiniGameEnumUtils.FullName(MiniGameEnum.WheelLaunch) + " / 0 /", log.ToString());
+        }
+    }
+}
