@@ -125,6 +125,7 @@ public class MainGUIController : MonoBehaviour, IObserverGeneric<GameStatisticDa
 
 	private void BtnOpenTask()
 	{
+		GameTaskController.ShowPopupSmart<TaskPopupController>();
 	}
 	
 	public void BtnOpenGameCenter()

@@ -7,6 +7,7 @@
  * Tutorial hooks let a scripted flow force level-ups or grant exactly the missing experience.
  */
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 using JsonFx.Json;
 using Zendanor.Constants;
@@ -139,6 +140,8 @@ namespace Zendanor
 
 		void ShowLevelUpPopup(int level, bool isShowShare)
 		{
+			PlayerLevelInfo levelInfo = _levelsAndExpInfo.levelsInfo[level - 1];
+			GameTaskController.Instance.ShowLevelUpPopup(new ArrayList { level, levelInfo.cookieCountAward, levelInfo.crystalCountAward, GetUnlockObjectFromLevel(level) });
 		}
 
 		void AddLevelToWait()
