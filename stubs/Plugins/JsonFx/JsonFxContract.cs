@@ -19,6 +19,7 @@ namespace JsonFx.Json
             ObjectCreationHandling = ObjectCreationHandling.Replace,
             DateParseHandling = DateParseHandling.None,
             DateTimeZoneHandling = DateTimeZoneHandling.RoundtripKind,
+            Converters = { new JsonFxUntyped() },
         };
 
         protected override List<MemberInfo> GetSerializableMembers(Type objectType)
