@@ -4,7 +4,8 @@
  * screens show for the active doll. Init does nothing below a configured player level; above it,
  * it either builds fresh series or repairs stored ones, then subscribes to player and seller data
  * and registers for level-ups. Gameplay events arrive through OnTaskEvent, which passes them to
- * the visible series and then refreshes badges, map dolls and the current scene's task UI. Two
+ * the visible series and to the standalone tasks (a done one waits in the stored list until the
+ * map awards it) and then refreshes badges, map dolls and the current scene's task UI. Two
  * coroutines drive time: one regenerates all series at 01:00 local time on the next day, and the
  * other ends the daily missions pack after a configured number of seconds. A task lives in three
  * places at once (the in-memory list, its key set and the stored info lists), and the paired add
@@ -264,6 +265,7 @@ namespace Zendanor
                 CheckGenerateTasksSeriesTime();
                 if (!_isInitialized)
                 {
+                    InitTaskActiveList();
                     if (_isFirstInt == true)
                     {
                         _isFirstInt = false;
@@ -282,6 +284,9 @@ namespace Zendanor
                     MonoSingleton<PlayerLevelManager>.Instance.AddClient(this);
                     _isInitialized = true;
                 }
+                // The daily pack, and the standalone tasks done in another scene, come to the map.
+                CheckDailyMissionsTime();
+                ApplyTaskWhichWaitDone();
             }
         }
 
@@ -333,10 +338,18 @@ namespace Zendanor
                 }
             }
 
+            // A standalone task that the event completes waits for the map, where its award is given.
+            foreach (GameTask standalone in TaskActiveList)
+            {
+                if (standalone.DailyState < (int)DailyTaskState.DAILY_COMPLETE && !MonoSingleton<InsideDataController>.Instance.insideDataModel.GetListTaskInfoWaitComplete().Contains(standalone.TaskInfo) && standalone.Check(key, param))
+                    MarkTaskAsWaitComplete(standalone);
+            }
+
             // Runs for every event, whether or not a series was visible, but only in the MainGame
             // scene. Dolls on the map move only when a task was actually completed.
             if (Application.loadedLevelName == "MainGame")
             {
+                ApplyTaskWhichWaitDone();
                 if(task != null)
                     MainGameFacade.Instance.MapDollsController.MoveDollsOnMap();
 
@@ -1085,8 +1098,29 @@ namespace Zendanor
             }
         }
 
+        /// <summary>
+        /// Past the pack's end the standalone tasks are topped up and a new pack is chosen; before it the
+        /// stored pack is taken up again. The daily plate shows the same slots.
+        /// </summary>
         private void CheckDailyMissionsTime()
         {    
+            if (MonoSingleton<InsideDataController>.Instance.insideDataModel.GetDataEndDailyMissions() <= DateTime.UtcNow)
+            {
+                CheckActiveTasksPuzzleElement(true);
+                CheckActiveTasksMGP();
+                CheckActiveTasksMGBR();
+                CheckActiveTasksMGWL();
+                CheckActiveTasksMGPR();
+                CheckActiveTasksMGB();
+                CheckActiveTaskBuyGarment();
+                ExecuteNewDailyMissionsPack();
+            }
+            else
+            {
+                FindAndRememberDailyTaskToSession();
+                ResumeDailyMissionsPack();
+            }
+            FindAndRememberSeriesTaskToSession();
         }
 
         /// <summary>
