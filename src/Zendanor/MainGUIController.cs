@@ -241,6 +241,7 @@ public class MainGUIController : MonoBehaviour, IObserverGeneric<GameStatisticDa
 
 	public void OpenShop()
 	{
+		MainGameFacade.Instance.ShopController.OpenShop();
 	}
 
 	/// <summary>

@@ -11,8 +11,6 @@ public static partial class SceneTable
 
     static void TaskPrefabs()
     {
-        Prefab(PopUps + "prf_TriggerPopup", () => Obj("prf_TriggerPopup", typeof(TriggerPopupController)));
-
         Prefab(PopUps + "prf_PopupTaskAward", () =>
         {
             var popup = Obj("prf_PopupTaskAward", typeof(PopupTaskAwardController));
