@@ -1099,13 +1099,15 @@ namespace Zendanor
         }
 
         /// <summary>
-        /// Past the pack's end the standalone tasks are topped up and a new pack is chosen; before it the
-        /// stored pack is taken up again. The daily plate shows the same slots.
+        /// Past the pack's end the slots' tasks are cleared, the standalone tasks topped up and a new pack
+        /// chosen; before it the stored pack is taken up again. The daily plate shows the same slots.
         /// </summary>
         private void CheckDailyMissionsTime()
         {    
+            FindAndRememberSeriesTaskToSession();
             if (MonoSingleton<InsideDataController>.Instance.insideDataModel.GetDataEndDailyMissions() <= DateTime.UtcNow)
             {
+                ClearSeriesTasks();
                 CheckActiveTasksPuzzleElement(true);
                 CheckActiveTasksMGP();
                 CheckActiveTasksMGBR();
@@ -1114,13 +1116,13 @@ namespace Zendanor
                 CheckActiveTasksMGB();
                 CheckActiveTaskBuyGarment();
                 ExecuteNewDailyMissionsPack();
+                FindAndRememberSeriesTaskToSession();
             }
             else
             {
                 FindAndRememberDailyTaskToSession();
                 ResumeDailyMissionsPack();
             }
-            FindAndRememberSeriesTaskToSession();
         }
 
         /// <summary>
@@ -1537,11 +1539,11 @@ namespace Zendanor
             // Предварительно перемешиваем задачСерии между собой (2-5)
             System.Random rnd = new System.Random();
 
-            int n = 5 - 1;
+            int n = 5;
             while (n > 2)
             {
                 --n;
-                int k = rnd.Next(2, n);
+                int k = rnd.Next(2, n + 1);
                 GameTask t = listTask[k];
                 listTask[k] = listTask[n];
                 listTask[n] = t;
@@ -1672,9 +1674,9 @@ namespace Zendanor
         /// <summary>
         /// Gathers the element ids already used by puzzle-element tasks in stored active and
         /// completed series; Find takes only the first such task in each series. It returns a task
-        /// for the first element of any active puzzle that is neither in the placed list read for
-        /// puzzle id 2 nor already used, with an award of three times the decor price. It returns
-        /// null when none qualifies.
+        /// for the first element of any active puzzle that is neither placed in its puzzle nor
+        /// already used, with an award of three times the decor price. It returns null when none
+        /// qualifies.
         /// </summary>
         private GameTask CreateTaskPuzzleElementForSeries(int dollId)
         {
@@ -1703,7 +1705,7 @@ namespace Zendanor
                 List<int> idDecorsActive = MonoSingleton<PlayerDataController>.Instance.playerDataModel.GetIdDecorFromPuzzle(puzzle.Id);
                 foreach (PuzzleElement element in puzzle.Elements)
                 {
-                    if (!idDecors.Contains(element.id) && !idDecorsSeries.Contains(element.id))
+                    if (!idDecorsActive.Contains(element.id) && !idDecorsSeries.Contains(element.id))
                     {
                         int award = MonoSingleton<ShopDataController>.Instance.GetShopItemFromObject(element.decorSource.name).price * 3;
                         task = CreateTask(GameTaskType.None, GameTaskKeys.BUILD_PUZZLE_ELEMENT,

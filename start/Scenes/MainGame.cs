@@ -84,7 +84,9 @@ public static partial class SceneTable
         var drag = Obj("DragObject", typeof(BoxCollider), typeof(DragObject));
         drag.GetComponent<BoxCollider>().size = new Vector3(10f, 10f, 10f);
         var main = Obj("MainGameController", typeof(MainGameController));
-        Set(main.GetComponent<MainGameController>(), ("_musicManager", Music<MusicManagerMap>(main)));
+        var music = Music<MusicManagerMap>(main);
+        Field(typeof(MusicManagerMap), "pop").SetValue(music, new[] { (AudioClip)Blank(typeof(AudioClip), "pop", main) });   // the clouds' pop
+        Set(main.GetComponent<MainGameController>(), ("_musicManager", music));
         Obj("Background", typeof(BackGround), typeof(Parallax));
 
         MainGUI(build.GetComponent<BuildModeController>());
@@ -208,7 +210,7 @@ public static partial class SceneTable
             ("ButtonSettings", gui.transform.Find("BtnSettings").gameObject), ("TasksGroup", tasks),
             ("BtnOpenTask", openTask), ("BtnOpenShop", openShop), ("BtnOpenDailyTask", openDaily), ("BtnGameCenter", gameCenter),
             ("DollChooser", DollChooser(gui)), ("dollLoader", loader.GetComponent<CharacterPrefabLoader>()),
-            ("cloudTasksController", Clouds(tasks)));
+            ("cloudTasksController", Clouds(tasks)), ("chestPrizePopup", ChestPrize(gui)));
     }
 
     /// <summary>The build shop: it slides in from the right; its plates (prf_ShopItem) are made from the active puzzles.</summary>

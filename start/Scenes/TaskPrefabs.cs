@@ -1,5 +1,6 @@
-// The popups of the tasks, awards and levels (PopUpFactory loads them from Prefabs/GUI/PopUp/) and the task row
-// that the task lists instantiate: the game's components on named objects, as the prefabs hold them.
+// The popups of the tasks, awards and levels (PopUpFactory loads them from Prefabs/GUI/PopUp/), the task row that
+// the task lists instantiate and the series' chest prize that the map's main GUI holds: the game's components on
+// named objects, as the prefabs and the scene hold them.
 using UnityEngine;
 using Zendanor;
 using Zendanor.Award;
@@ -85,11 +86,46 @@ public static partial class SceneTable
         });
     }
 
-    /// <summary>A button of the game's GUIButtonViewHolder; a click on its label calls its OnClickMy.</summary>
+    /// <summary>The series' chest prize in the main GUI: the key flies out of the clouds' chest, three chests
+    /// (clones of the inactive Chest, each tapped by its tk2dUIItem) land, and the award waits for a tap on its area.</summary>
+    static ChestPrizePopup ChestPrize(GameObject gui)
+    {
+        var popup = Child(gui, "ChestPrizePopup", typeof(ChestPrizePopup));
+        var c = popup.GetComponent<ChestPrizePopup>();
+        var chest = Child(popup, "Chest", typeof(BoxCollider), typeof(tk2dUIItem), typeof(ChestPrizePopupItem));
+        chest.layer = LayerMask.NameToLayer("GUI");
+        Child(Child(chest, "Animator", typeof(AnimationChestController)), "Model", typeof(Animator));
+        chest.SetActive(false);
+        var award = Child(popup, "Award");
+        Child(award, "AwardIcon", typeof(AwardIconHolder));
+        var tapArea = Button(award, "AreaTapToGetAward", c, "OnGetAwardClick").gameObject;
+        var shading = Child(popup, "Shading", typeof(tk2dSprite));
+        foreach (var hidden in new[] { award, tapArea, shading }) hidden.SetActive(false);   // until a chest is won
+        Set(c, ("shading", shading), ("_chestPrf", chest), ("_awardGO", award), ("_areaTapToGetAward", tapArea),
+            ("chestFlightTrace", Points(popup, "ChestTrace", new Vector3(0f, 280f, 0f), new Vector3(-100f, 150f, 0f), new Vector3(0f, 0f, 0f))),
+            ("awardFlightTrace", Points(popup, "AwardTrace", new Vector3(0f, -90f, 0f), new Vector3(0f, 40f, 0f), new Vector3(0f, 100f, 0f))),
+            ("awardFlightOutPosition", Points(popup, "AwardOut", new Vector3(-300f, 330f, 0f), new Vector3(-150f, 330f, 0f), new Vector3(0f, 330f, 0f))));
+        return c;
+    }
+
+    static Transform[] Points(GameObject parent, string name, params Vector3[] at)
+    {
+        var points = new Transform[at.Length];
+        for (int i = 0; i < at.Length; i++)
+        {
+            points[i] = Child(parent, name + (i + 1)).transform;
+            points[i].localPosition = at[i];
+        }
+        return points;
+    }
+
+    /// <summary>A button of the game's GUIButtonViewHolder, with its label: a click calls its OnClickMy.</summary>
     static GameObject OkButton(GameObject parent, string name)
     {
-        var button = Child(parent, name, typeof(GUIButtonViewHolder));
-        Button(button, "Label", button.GetComponent<GUIButtonViewHolder>(), "OnClickMy").gameObject.AddComponent<tk2dTextMesh>();
+        var button = Button(parent, name, parent.transform, "OnClickMy").gameObject;
+        button.GetComponent<tk2dUIItem>().sendMessageTarget = button;
+        button.AddComponent<GUIButtonViewHolder>();
+        Child(button, "Label", typeof(tk2dTextMesh));
         return button;
     }
 

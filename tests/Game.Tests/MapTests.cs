@@ -150,7 +150,7 @@ namespace Game.Tests
             string dir = EnterMap();
             BuildFromShop(0);
             Map.GuiMainController.SendMessage("BtnBuild");
-            Player.Run(0.5f);
+            Player.Run(2f);   // the level-up popup has granted its rewards
             int cookies = PlayerModel.GetCookies();
 
             Object.FindObjectOfType<MapBonusController>().SendMessage("OnTapEvent", new InputData());
