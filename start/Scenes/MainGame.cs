@@ -87,7 +87,9 @@ public static partial class SceneTable
         var drag = Obj("DragObject", typeof(BoxCollider), typeof(DragObject));
         drag.GetComponent<BoxCollider>().size = new Vector3(10f, 10f, 10f);
         var main = Obj("MainGameController", typeof(MainGameController));
-        Set(main.GetComponent<MainGameController>(), ("_musicManager", Music<MusicManagerMap>(main)));
+        var music = Music<MusicManagerMap>(main);
+        Field(typeof(MusicManagerMap), "pop").SetValue(music, new[] { (AudioClip)Blank(typeof(AudioClip), "pop", main) });   // the clouds' pop
+        Set(main.GetComponent<MainGameController>(), ("_musicManager", music));
         Obj("Background", typeof(BackGround), typeof(Parallax));
 
         MapMainGUI(build.GetComponent<BuildModeController>());
@@ -211,7 +213,7 @@ public static partial class SceneTable
             ("ButtonSettings", gui.transform.Find("BtnSettings").gameObject), ("TasksGroup", tasks),
             ("BtnOpenTask", openTask), ("BtnOpenShop", openShop), ("BtnOpenDailyTask", openDaily), ("BtnGameCenter", gameCenter),
             ("DollChooser", MapDollChooser(gui)), ("dollLoader", loader.GetComponent<CharacterPrefabLoader>()),
-            ("cloudTasksController", MapClouds(tasks)));
+            ("cloudTasksController", MapClouds(tasks)), ("chestPrizePopup", ChestPrize(gui)));
     }
 
     /// <summary>The build shop: it slides in from the right; its plates (prf_ShopItem) are made from the active puzzles.</summary>
