@@ -113,7 +113,7 @@ namespace MiniGames.PetRescue.Box
                 // During the preview every row is visible and the cells are locked. Visible height
                 // and movement are restored after the scroll.
                 var model = new BoxAreaModel(boxColumns, HeightGameFieldInBoxes, 999/*not limiting*/, true);
-                SetModel(model);
+                SetModel(model, true);
                 HighlightAnimation(false);
                 // The scroll target is the cell at 96% of the first column. For example, 20 rows
                 // gives index int(19.2) = 19, the top cell.
@@ -130,7 +130,7 @@ namespace MiniGames.PetRescue.Box
             else
             {
                 var model = new BoxAreaModel(boxColumns, HeightGameFieldInBoxes, HeightMaxInBoxes, false);
-                SetModel(model);
+                SetModel(model, true);
                 isPaused = false;
                 clickEnabled = true;
                 yield return 0;
