@@ -25,7 +25,7 @@ namespace MiniGames.PetRescue.UI
       // that colour, then records the colour and count as the event label.
       System.Action<bool> callback = ( result ) => {
         if( result ) {
-          BalloonsController.ChangeBaloonCount( ( ColorEnum )itemModel.Type, itemModel.count );
+          BalloonsController.StartCoroutine( BalloonsController.ChangeBaloonCount( ( ColorEnum )itemModel.Type, itemModel.count ) );
           MonoSingleton<StatisticsManager>.Instance.OnEvent( "buy_in_shop", GameObject.FindObjectOfType<AbstractGameController>().GetGameName(), (ColorEnum)itemModel.Type + " " + itemModel.count, 0 );
         }
       };
