@@ -151,6 +151,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void A_tap_on_a_used_up_balloon_offers_an_ad_and_the_watched_ad_gives_five()
+        {
+            Player.NewDevice(network: true);
+            Player.Boot();
+            PlayerPrefs.SetInt("BALLOONS_YELLOW_COUNT", 0);
+            Loader.LoadScene("MiniGame_RescuePet");
+            Player.RunUntil(() => Board() != null && Find<TimerController>().IsActive, 10f);
+            Tap("GUIMiniGame/BalloonsPanel/BalloonYellow");
+            Tap("GUIMiniGame/Popups/PopupWatch/BtnWatch");
+            Player.Run(1f);
+            Tap("GUIMiniGame/Popups/PopupWatch/BtnWatch");
+            Player.Run(2f);
+
+            Assert.Equal(5, Balloons(ColorEnum.YELLOW));
+            Assert.Equal(5, PlayerPrefs.GetInt("BALLOONS_YELLOW_COUNT"));
+        }
+
+        [Fact]
         public void Balloons_bought_in_the_shop_for_gems_are_added()
         {
             Enter();
