@@ -172,7 +172,6 @@ namespace Game.Tests
         public void Balloons_bought_in_the_shop_for_gems_are_added()
         {
             Enter();
-            Data.AddCrystal(5);
             int gems = Data.GetCrystals();
             Find<GameControllerPR>().OnShop();
             Tap("GUIMiniGame/Popups/PopupBalloonShop/ItemGREEN/BtnBuyGREEN");
