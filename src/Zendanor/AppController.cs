@@ -247,6 +247,7 @@ namespace Zendanor
             MonoSingleton<PlayerLevelManager>.Instance.Init();
             MonoSingleton<MusicSettings>.Instance.Init(); 
             MonoSingleton<VersionController>.Instance.CheckNewVersion();
+            MonoSingleton<InsideDataController>.Instance.TutorialController.Init();
 
             yield return 0;
             // Final step: the first PreloaderController in the scene loads the next level.

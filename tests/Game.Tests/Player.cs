@@ -10,12 +10,14 @@ namespace Game.Tests
 {
     public static class Player
     {
-        /// <summary>A new data folder and a fresh engine: the first run of the game on a device.</summary>
-        public static string NewDevice(bool network = false)
+        /// <summary>A new data folder and a fresh engine: the first run of the game on a device, whose save says the
+        /// tutorial is over unless the tutorial is asked for.</summary>
+        public static string NewDevice(bool network = false, bool tutorial = false)
         {
             Engine.Reset();   // the last game ends on its own device
             string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
+            if (!tutorial) File.WriteAllText(Path.Combine(dir, "Zendanor.Data.TutorialData.txt"), "{\"currentTPNumber\":-1,\"countCompletedTPNum\":4,\"isFinished\":true}");
             Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
             Environment.SetEnvironmentVariable("GAME_NETWORK", network ? "1" : null);
             Relaunch();
