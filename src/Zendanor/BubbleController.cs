@@ -288,13 +288,13 @@ namespace Zendanor {
 
 
         /// <summary>
-        /// Ignored until the doll has arrived at the top. The bubble parts are hidden at once, but
-        /// the state stays non-NONE through the 0.5 s slide down, so Show calls made during that
-        /// slide are refused.
+        /// Ignored until the doll has arrived at the top; on a bubble already closed the callback runs
+        /// at once. The bubble parts are hidden at once, but the state stays non-NONE through the
+        /// 0.5 s slide down, so Show calls made during that slide are refused.
         /// </summary>
         public void Close(System.Action callBack = null)
         {
-            if (!_isDollTop) { return; }
+            if (!_isDollTop) { if (_currentState == BubbleState.NONE && callBack != null) callBack(); return; }
 
             StopAllCoroutines();
 

@@ -34,7 +34,7 @@ namespace Zendanor
 		
 		private void GetLevel2()
 		{			
-			PlayerLevelManager.Instance.Invoke ("ShowTutorialPopupLevel2", 0.0f);
+			PlayerLevelManager.Instance.Invoke ("TutorialShowTutorialPopupLevel2", 0.0f);
 		}
 		
 		private void WaitTapToLevelUpPopup()

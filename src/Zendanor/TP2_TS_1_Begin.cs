@@ -28,7 +28,7 @@ namespace Zendanor
 			
 			DollSeller.Instance.StopAllCoroutines();
 			DollSeller.Instance.Invoke("CheckSellerState", 0.0f);
-			DollSeller.Instance.Invoke("DisableCheckDollSeller", 0.5f);
+			this.Invoke("DisableCheckDollSeller", 0.5f);
 
 			// At 0.75 s, after the seller calls scheduled for 0 s and 0.5 s, DelayPrepare switches
 			// the state to isWaitSetResourcesForBuy.

@@ -49,8 +49,8 @@ namespace Zendanor
         [SerializeField]
         private TutorialPart _currentTP;
         /// <summary>
-        /// Index of the next part to start. SetInfo sets it from the completed-part count, so right
-        /// after loading the two numbers are equal.
+        /// Index of the next part to start. SetInfo sets it one past the completed-part count, the
+        /// part after the one it makes current.
         /// </summary>
         private int _numberNextTP;
         #endregion // TutorialParts
@@ -171,8 +171,8 @@ namespace Zendanor
                         _tutorialParts.Length > 0 &&
                         _numberNextTP < _tutorialParts.Length)
                     {
-                        // The guard tests _numberNextTP but indexes with the completed count;
-                        // SetInfo makes them equal unless that count is negative.
+                        // The guard tests _numberNextTP but indexes with the completed count, one
+                        // below it after SetInfo unless that count is negative.
                         _tutorialParts[GetCountComletedTP()].PrepareStep();
                     }//end if(_tutorialParts != null && _tutorialParts.Length > 0 && _numberNextTP < _tutorialParts.Length)
 
@@ -181,7 +181,7 @@ namespace Zendanor
 
         /// <summary>
         /// Example: data with currentTPNumber 1 and countCompletedTPNum 1 gives _currentTP =
-        /// parts[1] and _numberNextTP = 1. A currentTPNumber of -1, written when the tutorial ends,
+        /// parts[1] and _numberNextTP = 2. A currentTPNumber of -1, written when the tutorial ends,
         /// leaves _currentTP unchanged.
         /// </summary>
         private void SetInfo()
@@ -195,7 +195,7 @@ namespace Zendanor
             //set number next tutorial
             if (GetCountComletedTP() >= 0)
             {
-                _numberNextTP = GetCountComletedTP();
+                _numberNextTP = GetCountComletedTP() + 1;
             }//end if (GetCountComletedTP() >= 0)
 
             _isFinishedTutorial = _tutorialData.isFinished;

@@ -1,8 +1,8 @@
 // The tutorial: its four parts (TP1..TP4) under the TutorialController of the Preloader's persistent root, each a
 // TutorialPart with its prepare step and its steps, one component a step. Of the sets of steps that the source holds
-// for a part, each part takes the one whose every step waits for the state that the one before it leads to:
-// TP1 the mini-game of doll 2 (Pancakes), TP2 the tasks' button and list, TP3 a task's award, a level-up and
-// mini-game 3, TP4 the map's mini-game of doll 2 after the doll's info. The README's "Playing" plays them.
+// for a part, each part takes the one whose every step waits for the state that the one before it leads to, among
+// the states the game raises: TP1 the mini-game of doll 2 (Pancakes), TP2 the tasks' button and list, TP3 the doll
+// shop and a doll's info, TP4 the map's mini-game of doll 2 again. The README's "Playing" plays them.
 using System;
 using UnityEngine;
 using Zendanor;
@@ -17,9 +17,8 @@ public static partial class SceneTable
                 typeof(TP1_2_EnterToMG1_WaitEnterToMainGame), typeof(TP1_3_EnterToMainGame_EndPart)),
             TutorialSteps(controller, "TP2", typeof(TP2_Prepare), typeof(TP2_1_WaitShowBtnTasks),
                 typeof(TP2_2_ShowBtnTasks_WaitTapBtnTasks), typeof(TP2_3_ShowTasksList_WaitTapTask1)),
-            TutorialSteps(controller, "TP3", typeof(TP3_Prepare_), typeof(TP3_TS_1_EnterToMG2_WaitDoneTask),
-                typeof(TP3_TS_2_CompliteTask_WaitClosePopup), typeof(TP3_TS_3_ClosePopup_WaitTapLevelUp),
-                typeof(TP3_TS_4_TapLevelUp_WaitEnterToMG3), typeof(TP3_TS_5_EnterToMG3_End)),
+            TutorialSteps(controller, "TP3", typeof(TP3_Prepare), typeof(TP3_1_EntetToMainGame_WaitEnterToDollShop),
+                typeof(TP3_2_EnterToDollShop_WaitTapDollInfo), typeof(TP3_3_OpenDollInfo_EndPart)),
             TutorialSteps(controller, "TP4", typeof(TP4_Prepare), typeof(TP4_1_ShowDollInfo_WaitEntetToMainGame),
                 typeof(TP4_2_EnterToMainGame_WaitInviteFrends)),
         };
