@@ -8,7 +8,6 @@ using Zendanor.UICommon;
 
 public static partial class SceneTable
 {
-
     static void TaskPrefabs()
     {
         Prefab(PopUps + "prf_PopupTaskAward", () =>
