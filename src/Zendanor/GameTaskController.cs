@@ -1,9 +1,9 @@
 /*
  * Sits in front of the scene's GameTaskManager, which Awake finds; most task calls are passed
  * straight to it. It also batches popups. Each Show call pushes an entry and starts one coroutine.
- * After a short wait, and once no popup is open, the coroutine sorts the batch by kind and by push
- * order, then hands it to PopUpManager with a trigger popup after each entry. The batch always
- * includes a callback that runs the main game's after-popups activity.
+ * After a short wait, and once no popup is open on the map, the coroutine sorts the batch by kind
+ * and by push order, then hands it to PopUpManager with a trigger popup after each entry. The
+ * batch always includes a callback that runs the main game's after-popups activity.
  */
 using UnityEngine;
 using System;
@@ -170,9 +170,10 @@ namespace Zendanor
 
             IsWaitingForLunch = true;
             // The 0.4 second wait lets popups requested in the same moment gather into one sorted
-            // batch; a popup already open (whose GUI state would refuse the batch's) is waited out.
+            // batch; a popup already open (whose GUI state would refuse the batch's) is waited out,
+            // and so is another scene: the batch is the map's.
             yield return new WaitForSeconds(0.4f);
-            while (PopUpManager.Instance.TopPopUpController != null)
+            while (PopUpManager.Instance.TopPopUpController != null || Application.loadedLevelName != "MainGame")
                 yield return null;
 
             if (popupsDelayed == null)

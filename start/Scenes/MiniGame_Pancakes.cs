@@ -50,6 +50,7 @@ public static partial class SceneTable
             }
             var field = Obj("Board");
             var board = Child(field, "BoxArea", typeof(BoxAreaController), typeof(BoxAreaView));
+            Set(board.GetComponent<BoxAreaController>(), ("HeightGameFieldInBoxes", 10));    // every row the view builds is played
             Set(board.GetComponent<BoxAreaView>(), ("IngredientPrefab", Resources.Load<GameObject>("Ingredient")),
                 ("CellSelector", Child(field, "CellSelector", typeof(tk2dSprite))), ("HandTutor", Child(field, "HandTutor", typeof(tk2dSprite))), ("animationTargets", new AnimationHelper {
                 HomeEgg = slot[(int)IngredientEnum.EGG], HomeFlour = slot[(int)IngredientEnum.FLOUR], HomeWater = slot[(int)IngredientEnum.WATER],

@@ -262,7 +262,7 @@ namespace Game.Tests
         public void A_move_in_the_last_column_counts_as_a_move_left()
         {
             // columns of ingredients, bottom row first: the one line to make is the last column's swap of rows 6 and 7,
-            // a line up to the top row; the board's selection is 8 rows high and its columns 10, as the board makes them
+            // a line up to the top row; the board is 10 rows high, as the scene's board makes it
             int[][] kinds = { new[] { 0, 2, 3, 1, 2, 4, 0, 4, 1, 1 }, new[] { 2, 4, 1, 1, 3, 0, 2, 4, 4, 2 }, new[] { 1, 0, 4, 2, 3, 4, 1, 0, 1, 1 } };
             var columns = new List<List<CellModel>>();
             for (int col = 0; col < kinds.Length; col++)
@@ -270,7 +270,7 @@ namespace Game.Tests
                 columns.Add(new List<CellModel>());
                 for (int row = 0; row < kinds[col].Length; row++) columns[col].Add(new BoxModel(kinds[col][row], col, row));
             }
-            var board = new BoxAreaModel(columns, 8, 10);
+            var board = new BoxAreaModel(columns, 10, 10);
 
             Assert.False(board.IsGameOver());
             Assert.Equal(new[] { new Point(2, 6), new Point(2, 7) }, board.FindClue());

@@ -33,9 +33,9 @@ namespace MiniGames.Pancakes.Box
 			Width = CellMatrix.Count;
             HeightVisibleBoxes = visibleMaxHeight;
             Height = CellMatrix[0].Count;
-            // The selection covers every row the line scans reach: the visible rows, which the
-            // view fills up to visibleMaxHeight.
-            selected = new bool[Width, visibleMaxHeight];
+            // The selection covers gameMaxHeight rows, while CellMatrix columns may be shorter or
+            // grow later.
+            selected = new bool[Width, gameMaxHeight];
 		}
 		
 		public static int MAX_INGREDIENT = 5;
