@@ -68,7 +68,7 @@ namespace Game.Tests
             float distance = Land();
             Assert.Equal(LaunchState.LANDED, Doll.CurrentState);
             Player.RunUntil(() => Doll.CurrentState == LaunchState.READY, 10f);
-            Player.RunUntil(() => Shown("PopupGameOver"), 200f);
+            Player.RunUntil(() => Shown("PopupGameOver"), 230f);   // the round's 180 s, and 20 more if the bonus was time
             Assert.Equal(distance, Best, 2);
         }
 
