@@ -23,8 +23,7 @@ namespace Game.Tests
         static string EnterMap()
         {
             string dir = Player.NewDevice();
-            Player.Boot();
-            Player.RunUntil(() => Map.MapController.dollsMapDict.Count > 0 && !Map.CutScenesManager.IsCutScenePlayed, 90f);
+            Player.EnterMap();
             return dir;
         }
 
@@ -276,7 +275,7 @@ namespace Game.Tests
             Assert.Equal(cookies + 10 * crystals, PlayerModel.GetCookies());
             Assert.Equal(0, PlayerModel.GetCrystals());
             Assert.Null(Object.FindObjectOfType<GoodbuyGemsPopupController>());
-            Player.RunUntil(() => Map.MapController.dollsMapDict.Count > 0 && !Map.CutScenesManager.IsCutScenePlayed, 90f);
+            Player.WaitForMap();
         }
 
         /// <summary>The first map entry with its task series done and awarded: nothing of it is left to do.</summary>
@@ -330,8 +329,7 @@ namespace Game.Tests
         public void After_two_chests_and_five_launches_the_map_asks_for_a_rating_and_keeps_the_answer(string answer, int rated)
         {
             Player.NewDevice(network: true);
-            Player.Boot();
-            Player.RunUntil(() => Map.MapController.dollsMapDict.Count > 0 && !Map.CutScenesManager.IsCutScenePlayed, 90f);
+            Player.EnterMap();
             Inside.GetDollMotivationInfo(1).countOpenChests = 2;
             PlayerPrefs.SetInt("LaunchCount", 5);
 

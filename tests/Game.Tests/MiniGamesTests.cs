@@ -25,8 +25,7 @@ namespace Game.Tests
         static void EnterMap()
         {
             Player.NewDevice();
-            Player.Boot();
-            Player.RunUntil(() => MainGameFacade.Instance.MapController.dollsMapDict.Count > 0 && !MainGameFacade.Instance.CutScenesManager.IsCutScenePlayed, 90f);
+            Player.EnterMap();
         }
 
         /// <summary>A tap on the mini-game's building opens its popup; Play there.</summary>
@@ -55,8 +54,6 @@ namespace Game.Tests
         }
 
         static void TapBox(Point p) { Board().GetCell(p.x, p.y).Transform.gameObject.SendMessage("OnMouseDown"); }
-
-        static void Tap(string path) { GameObject.Find(path).GetComponent<tk2dUIItem>().SimulateClick(); }
 
         static bool Shown(string popup) { return GameObject.Find("GUIMiniGame/Popups/" + popup) != null; }
 
@@ -123,7 +120,7 @@ namespace Game.Tests
             Assert.False(Find<TimerController>().IsActive);
 
             Player.Run(5f);
-            Tap("GUIMiniGame/Popups/PopupGameOver/BtnExit");
+            Player.Tap("GUIMiniGame/Popups/PopupGameOver/BtnExit");
             Player.RunUntil(() => Application.loadedLevelName == "MainGame", 5f);
             Player.RunUntil(() => MainGameFacade.Instance.CutScenesManager.IsCutScenePlayed, 5f);
             Player.RunUntil(() => !MainGameFacade.Instance.CutScenesManager.IsCutScenePlayed, 30f);
@@ -191,8 +188,8 @@ namespace Game.Tests
         {
             EnterPancakes();
             int cookies = Data.GetCookies();
-            Tap("BtnShop");
-            Tap("GUIMiniGame/Popups/PopupShopIngredients/ItemEGG/BtnBuyEGG");
+            Player.Tap("BtnShop");
+            Player.Tap("GUIMiniGame/Popups/PopupShopIngredients/ItemEGG/BtnBuyEGG");
 
             Assert.Equal(cookies - 10, Data.GetCookies());
             Assert.Equal(5, ((IngredientPanelModel)typeof(IngredientPanelController).BaseType.GetField("_model", BindingFlags.Instance | BindingFlags.NonPublic)
@@ -203,10 +200,10 @@ namespace Game.Tests
         public void A_watched_ad_adds_ten_pancakes_to_the_tower()
         {
             EnterPancakes(network: true);
-            Tap("BtnBuyPancakes");
-            Tap("GUIMiniGame/Popups/PopupWatch/BtnWatch");
+            Player.Tap("BtnBuyPancakes");
+            Player.Tap("GUIMiniGame/Popups/PopupWatch/BtnWatch");
             Player.Run(1f);
-            Tap("GUIMiniGame/Popups/PopupWatch/BtnWatch");
+            Player.Tap("GUIMiniGame/Popups/PopupWatch/BtnWatch");
             Player.Run(3f);
 
             Assert.Equal(10, Find<PancakesStorage>().CakesHeight);
@@ -305,7 +302,7 @@ namespace Game.Tests
             Assert.Equal("0", GameObject.Find("GUIMiniGame/Popups/PopupGameOver/GemsCount").GetComponent<tk2dTextMesh>().text);
             Assert.Equal(2f, PlayerPrefs.GetFloat("MINIGAME_BEST_SCORE_Pancakes"));
 
-            Tap("GUIMiniGame/Popups/PopupGameOver/BtnReplay");
+            Player.Tap("GUIMiniGame/Popups/PopupGameOver/BtnReplay");
             Player.Run(2f);
             Bake(1);
             RunOutTheClock();
@@ -365,19 +362,19 @@ namespace Game.Tests
             for (int round = 1; round <= 2; round++)
             {
                 RunOutTheClock();
-                Tap("GUIMiniGame/Popups/PopupGameOver/BtnReplay");
+                Player.Tap("GUIMiniGame/Popups/PopupGameOver/BtnReplay");
                 Player.Run(1f);
                 Assert.False(Shown("PopupGameOver"));
             }
             RunOutTheClock();
             Assert.NotNull(GameObject.Find("GUIMiniGame/Popups/PopupGameOver/IconAds"));
 
-            Tap("GUIMiniGame/Popups/PopupGameOver/BtnReplay");
+            Player.Tap("GUIMiniGame/Popups/PopupGameOver/BtnReplay");
             Player.Run(1f);
             Assert.True(Shown("PopupGameOver"));
             Assert.Null(GameObject.Find("GUIMiniGame/Popups/PopupGameOver/IconAds"));
 
-            Tap("GUIMiniGame/Popups/PopupGameOver/BtnReplay");
+            Player.Tap("GUIMiniGame/Popups/PopupGameOver/BtnReplay");
             Player.Run(1f);
             Assert.False(Shown("PopupGameOver"));
             Assert.True(Find<TimerController>().IsActive);
@@ -388,22 +385,22 @@ namespace Game.Tests
         {
             EnterPancakes();
             var timer = Find<TimerController>();
-            Tap("BtnPause");
+            Player.Tap("BtnPause");
             float left = timer.LastTime;
             Player.Run(2f);
             Assert.True(Shown("PopupOnExit"));
             Assert.Equal(left, timer.LastTime);
 
-            Tap("GUIMiniGame/Popups/PopupOnExit/BtnPlay");
+            Player.Tap("GUIMiniGame/Popups/PopupOnExit/BtnPlay");
             Player.Run(1f);
             Assert.True(Shown("PopupCountdown"));
             Assert.InRange(timer.LastTime, left - 0.1f, left);
             Player.Run(2f);
             Assert.InRange(timer.LastTime, left - 1.6f, left - 1.4f);
 
-            Tap("BtnPause");
+            Player.Tap("BtnPause");
             Player.Run(0.5f);
-            Tap("GUIMiniGame/Popups/PopupOnExit/BtnExit");
+            Player.Tap("GUIMiniGame/Popups/PopupOnExit/BtnExit");
             Player.RunUntil(() => Application.loadedLevelName == "MainGame", 5f);
         }
 
@@ -418,7 +415,7 @@ namespace Game.Tests
             Player.RunUntil(() => Shown("PopupGameBonus"), 10f);
             Assert.False(Find<TimerController>().IsActive);
 
-            Tap("GUIMiniGame/Popups/PopupGameBonus/BtnExit");
+            Player.Tap("GUIMiniGame/Popups/PopupGameBonus/BtnExit");
             Player.Run(1f);
             Assert.True(Find<TimerController>().IsActive);
         }

@@ -60,8 +60,6 @@ namespace Game.Tests
 
         static void TapBox(int column, int row) { Board().GetCell(column, row).Transform.gameObject.SendMessage("OnMouseDown"); }
 
-        static void Tap(string path) { GameObject.Find(path).GetComponent<tk2dUIItem>().SimulateClick(); }
-
         static bool Pair(BoxAreaModel board, int x, int y)
         {
             BoxModel a, b;
@@ -95,7 +93,7 @@ namespace Game.Tests
             foreach (var balloon in new[] { "BalloonBlue", "BalloonRed", "BalloonGreen" })
             {
                 if ((int)released.GetValue(Find<GameControllerPR>()) > 0) break;
-                Tap("GUIMiniGame/BalloonsPanel/" + balloon);
+                Player.Tap("GUIMiniGame/BalloonsPanel/" + balloon);
                 Player.Run(2f);
             }
             Assert.Equal(1, (int)released.GetValue(Find<GameControllerPR>()));
@@ -108,8 +106,7 @@ namespace Game.Tests
         public void From_the_maps_building_the_preloader_loads_the_game_beside_it_and_the_timer_ends_the_round_with_its_popup()
         {
             Player.NewDevice();
-            Player.Boot();
-            Player.RunUntil(() => MainGameFacade.Instance.MapController.dollsMapDict.Count > 0 && !MainGameFacade.Instance.CutScenesManager.IsCutScenePlayed, 90f);
+            Player.EnterMap();
             GameObject.Find("MiniGame2").BroadcastMessage("OnTapEvent", new InputData());
             Player.Run(1f);
             Find<OpenMinigamePopupController>().OnPlay();
@@ -139,7 +136,7 @@ namespace Game.Tests
             var tall = new ColorEnum[9];
             for (int y = 0; y < 9; y++) tall[y] = y % 2 == 0 ? ColorEnum.RED : ColorEnum.BLUE;
             Lay(tall, new[] { ColorEnum.RED, ColorEnum.GREEN });
-            Tap("GUIMiniGame/BalloonsPanel/BalloonRed");
+            Player.Tap("GUIMiniGame/BalloonsPanel/BalloonRed");
             Player.Run(2f);
 
             var board = Board();
@@ -158,10 +155,10 @@ namespace Game.Tests
             PlayerPrefs.SetInt("BALLOONS_YELLOW_COUNT", 0);
             Loader.LoadScene("MiniGame_RescuePet");
             Player.RunUntil(() => Board() != null && Find<TimerController>().IsActive, 10f);
-            Tap("GUIMiniGame/BalloonsPanel/BalloonYellow");
-            Tap("GUIMiniGame/Popups/PopupWatch/BtnWatch");
+            Player.Tap("GUIMiniGame/BalloonsPanel/BalloonYellow");
+            Player.Tap("GUIMiniGame/Popups/PopupWatch/BtnWatch");
             Player.Run(1f);
-            Tap("GUIMiniGame/Popups/PopupWatch/BtnWatch");
+            Player.Tap("GUIMiniGame/Popups/PopupWatch/BtnWatch");
             Player.Run(2f);
 
             Assert.Equal(5, Balloons(ColorEnum.YELLOW));
@@ -174,7 +171,7 @@ namespace Game.Tests
             Enter();
             int gems = Data.GetCrystals();
             Find<GameControllerPR>().OnShop();
-            Tap("GUIMiniGame/Popups/PopupBalloonShop/ItemGREEN/BtnBuyGREEN");
+            Player.Tap("GUIMiniGame/Popups/PopupBalloonShop/ItemGREEN/BtnBuyGREEN");
             Player.Run(2f);
 
             Assert.Equal(gems - 3, Data.GetCrystals());

@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using Zendanor.Core;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -44,6 +45,18 @@ namespace Game.Tests
         }
 
         public static void Run(float seconds) { for (float t = 0; t < seconds; t += 1f / 30f) Engine.Step(1f / 30f); }
+
+        /// <summary>Boots, then runs until the map's entry is over.</summary>
+        public static void EnterMap() { Boot(); WaitForMap(); }
+
+        /// <summary>Runs until the map's entry is over: its dolls placed, its cut scene played.</summary>
+        public static void WaitForMap()
+        {
+            RunUntil(() => MainGameFacade.Instance.MapController.dollsMapDict.Count > 0 && !MainGameFacade.Instance.CutScenesManager.IsCutScenePlayed, 90f);
+        }
+
+        /// <summary>A tap on the object's button (its tk2dUIItem).</summary>
+        public static void Tap(string path) { GameObject.Find(path).GetComponent<tk2dUIItem>().SimulateClick(); }
 
         /// <summary>Plays the Preloader and runs until the map is loaded.</summary>
         public static void Boot()

@@ -11,8 +11,6 @@ namespace Game.Tests
 {
     public class SettingsTests
     {
-        static void Tap(string name) { GameObject.Find(name).GetComponent<tk2dUIItem>().SimulateClick(); }
-
         /// <summary>Boots to the map and waits until its GUI takes taps (after the first doll's cut scene).</summary>
         static void ToTheMap()
         {
@@ -23,7 +21,7 @@ namespace Game.Tests
         static void OpenSettings()
         {
             ToTheMap();
-            Tap("BtnSettings");
+            Player.Tap("BtnSettings");
             Player.Run(0.5f);
         }
 
@@ -32,7 +30,7 @@ namespace Game.Tests
         {
             Player.NewDevice();
             OpenSettings();
-            Tap("BtnMusic");
+            Player.Tap("BtnMusic");
             Assert.False(GameObject.Find("BtnMusic").GetComponent<tk2dUIToggleButton>().IsOn);
 
             Application.Quit();
@@ -63,7 +61,7 @@ namespace Game.Tests
         {
             Player.NewDevice(network: true);
             OpenSettings();
-            Tap("BtnGift");
+            Player.Tap("BtnGift");
             Player.Run(0.5f);
 
             Assert.Null(UnityEngine.Object.FindObjectOfType<SettingsPopupController>());
@@ -80,7 +78,7 @@ namespace Game.Tests
             Player.NewDevice();
             ToTheMap();
             Environment.SetEnvironmentVariable("GAME_NETWORK", "1");
-            Tap("BtnGameCenter");
+            Player.Tap("BtnGameCenter");
 
             Assert.True(PlayContext.Instance.IsPopupOpen);
             Player.Run(0.2f);

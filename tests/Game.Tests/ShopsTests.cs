@@ -30,7 +30,7 @@ namespace Game.Tests
 
         static void Tap(string name)
         {
-            GameObject.Find(name).GetComponent<tk2dUIItem>().SimulateClick();
+            Player.Tap(name);
             Player.Run(0.5f);
         }
 

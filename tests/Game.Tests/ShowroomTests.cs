@@ -20,8 +20,7 @@ namespace Game.Tests
         static string EnterMap()
         {
             string dir = Player.NewDevice();
-            Player.Boot();
-            Player.RunUntil(() => MainGameFacade.Instance.MapController.dollsMapDict.Count > 0 && !MainGameFacade.Instance.CutScenesManager.IsCutScenePlayed, 90f);
+            Player.EnterMap();
             return dir;
         }
 

@@ -24,17 +24,11 @@ namespace Game.Tests
         static GameTaskManager Tasks { get { return UnityEngine.Object.FindObjectOfType<GameTaskManager>(); } }
         static PopUpController Top { get { return PopUpManager.Instance.TopPopUpController; } }
 
-        static void EnterMap()
-        {
-            Player.Boot();
-            Player.RunUntil(() => Map.MapController.dollsMapDict.Count > 0 && !Map.CutScenesManager.IsCutScenePlayed, 90f);
-        }
-
         /// <summary>The first launch up to the level that unlocks the tasks (its popup closed), then the next launch.</summary>
         static void EnterMapWithTasks()
         {
             Player.NewDevice();
-            EnterMap();
+            Player.EnterMap();
             ProxyData.Instance.AddExperience(100);
             WaitFor<PopupLevelUpController>();
             Top.OnClose();
@@ -46,7 +40,7 @@ namespace Game.Tests
             PlayerModel.Save();
             Inside.Save();
             Player.Relaunch();
-            EnterMap();
+            Player.EnterMap();
             Player.RunUntil(() => !UnityEngine.Object.FindObjectOfType<CloudTasksControllerMainGUI>().isProcessing, 5f);
         }
 
@@ -66,7 +60,7 @@ namespace Game.Tests
         public void Experience_past_the_threshold_raises_the_level_opens_its_popup_and_grants_its_rewards()
         {
             Player.NewDevice();
-            EnterMap();
+            Player.EnterMap();
             int cookies = PlayerModel.GetCookies(), crystals = PlayerModel.GetCrystals();
 
             ProxyData.Instance.AddExperience(99);
@@ -90,7 +84,7 @@ namespace Game.Tests
         public void Each_level_passed_at_once_gets_its_popup_and_its_rewards()
         {
             Player.NewDevice();
-            EnterMap();
+            Player.EnterMap();
             int cookies = PlayerModel.GetCookies();
 
             ProxyData.Instance.AddExperience(600);
@@ -302,7 +296,7 @@ namespace Game.Tests
         public void A_main_game_box_follows_the_progress_rules_first(int withoutGarments, int chests, int dolls, MainGameAwardEnum kind, int value)
         {
             Player.NewDevice();
-            EnterMap();
+            Player.EnterMap();
             if (dolls > 1) PlayerModel.AddPurchasedDoll(2);
             Inside.GetCommonMotivationInfo().countAwardsWithoutGarments = withoutGarments;
             Inside.GetDollMotivationInfo(1).countOpenChests = chests;
@@ -316,7 +310,7 @@ namespace Game.Tests
         public void Later_boxes_are_drawn_by_the_tables_weights_without_a_life_at_full_lives()
         {
             Player.NewDevice();
-            EnterMap();
+            Player.EnterMap();
             Inside.GetDollMotivationInfo(1).countOpenChests = 2;
             var generator = InsideDataController.Instance.AwardGenerator;
 

@@ -17,9 +17,7 @@ namespace Game.Tests
 
         static string TutorialFile(string dir) { return Path.Combine(dir, "Zendanor.Data.TutorialData.txt"); }
 
-        static void Tap(string path) { GameObject.Find(path).GetComponent<tk2dUIItem>().SimulateClick(); }
-
-        static void TapBubble(float then) { Tap("prf_GUICommon/Bubble"); Player.Run(then); }
+        static void TapBubble(float then) { Player.Tap("prf_GUICommon/Bubble"); Player.Run(then); }
 
         /// <summary>A tap on a map building through the map's input, which the tutorial can limit to its target.</summary>
         static void TapOnMap(string building) { InsideDataController.Instance.InputLogic.OnTapRedirect(new InputData { Obj = GameObject.Find(building) }); }
@@ -27,8 +25,7 @@ namespace Game.Tests
         /// <summary>Boots to the map and runs until its entry cut scene is over and a bubble there takes taps.</summary>
         static void EnterMap()
         {
-            Player.Boot();
-            Player.RunUntil(() => MainGameFacade.Instance.MapController.dollsMapDict.Count > 0 && !MainGameFacade.Instance.CutScenesManager.IsCutScenePlayed, 90f);
+            Player.EnterMap();
             Player.Run(5f);
         }
 
@@ -51,9 +48,9 @@ namespace Game.Tests
             TapOnMap("MiniGame1");   // no popup: the tutorial goes straight in
             Player.RunUntil(() => Application.loadedLevelName == "MiniGame_Pancakes", 10f);
             Player.Run(2f);
-            Tap("BtnPause");
+            Player.Tap("BtnPause");
             Player.Run(0.5f);
-            Tap("GUIMiniGame/Popups/PopupOnExit/BtnExit");
+            Player.Tap("GUIMiniGame/Popups/PopupOnExit/BtnExit");
             Player.RunUntil(() => Application.loadedLevelName == "MainGame", 5f);
             Player.Run(1f);
             Assert.Equal("{\"currentTPNumber\":1,\"countCompletedTPNum\":1,\"isFinished\":false}", File.ReadAllText(TutorialFile(dir)));
@@ -84,7 +81,7 @@ namespace Game.Tests
             Player.Relaunch();
             EnterMap();
             LevelUp(200);
-            Tap("BtnOpenTask");
+            Player.Tap("BtnOpenTask");
             Player.Run(2f);
             ((TaskPopupController)PopUpManager.Instance.TopPopUpController).GetTaskByIndex(0).OnTaskClick();
             Player.Run(1f);
@@ -110,7 +107,7 @@ namespace Game.Tests
             Player.Run(1f);
             Object.FindObjectOfType<DollDetailPopupController>().transform.Find("BtnClose").GetComponent<tk2dUIItem>().SimulateClick();
             Player.Run(1f);
-            Tap("BtnExit");
+            Player.Tap("BtnExit");
             Player.RunUntil(() => Application.loadedLevelName == "MainGame", 10f);
             Player.Run(8f);
             TapBubble(2f);
