@@ -62,8 +62,9 @@ namespace Game.Tests
             AwardEnum kind = bonus.BonusType;
             Engine.Trigger(Doll.gameObject, bonus.gameObject);
             Assert.False(bonus.gameObject.activeSelf);
-            Assert.Equal(cookies + (kind == AwardEnum.COOKIE ? 1 : 0), ProxyData.Instance.GetCookies());
-            Assert.Equal(gems + (kind == AwardEnum.GEM ? 1 : 0), ProxyData.Instance.GetCrystals());
+            // a cookie, or a gem's worth of cookies (ten): no gem is added
+            Assert.Equal(cookies + (kind == AwardEnum.COOKIE ? 1 : kind == AwardEnum.GEM ? 10 : 0), ProxyData.Instance.GetCookies());
+            Assert.Equal(gems, ProxyData.Instance.GetCrystals());
 
             float distance = Land();
             Assert.Equal(LaunchState.LANDED, Doll.CurrentState);
