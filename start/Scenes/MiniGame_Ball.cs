@@ -20,15 +20,19 @@ public static partial class SceneTable
                 RepeatLast = RepeatAwardAfterMax.INCREASE_BY_1, RepeatIn = 5 } }));
             Obj("EffectStorage", typeof(MGBallEffectStorage));
 
-            // the field: the floor (named as the ball finds it) and the borders that take a lost ball back
+            // the field: the floor (named as the ball finds it) and the walls at its ends that take a lost ball back
             Place(Obj("floor", typeof(BoxCollider), typeof(FloorBorderScript)), -4f, -4f).GetComponent<BoxCollider>().size = new Vector3(30f, 1f, 1f);
-            Place(Obj("BorderLeft", typeof(BoxCollider), typeof(BorderGameTerminator)), -12f, 0f);
-            Place(Obj("BorderRight", typeof(BoxCollider), typeof(BorderGameTerminator)), 12f, 0f);
+            Place(Obj("BorderLeft", typeof(BoxCollider), typeof(BorderGameTerminator)), -12f, 0f).GetComponent<BoxCollider>().size = new Vector3(1f, 20f, 1f);
+            Place(Obj("BorderRight", typeof(BoxCollider), typeof(BorderGameTerminator)), 12f, 0f).GetComponent<BoxCollider>().size = new Vector3(1f, 20f, 1f);
 
-            // the doll who kicks the ball back, the area where she sees it coming
+            // the doll who kicks the ball back (her body solid), the area before her where she sees it coming (a trigger
+            // from the floor up, entered above 0.6, above -0.1 or lower by the kick that she plays)
             var doll = Place(Obj("Doll", typeof(CapsuleCollider), typeof(DollReflectScript)), -6f, -2f);
             Child(doll, "DollModel", typeof(Animator), typeof(AnimationDollControllerExpansion));
-            Set(Place(Obj("DollArea", typeof(BoxCollider), typeof(DollAreaBallDetector)), -5f, -2f).GetComponent<DollAreaBallDetector>(), ("DollCollider", doll.GetComponent<CapsuleCollider>()));
+            var area = Place(Obj("DollArea", typeof(BoxCollider), typeof(DollAreaBallDetector)), -4.5f, -1f);
+            area.GetComponent<BoxCollider>().size = new Vector3(1f, 6f, 1f);
+            area.GetComponent<BoxCollider>().isTrigger = true;
+            Set(area.GetComponent<DollAreaBallDetector>(), ("DollCollider", doll.GetComponent<CapsuleCollider>()));
 
             // the ball, the spots it flies to, the hand that shows the drag and the pet that runs after a lost ball
             var ball = Place(Obj("Ball", typeof(Rigidbody), typeof(SphereCollider), typeof(tk2dSprite), typeof(BallController)), 10f, -3f);

@@ -33,13 +33,15 @@ public static partial class SceneTable
                 LAND_OBSTACLES = Array.ConvertAll(ObstacleUtils.LAND_OBSTACLES, BalloonObstacle),
                 LAND_OBSTACLES_WIDE = Array.ConvertAll(ObstacleUtils.LAND_OBSTACLES_WIDE, BalloonObstacle),
             };
+            // a bonus and the assistant are triggers that the balloon's basket (or the assistant) picks up
             Prefab(Constants.POOL_BONUS, () =>
             {
                 var bonus = Obj(Constants.POOL_BONUS, typeof(BoxCollider), typeof(MapRandomBonusBR));
+                bonus.GetComponent<BoxCollider>().isTrigger = true;
                 var icon = Child(bonus, "Icon", typeof(tk2dSprite), typeof(Wiggler));
                 Set(bonus.GetComponent<MapRandomBonusBR>(), ("sprite", icon.GetComponent<tk2dSprite>()), ("_effecrGO", Child(bonus, "Effect")));
             });
-            Prefab(Constants.POOL_ASSISTANT, () => Obj(Constants.POOL_ASSISTANT, typeof(BoxCollider), typeof(MapBonusAssistant)));
+            Prefab(Constants.POOL_ASSISTANT, () => Obj(Constants.POOL_ASSISTANT, typeof(BoxCollider), typeof(MapBonusAssistant)).GetComponent<BoxCollider>().isTrigger = true);
 
             // the level: the scrolling scene with the spawner, the lanes, the borders and the background's layers;
             // the hero is made under it
@@ -55,8 +57,13 @@ public static partial class SceneTable
             respawn.transform.localPosition = new Vector3(12f, 0f, 0f);
             var despawn = Child(level, "DespawnPosition");
             despawn.transform.localPosition = new Vector3(-12f, 0f, 0f);
-            Child(level, "BorderTop", typeof(BoxCollider), typeof(Border)).transform.localPosition = new Vector3(0f, 8f, 0f);
-            Child(level, "BorderBottom", typeof(BoxCollider), typeof(Border)).transform.localPosition = new Vector3(0f, -2f, 0f);
+            // the sky's top and the ground: solid, across the screen; the ground's bounce holds the balloon up
+            foreach (var (name, y) in new[] { ("BorderTop", 8f), ("BorderBottom", -2f) })
+            {
+                var border = Child(level, name, typeof(BoxCollider), typeof(Border));
+                border.transform.localPosition = new Vector3(0f, y, 0f);
+                border.GetComponent<BoxCollider>().size = new Vector3(30f, 1f, 1f);
+            }
             var sign = Asset("MiniGames/BalloonRush/MilestoneSign", () =>
             {
                 var s = Obj("MilestoneSign", typeof(MilestoneSign));
@@ -109,7 +116,8 @@ public static partial class SceneTable
     }
 
     /// <summary>The hero: the balloon (its body, model, colliders and the doll in its basket), the slopes it tilts to,
-    /// the assistant and the signs of a bonus and a loss.</summary>
+    /// the assistant and the signs of a bonus and a loss. The body is a solid ball that rests on the ground; the basket
+    /// a trigger that meets obstacles and bonuses, the sensor a trigger ahead of it that sees obstacles coming.</summary>
     static void BalloonHero()
     {
         var hero = Obj("Hero", typeof(CharecterController));
@@ -117,8 +125,11 @@ public static partial class SceneTable
         var body = Child(hero, "Character", typeof(Rigidbody), typeof(SphereCollider), typeof(CharacterView));
         var balloon = Child(body, "Balloon");
         var model = Child(balloon, "BalloonModel", typeof(MeshRenderer));
-        Child(balloon, "Basket", typeof(BoxCollider), typeof(BalloonController));
-        Child(balloon, "ObstacleSensor", typeof(BoxCollider), typeof(BalloonObstaclesHelper));
+        Child(balloon, "Basket", typeof(BoxCollider), typeof(BalloonController)).GetComponent<BoxCollider>().isTrigger = true;
+        var sensor = Child(balloon, "ObstacleSensor", typeof(BoxCollider), typeof(BalloonObstaclesHelper)).GetComponent<BoxCollider>();
+        sensor.isTrigger = true;
+        sensor.center = new Vector3(3f, 0f, 0f);
+        sensor.size = new Vector3(4f, 2f, 1f);
         Child(balloon, "Doll", typeof(Animator), typeof(AnimationDollControllerExpansion), typeof(DollController));
         Set(body.GetComponent<CharacterView>(), ("_balloon", balloon), ("_balloonModel", model), ("_posEffectCollide", Child(body, "PosEffectCollide")));
 
@@ -131,7 +142,10 @@ public static partial class SceneTable
         Child(lose, "Label", typeof(tk2dTextMesh)).GetComponent<tk2dTextMesh>().text = "-2";
         var to = Child(hero, "BonusAnimatePosition");
         to.transform.localPosition = new Vector3(0f, 2f, 0f);
-        var assistant = Child(hero, "Assistant", typeof(CharAssistantScript));
+        // the assistant flies to each bonus's height and picks it up with its own trigger
+        var assistant = Child(hero, "Assistant", typeof(BoxCollider), typeof(Rigidbody), typeof(CharAssistantScript));
+        assistant.GetComponent<BoxCollider>().isTrigger = true;
+        assistant.GetComponent<Rigidbody>().isKinematic = true;
         Child(assistant, "Model", typeof(SkinnedMeshRenderer));
         assistant.SetActive(false);
         Set(hero.GetComponent<CharecterController>(), ("CharModel", body.GetComponent<CharacterView>()), ("_slopeRight", right.transform),
@@ -140,8 +154,9 @@ public static partial class SceneTable
             ("bonusLoseSign", lose), ("bonusAnimatePositionT", to.transform), ("_effectWind", Child(hero, "EffectWind")));
     }
 
-    /// <summary>An obstacle of the map, a prefab that the pool spawns by its name: its collider on a child (the
-    /// balloon looks for MapObstacle on the collider's parent); clouds flash lightning, the sheep jumps.</summary>
+    /// <summary>An obstacle of the map, a prefab that the pool spawns by its name: its collider on a child, a trigger
+    /// (the balloon looks for MapObstacle on the collider's parent), 1.5 high and as wide, a wide one two cells more;
+    /// clouds flash lightning, the sheep jumps.</summary>
     static GameObject BalloonObstacle(string name)
     {
         return Asset(name, () =>
@@ -150,6 +165,7 @@ public static partial class SceneTable
             {
                 var sheep = Obj(name, typeof(MapAnimatedObstacle));
                 var jumper = Child(sheep, "Sheep", typeof(BoxCollider), typeof(AnimateJumpingObstacle));
+                ObstacleBox(jumper, false);
                 var pet = Child(jumper, "Model", typeof(Animator), typeof(AnimationPetController));
                 Child(jumper, "To").transform.localPosition = new Vector3(0f, 2f, 0f);
                 Set(jumper.GetComponent<AnimateJumpingObstacle>(), ("to", jumper.transform.Find("To")), ("_model", pet));
@@ -158,8 +174,15 @@ public static partial class SceneTable
             }
             bool cloud = name.Contains("cloud");
             var obstacle = Obj(name, cloud ? new[] { typeof(MapObstacle), typeof(CloudObstacleParticleScript) } : new[] { typeof(MapObstacle) });
-            Child(obstacle, "Model", typeof(BoxCollider), typeof(MeshRenderer));
+            ObstacleBox(Child(obstacle, "Model", typeof(BoxCollider), typeof(MeshRenderer)), Array.IndexOf(ObstacleUtils.SKY_OBSTACLES_WIDE, name) >= 0 || Array.IndexOf(ObstacleUtils.LAND_OBSTACLES_WIDE, name) >= 0);
         });
+
+        static void ObstacleBox(GameObject model, bool wide)
+        {
+            var box = model.GetComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(wide ? 5.5f : 1.5f, 1.5f, 1f);
+        }
     }
 
     /// <summary>A looping layer of the background (land, hills): its pieces one after another.</summary>

@@ -62,6 +62,14 @@ public static partial class SceneTable
             // the field that scrolls to show a tall level, the box area in it, the preview and the pets' way out
             var field = Obj("GameField");
             var area = Child(field, "BoxArea", typeof(BoxAreaController), typeof(BoxAreaView));
+            // the floor under the first row (the cells are a box wide, their rows a box apart from y 0) and the walls
+            // beside the eight columns, solid, as high as the tallest level
+            foreach (var (name, x, y, size) in new[] { ("Floor", 0f, -1f, new Vector3(8f, 1f, 1f)), ("WallLeft", -4.5f, 19f, new Vector3(1f, 40f, 1f)), ("WallRight", 4.5f, 19f, new Vector3(1f, 40f, 1f)) })
+            {
+                var solid = Child(field, name, typeof(BoxCollider));
+                solid.transform.localPosition = new Vector3(x, y, 0f);
+                solid.GetComponent<BoxCollider>().size = size;
+            }
             Set(area.GetComponent<BoxAreaController>(), ("HeightGameFieldInBoxes", 8));
             var progress = Obj("ProgressArea", typeof(ProgressAreaController));
             progress.transform.position = new Vector3(-8f, 0f, 0f);

@@ -22,34 +22,49 @@ public static partial class SceneTable
                 RepeatLast = RepeatAwardAfterMax.INCREASE_BY_1, RepeatIn = 25 } }));
             Obj("EffectStorage", typeof(MGWLEffectStorage));
 
-            // the wheel: its model (loaded) holds the doll's seat, tagged Player; the doll waits in the wheel until, spun, it
-            // meets the launch trigger
+            // the wheel: its model (loaded) holds the doll's seat, tagged Player, a unit above the floor (the doll's start
+            // height in DollLauncher's sums); the doll waits in the wheel, held still, until, spun, it meets the launch
+            // trigger on the rim
             var wheel = Obj("Wheel", typeof(WheelScript), typeof(PrefabItemLoader));
-            Child(wheel, "LaunchTrigger", typeof(BoxCollider));
+            wheel.transform.position = new Vector3(0f, 1f, 0f);
+            var launch = Child(wheel, "LaunchTrigger", typeof(BoxCollider));
+            launch.transform.localPosition = new Vector3(3f, 5f, 0f);
+            launch.GetComponent<BoxCollider>().isTrigger = true;
             Set(wheel.GetComponent<PrefabItemLoader>(), ("prefab", Asset("MiniGames/WheelLauncher/Wheel", () => Child(Obj("WheelModel", typeof(Animator)), "Seat").tag = "Player")));
             Set(wheel.GetComponent<WheelScript>(), ("WheelLoader", wheel.GetComponent<PrefabItemLoader>()));
+            // the doll's body reaches 0.2 below its origin, the height over the marker that its landing sums aim at
             var doll = Child(wheel, "Doll", typeof(Rigidbody), typeof(CapsuleCollider), typeof(DollLauncher));
+            doll.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
+            doll.GetComponent<CapsuleCollider>().radius = 0.2f;
+            doll.GetComponent<CapsuleCollider>().height = 0.4f;
             Child(doll, "DollModel", typeof(Animator), typeof(AnimationDollControllerExpansion));
             var popcorn = Obj("PopCorn", typeof(BoxCollider), typeof(PopCornScript));
             popcorn.transform.position = new Vector3(2f, 0f, 0f);
+            popcorn.GetComponent<BoxCollider>().isTrigger = true;
+            popcorn.GetComponent<BoxCollider>().size = new Vector3(2f, 1f, 1f);
             Set(popcorn.GetComponent<PopCornScript>(), ("score", Child(popcorn, "Score", typeof(tk2dTextMesh)).GetComponent<tk2dTextMesh>()));
             Set(doll.GetComponent<DollLauncher>(), ("mCamera", GameObject.Find("Main Camera").AddComponent<tk2dCamera>()), ("PopCorn", popcorn.GetComponent<PopCornScript>()));
 
             var button = Obj("WheelButton", typeof(Rigidbody), typeof(BoxCollider), typeof(tk2dSprite), typeof(WheelRotatorButton), typeof(OnClickHandler), typeof(OnDragHandler));
             button.transform.position = new Vector3(-4f, -2f, 0f);
+            // held in place, it turns about z only (the taps' and the hold's push)
+            button.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezePositionZ
+                | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
             Set(button.GetComponent<WheelRotatorButton>(), ("Hand", Child(button, "Hand", typeof(tk2dSprite)).transform), ("Hint", Child(button, "Hint", typeof(tk2dTextMesh))));
             Set(button.GetComponent<OnClickHandler>(), ("target", button), ("Message", "OnClick"));
             Set(button.GetComponent<OnDragHandler>(), ("target", button), ("Message", "OnHold"));
 
-            // the map: the floor that ends a flight, the spawner and the pool of its bonuses
+            // the map: the floor (a trigger) that ends a flight, the spawner and the pool of its bonuses (triggers)
             var floor = Obj("Floor", typeof(BoxCollider), typeof(FloorTerminator));
             floor.transform.position = new Vector3(0f, -0.5f, 0f);
             floor.GetComponent<BoxCollider>().size = new Vector3(1000f, 1f, 1f);
+            floor.GetComponent<BoxCollider>().isTrigger = true;
             Obj("Map", typeof(MapSpawner));
             Obj(Constants.POOL_NAME, typeof(SpawnPool));
             Prefab(Constants.POOL_BONUS, () =>
             {
                 var bonus = Obj(Constants.POOL_BONUS, typeof(BoxCollider), typeof(tk2dSprite), typeof(MapBonusWL));
+                bonus.GetComponent<BoxCollider>().isTrigger = true;
                 Set(bonus.GetComponent<MapBonusWL>(), ("sprite", bonus.GetComponent<tk2dSprite>()), ("hand", Child(bonus, "Hand", typeof(tk2dSprite)).transform));
             });
         });

@@ -1,5 +1,5 @@
-// Ball (MiniGame_Ball) played through the start's table: a drag shoots the ball, its flights are followed through the
-// code and their contacts (the doll, the floor, a border) are delivered as the physics step would.
+// Ball (MiniGame_Ball) played through the start's table: a drag shoots the ball, the physics step flies it to the doll
+// and back; the rules of what counts take their contacts (the doll, the floor, a border) by hand at a chosen moment.
 using MiniGames;
 using MiniGames.Ball;
 using UnityEngine;
@@ -13,15 +13,15 @@ namespace Game.Tests
 
         static string Counter { get { return GameObject.Find("GUIMiniGame/HitsCounter").GetComponent<tk2dTextMesh>().text; } }
 
-        /// <summary>The scene played, until the ball's first kick of the round sends it to the doll.</summary>
+        /// <summary>The scene played, until the ball of the round's first kick has come back from the doll, counted.</summary>
         static void Enter()
         {
             Player.NewDevice();
             Engine.Play("MiniGame_Ball");
-            Player.RunUntil(() => Ball.rigidbody.velocity.x < 0, 5f);
+            Player.RunUntil(() => Counter == "x1", 10f);
         }
 
-        /// <summary>The ball reaches the doll: her area sees it coming, then it meets her.</summary>
+        /// <summary>The ball reaches the doll by hand, wherever it is: her area sees it coming, then it meets her.</summary>
         static void Hit()
         {
             var doll = Object.FindObjectOfType<DollReflectScript>().gameObject;
@@ -39,22 +39,19 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void A_return_from_the_doll_raises_the_streak_and_a_drop_on_the_floor_ends_it()
+        public void A_leftward_drag_on_the_ready_ball_flies_it_to_the_doll_and_back_counted_and_a_drop_on_the_floor_ends_the_streak()
         {
             Enter();
-            Hit();
-            Assert.Equal("x1", Counter);
             Assert.True(Ball.rigidbody.velocity.x > 0);
 
             Player.Run(1f);
             Shoot(-60f);
             Assert.True(Ball.rigidbody.velocity.x < 0);
-            Hit();
-            Assert.Equal("x2", Counter);
+            Player.RunUntil(() => Counter == "x2", 5f);
+            Assert.True(Ball.rigidbody.velocity.x > 0);
 
-            Player.Run(1f);
-            Engine.Collide(GameObject.Find("floor"), Ball.gameObject, Ball.transform.position);
-            Assert.Equal("x0", Counter);
+            Player.RunUntil(() => Counter == "x0", 5f);
+            Assert.Equal(-3.5f, Ball.transform.position.y - Ball.GetComponent<SphereCollider>().radius, 2);   // on the floor's top
 
             Player.RunUntil(() => GameObject.Find("GUIMiniGame/Popups/PopupGameOver") != null, 200f);
             Assert.Equal(2f, PlayerPrefs.GetFloat("MINIGAME_BEST_SCORE_Ball", 0));
@@ -67,7 +64,6 @@ namespace Game.Tests
         public void Only_a_leftward_drag_on_a_ready_ball_shoots_and_only_a_shot_ball_counts_its_return(float dx, bool ready, string counter)
         {
             Enter();
-            Hit();
             Player.Run(ready ? 1f : 0.1f);
             Shoot(dx);
             Player.Run(0.2f);
@@ -82,7 +78,6 @@ namespace Game.Tests
         public void The_floor_or_a_border_ends_the_streak_of_a_returned_ball_not_of_a_shot_on_its_way(string contact, bool returned, string counter)
         {
             Enter();
-            Hit();
             Player.Run(1f);
             if (!returned) Shoot(-60f);
             Engine.Collide(GameObject.Find(contact), Ball.gameObject, Ball.transform.position);

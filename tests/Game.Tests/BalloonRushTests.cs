@@ -1,5 +1,6 @@
-// Balloon Rush (MiniGame_BalloonRunner), played through the start's table: the first touch starts the round, the
-// scene scrolls and the cells passed are the score; the spawner's columns, bumps and bonuses, and a replay.
+// Balloon Rush (MiniGame_BalloonRunner), played through the start's table: the first touch starts the round and lifts
+// the balloon, which falls back onto the ground, the scene scrolls and the cells passed are the score; the spawner's
+// columns, bumps and bonuses (met by hand at a chosen moment), and a replay.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -53,11 +54,15 @@ namespace Game.Tests
             Assert.True(timer.IsPaused);
 
             var balloon = Find<CharacterView>().Baloon.transform;
+            float start = body.transform.position.y;
             Touch(true);
             Assert.False(body.isKinematic);
-            Assert.True(body.velocity.y > 0f);   // pushed up; the stand-in flies no rigidbody, so only its speed shows it
+            Assert.True(body.transform.position.y > start + 0.5f);   // pushed up
             Assert.True(balloon.localEulerAngles.z > 300f);   // tilted to the right slope
             Touch(false);
+            // it falls onto the ground (the bottom Border, its top at -1.5), which bounces it up
+            Player.RunUntil(() => body.velocity.y > 0f && body.transform.position.y < -0.9f, 5f);
+            Assert.Equal(-1f, body.transform.position.y, 2);   // resting on it (the ball's radius 0.5)
             Player.Run(2.5f);
             Assert.Equal(Quaternion.identity, balloon.localRotation);   // back through the left to the middle
             float left = timer.LastTime, from = Scrolled;
@@ -65,6 +70,7 @@ namespace Game.Tests
             Assert.InRange(timer.LastTime, left - 10.1f, left - 9.9f);
             Assert.InRange(Scrolled - from, 24.5f, 25.5f);   // 2.5 units a second
 
+            Touch(true);   // held, the balloon stays under the sky, above every lane's item (no time bonus is met)
             Player.RunUntil(() => Shown("PopupGameOver"), 260f);
             int cells = Mathf.FloorToInt(Scrolled / 2f);   // the cell of the last frame's start
             Assert.InRange(PlayerPrefs.GetFloat("MINIGAME_BEST_SCORE_BalloonRush"), cells - 1, cells);
@@ -143,7 +149,7 @@ namespace Game.Tests
             return Find<MapObstacle>().GetComponentInChildren<Collider>();
         }
 
-        /// <summary>The balloon's trigger meets the collider (the physics stand-in runs no triggers).</summary>
+        /// <summary>The balloon's trigger meets the collider, by hand, now.</summary>
         static void Meet(Collider other) { Find<BalloonController>().SendMessage("OnTriggerEnter", other); }
 
         [Theory]
@@ -192,8 +198,7 @@ namespace Game.Tests
         public void Bonuses_are_cookies_or_gems_until_the_last_ten_seconds_bring_one_of_time()
         {
             EnterBalloonRush();
-            Touch(true);
-            Touch(false);
+            Touch(true);   // held, the balloon stays under the sky, above every lane's item (no time bonus is met)
             var timer = Find<TimerController>();
             var rolls = new List<(bool late, BonusType type)>();
             var shown = new HashSet<MapRandomBonusBR>();
@@ -224,14 +229,16 @@ namespace Game.Tests
             Debug.Logged += log;
             try
             {
-                StartAndMeetAnObstacle(0);
+                // each round held, the balloon under the sky, above every lane's item (no time bonus is met)
+                EnterBalloonRush();
+                Touch(true);
                 Find<GameControllerBR>().ProcessBonusFromMap(AwardEnum.TIME, Vector3.zero);   // twenty seconds more in the first round
                 Player.RunUntil(() => Shown("PopupGameOver"), 260f);
+                Touch(false);
                 Player.Run(1f);
                 Find<MiniGameOverPopupController>().SendMessage("OnReplay");
                 Player.Run(1f);
                 Touch(true);
-                Touch(false);
                 Player.RunUntil(() => Shown("PopupGameOver"), 260f);
             }
             finally { Debug.Logged -= log; }

@@ -119,6 +119,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void The_cells_above_a_collapsed_group_fall_and_rest_in_their_rows()
+        {
+            Enter();
+            Lay(new[] { ColorEnum.RED, ColorEnum.RED, ColorEnum.BLUE, ColorEnum.GREEN }, new[] { ColorEnum.GREEN, ColorEnum.BLUE });
+            Transform blue = Board().GetCell(0, 2).Transform, green = Board().GetCell(0, 3).Transform;
+            TapBox(0, 0);
+            Player.Run(0.3f);
+            Assert.True(blue.localPosition.y > 0.5f);   // still falling
+            Player.Run(2f);
+
+            Assert.Equal(0f, blue.localPosition.y, 2);
+            Assert.Equal(1f, green.localPosition.y, 2);
+        }
+
+        [Fact]
         public void A_tapped_box_with_no_neighbour_of_its_colour_stays()
         {
             Enter();

@@ -1,6 +1,6 @@
 // Wheel Launcher (MiniGame_WheelLauncher) played through the start's table: the wheel button's taps and holds spin,
-// the doll's flight is followed through the code and its contacts (the launch trigger, bonuses, the popcorn marker,
-// the floor) are delivered as the physics step would.
+// the launch trigger is met by hand (the wheel's turn that brings the seat there is art that is not here), then the
+// physics step flies the doll to the popcorn marker and the floor; a bonus is met by hand at a chosen moment.
 using MiniGames;
 using MiniGames.WheelLauncher;
 using MiniGames.WheelLauncher.Map;
@@ -36,15 +36,14 @@ namespace Game.Tests
 
         static void Launch() { Engine.Trigger(Doll.gameObject, GameObject.Find("Wheel/LaunchTrigger")); }
 
-        /// <summary>The flight ends at the popcorn marker (its tween goes to the predicted touchdown): the doll meets it, then the floor.</summary>
+        /// <summary>The flight runs to its end, at the popcorn marker (its tween goes to the predicted touchdown) and the
+        /// floor; the landing's score, the doll's last report.</summary>
         static float Land()
         {
-            var popcorn = GameObject.Find("PopCorn");
-            Player.Run(16f);
-            Doll.transform.position = popcorn.transform.position;
-            Engine.Trigger(Doll.gameObject, popcorn);
-            Engine.Trigger(Doll.gameObject, GameObject.Find("Floor"));
-            return popcorn.transform.position.x * 1.2f;
+            float score = 0f;
+            Doll.OnScore += distance => score = distance;
+            Player.RunUntil(() => Doll.CurrentState == LaunchState.LANDED, 60f);
+            return score;
         }
 
         [Fact]
@@ -66,8 +65,11 @@ namespace Game.Tests
             Assert.Equal(cookies + (kind == AwardEnum.COOKIE ? 1 : kind == AwardEnum.GEM ? 10 : 0), ProxyData.Instance.GetCookies());
             Assert.Equal(gems, ProxyData.Instance.GetCrystals());
 
+            var states = new System.Collections.Generic.List<LaunchState>();
+            Doll.OnDollStateChanged += states.Add;
             float distance = Land();
-            Assert.Equal(LaunchState.LANDED, Doll.CurrentState);
+            Assert.Contains(LaunchState.LANDING, states);   // the marker met, then the floor
+            Assert.Equal(LaunchState.LANDED, states[states.Count - 1]);
             Player.RunUntil(() => Doll.CurrentState == LaunchState.READY, 10f);
             Player.RunUntil(() => Shown("PopupGameOver"), 230f);   // the round's 180 s, and 20 more if the bonus was time
             Assert.Equal(distance, Best, 2);
@@ -107,10 +109,11 @@ namespace Game.Tests
         public void The_clock_running_out_in_flight_ends_the_game_once_the_doll_has_landed()
         {
             Enter();
+            var timer = Object.FindObjectOfType<TimerController>();
+            Player.RunUntil(() => timer.LastTime < 3f, 180f);
             Spin(1);
             Launch();
-            Player.Run(185f);
-            Assert.False(Object.FindObjectOfType<TimerController>().IsActive);
+            Player.RunUntil(() => !timer.IsActive, 5f);
             Assert.False(Shown("PopupGameOver"));
 
             Land();

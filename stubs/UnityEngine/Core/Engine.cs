@@ -1,5 +1,6 @@
 // The engine stand-in's player loop (not a Unity API): the live objects, the messages in Unity's order,
-// coroutines, Invoke, Destroy at the end of the frame, and the scenes and prefabs of the start's table.
+// coroutines, Invoke, the physics step after FixedUpdate (Contact.cs), Destroy at the end of the frame, and the scenes
+// and prefabs of the start's table.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -80,6 +81,7 @@ namespace UnityEngine
             foreach (var mb in Behaviours())
                 if (!mb.started && mb.awoken && mb.isActiveAndEnabled && !mb.destroyed) { mb.started = true; Message(mb, "Start"); }
             foreach (var mb in Behaviours()) if (mb.started && mb.isActiveAndEnabled && !mb.destroyed) Message(mb, "FixedUpdate");
+            PhysicsStep(Time.deltaTime);
             foreach (var mb in Behaviours()) if (mb.started && mb.isActiveAndEnabled && !mb.destroyed) Message(mb, "Update");
             foreach (var agent in FindObjects(typeof(NavMeshAgent))) ((NavMeshAgent)agent).Walk(Time.deltaTime);
             ResumeCoroutines(false);
@@ -121,6 +123,7 @@ namespace UnityEngine
             levelLoadTime = 0f;
             Input.mouseDownFrame = Input.mouseUpFrame = Input.keyDownFrame = Input.keyUpFrame = -1;
             Touched = null;
+            touching.Clear();
             Application.loadedLevelName = ""; Application.loadedLevel = -1;
             PlayerPrefs.Unload();
             Resources.ClearCache();

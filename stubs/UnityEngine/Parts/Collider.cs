@@ -1,5 +1,6 @@
-// Stand-in for Unity's colliders: the switch and the shapes are kept; no physics runs. A collider's own Raycast
-// meets the box of its shape (the map's ground turns a screen point into a map point).
+// Stand-in for Unity's colliders: the switch, the trigger setting and the shapes, whose boxes (bounds) the engine's
+// physics step (Engine.PhysicsStep) meets. A collider's own Raycast meets the box of its shape (the map's ground turns a
+// screen point into a map point).
 using System;
 
 namespace UnityEngine
@@ -7,6 +8,8 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
+        /// <summary>A trigger is met (OnTriggerEnter) but holds nothing back (a scene's setting).</summary>
+        public bool isTrigger { get; set; }
 
         /// <summary>The shape's box in world space, scaled with the object (rotation aside); a point for a plain collider.</summary>
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }

@@ -1,5 +1,5 @@
-// Stand-in for Unity's Collision: the other object and the contact points; no physics runs, so only a contact that
-// a test delivers (Engine.Collide) makes one.
+// Stand-in for Unity's Collision: the other object and the contact points, as the engine's physics step
+// (Engine.PhysicsStep) or a contact delivered by hand (Engine.Collide) makes one.
 namespace UnityEngine
 {
     public class Collision

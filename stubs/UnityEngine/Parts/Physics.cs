@@ -1,5 +1,5 @@
-// Stand-in for Unity's Physics: the gravity setting is kept; no physics runs, so a ray hits only the collider of
-// the object under the finger while the start delivers a touch there (Engine.Touched).
+// Stand-in for Unity's Physics: the gravity that the engine's physics step (Engine.PhysicsStep) applies; a ray hits
+// only the collider of the object under the finger while the start delivers a touch there (Engine.Touched).
 namespace UnityEngine
 {
     public static class Physics

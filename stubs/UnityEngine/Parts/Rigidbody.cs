@@ -1,10 +1,13 @@
-// Stand-in for Unity's Rigidbody: its settings and velocities are kept; no physics step runs, so only instant
-// velocity changes (impulses) take effect and nothing moves the body.
+// Stand-in for Unity's Rigidbody: its settings, velocities and the forces added; the engine's physics step
+// (Engine.PhysicsStep, after FixedUpdate each frame) moves it.
 namespace UnityEngine
 {
     public class Rigidbody : Component
     {
         const float mass = 1f; // Unity's default mass
+
+        /// <summary>The continuous forces and torques added since the last step; the step applies and clears them.</summary>
+        Vector3 force, torque;
 
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
@@ -14,7 +17,7 @@ namespace UnityEngine
         public bool detectCollisions { get; set; } = true;
         public RigidbodyConstraints constraints { get; set; }
 
-        /// <summary>Impulse and VelocityChange change the velocity at once; a force would act over physics steps, which don't run.</summary>
+        /// <summary>Impulse and VelocityChange change the velocity at once.</summary>
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (isKinematic) return;
@@ -22,8 +25,40 @@ namespace UnityEngine
             else if (mode == ForceMode.VelocityChange) velocity += force;
         }
 
-        /// <summary>A continuous force: it would act over physics steps, which don't run.</summary>
-        public void AddForceAtPosition(Vector3 force, Vector3 position) { }
+        /// <summary>A continuous force at a world point: over the next step it pushes the body and turns it about its
+        /// centre (the body's position).</summary>
+        public void AddForceAtPosition(Vector3 force, Vector3 position)
+        {
+            if (isKinematic) return;
+            this.force += force;
+            torque += Vector3.Cross(position - transform.position, force);
+        }
+
+        /// <summary>One step of dt: gravity and the forces added change the velocities (the body's inertia that of a
+        /// solid box of its collider's bounds), then the body moves and turns by them; a frozen axis stays put.</summary>
+        internal void Integrate(float dt)
+        {
+            if (isKinematic) { force = torque = Vector3.zero; return; }
+            Vector3 a = force / mass + (useGravity ? Physics.gravity : Vector3.zero);
+            Vector3 size = GetComponent<Collider>() is Collider c ? c.bounds.size : Vector3.one;
+            float[] inertia = { size.y * size.y + size.z * size.z, size.x * size.x + size.z * size.z, size.x * size.x + size.y * size.y };
+            float[] v = new float[3], w = new float[3];
+            for (int axis = 0; axis < 3; axis++)
+            {
+                v[axis] = Frozen(RigidbodyConstraints.FreezePositionX, axis) ? 0f : velocity[axis] + a[axis] * dt;
+                w[axis] = Frozen(RigidbodyConstraints.FreezeRotationX, axis) ? 0f : angularVelocity[axis] * Mathf.Clamp01(1f - angularDrag * dt)
+                    + (inertia[axis] > 0f ? torque[axis] / (inertia[axis] * mass / 12f) * dt : 0f);
+            }
+            force = torque = Vector3.zero;
+            velocity = new Vector3(v[0], v[1], v[2]);
+            angularVelocity = new Vector3(w[0], w[1], w[2]);
+            transform.position += velocity * dt;
+            if (angularVelocity != Vector3.zero)
+                transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt * (float)(180.0 / System.Math.PI), angularVelocity) * transform.rotation;
+        }
+
+        /// <summary>Whether the constraint of the axis (x 0, y 1, z 2) of the kind whose x flag is given is set.</summary>
+        internal bool Frozen(RigidbodyConstraints xFlag, int axis) { return (constraints & (RigidbodyConstraints)((int)xFlag << axis)) != 0; }
     }
 
     public enum ForceMode { Impulse = 1, VelocityChange = 2 }
@@ -31,8 +66,8 @@ namespace UnityEngine
     [System.Flags]
     public enum RigidbodyConstraints
     {
-        FreezePositionY = 4, FreezePositionZ = 8,
-        FreezeRotationX = 16, FreezeRotationY = 32,
+        FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
+        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
         FreezeAll = 126
     }
 }
