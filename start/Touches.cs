@@ -75,11 +75,14 @@ public static class Touches
         });
     }
 
-    /// <summary>Started at the object's screen point, moved by the delta on the next frame, ended on the one after.</summary>
+    /// <summary>From the object's screen point: started once the finger has moved (5 points along the delta), as
+    /// FingerGestures recognizes a drag, moved by the whole delta on the next frame, ended on the one after.</summary>
     static void Drag(GameObject target, Vector2 delta)
     {
         Vector2 from = ScreenPoint(target), to = new Vector2(from.x + delta.x, from.y + delta.y);
-        Under(target, () => Send("OnDrag", new DragGesture { State = GestureRecognitionState.Started }, target, from));
+        Vector3 step = ((Vector3)delta).normalized * Mathf.Min(5f, ((Vector3)delta).magnitude);
+        Vector2 moved = new Vector2(from.x + step.x, from.y + step.y);
+        Under(target, () => Send("OnDrag", new DragGesture { State = GestureRecognitionState.Started, StartSelection = target, StartPosition = from }, target, moved));
         gesture.Enqueue(() => Send("OnDrag", new DragGesture { State = GestureRecognitionState.InProgress, StartSelection = target, StartPosition = from }, null, to));
         gesture.Enqueue(() => Send("OnDrag", new DragGesture { State = GestureRecognitionState.Ended, StartSelection = target, StartPosition = from }, null, to));
     }
