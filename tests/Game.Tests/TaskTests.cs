@@ -314,11 +314,11 @@ namespace Game.Tests
             Inside.GetDollMotivationInfo(1).countOpenChests = 2;
             var generator = InsideDataController.Instance.AwardGenerator;
 
-            var drawn = Enumerable.Range(0, 300).Select(i => generator.ChooseAwardForType(AwardGenerator.BoxAwardType.MAIN_GAME)).ToList();
+            var drawn = Enumerable.Range(0, 3000).Select(i => generator.ChooseAwardForType(AwardGenerator.BoxAwardType.MAIN_GAME)).ToList();
 
             Assert.DoesNotContain(MainGameAwardEnum.LIFE, drawn);   // 10 lives of 10
             Assert.Contains(MainGameAwardEnum.COOKIES, drawn);
-            Assert.InRange(drawn.Count(a => a == MainGameAwardEnum.COOKIES), 90, 170);   // 0.3 of the weights 0.85 left
+            Assert.InRange(drawn.Count(a => a == MainGameAwardEnum.COOKIES), 955, 1165);   // 0.3 of the weights 0.85 left: 1059, four deviations either way
         }
 
         [Theory]
