@@ -71,7 +71,7 @@ namespace Game.Tests
             Assert.Contains(LaunchState.LANDING, states);   // the marker met, then the floor
             Assert.Equal(LaunchState.LANDED, states[states.Count - 1]);
             Player.RunUntil(() => Doll.CurrentState == LaunchState.READY, 10f);
-            Player.RunUntil(() => Shown("PopupGameOver"), 230f);   // the round's 180 s, and 20 more if the bonus was time
+            Player.RunUntil(() => Shown("PopupGameOver"), 230f);   // the round's 180 s, 20 more from the award at 25, and 20 if the bonus was time
             Assert.Equal(distance, Best, 2);
         }
 
@@ -128,7 +128,7 @@ namespace Game.Tests
             Spin(1);
             Launch();
             Land();
-            Player.RunUntil(() => Shown("PopupGameOver"), 200f);
+            Player.RunUntil(() => Shown("PopupGameOver"), 230f);   // the round's 180 s, and 20 more from the award at 25
             var log = new System.IO.StringWriter();
             var console = System.Console.Out;
             System.Console.SetOut(log);
