@@ -40,7 +40,7 @@ namespace UnityEngine
         {
             if (isKinematic) { force = torque = Vector3.zero; return; }
             Vector3 a = force / mass + (useGravity ? Physics.gravity : Vector3.zero);
-            Vector3 size = GetComponent<Collider>() is Collider c ? c.bounds.size : Vector3.one;
+            Vector3 size = torque == Vector3.zero ? Vector3.zero : GetComponent<Collider>() is Collider c ? c.bounds.size : Vector3.one;
             float[] inertia = { size.y * size.y + size.z * size.z, size.x * size.x + size.z * size.z, size.x * size.x + size.y * size.y };
             float[] v = new float[3], w = new float[3];
             for (int axis = 0; axis < 3; axis++)
