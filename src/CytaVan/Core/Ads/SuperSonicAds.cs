@@ -30,6 +30,8 @@ namespace CytaVan.Core.Ads
         
         private string _lastEvent = string.Empty;
 
+        private bool _isSubscribed = false;
+
         public void Initialize() {
             MonoLog.LogWarning(MonoLog.Channel.Ads, "SuperSonicAds::Initialize Start");
 
@@ -43,7 +45,7 @@ namespace CytaVan.Core.Ads
             
             Supersonic.initRewardedVideo(APP_KEY, MonoSingleton<PlayContext>.Instance.PlayerId);
 
-            // Initialize is the only place that subscribes, so events raised before it runs are
+            // Initialize is the first place that subscribes, so events raised before it runs are
             // not seen. Calling it twice attaches every handler twice.
             Subscribe();
             
@@ -70,6 +72,16 @@ namespace CytaVan.Core.Ads
         }
         
         private void OnEnable() {
+            if (_isSubscribed) {
+                SupersonicEvents.onRVInitSuccessEvent      -= OnRWDInitSuccessEvent;
+                SupersonicEvents.onRVInitFailEvent         -= OnRWDInitFailEvent;
+                SupersonicEvents.onRVNoMoreOffersEvent     -= OnRWNoMoreOffers;
+                SupersonicEvents.onRVAdCreditedEvent       -= OnRVAdCredited;
+                SupersonicEvents.onRVInitSuccessEvent      += OnRWDInitSuccessEvent;
+                SupersonicEvents.onRVInitFailEvent         += OnRWDInitFailEvent;
+                SupersonicEvents.onRVNoMoreOffersEvent     += OnRWNoMoreOffers;
+                SupersonicEvents.onRVAdCreditedEvent       += OnRVAdCredited;
+            }
         }
 
         /// <summary>
@@ -86,6 +98,7 @@ namespace CytaVan.Core.Ads
 
         #region Subscribe to events
         private void Subscribe() {
+            _isSubscribed = true;
             SupersonicEvents.onRVInitSuccessEvent      += OnRWDInitSuccessEvent;
             SupersonicEvents.onRVInitFailEvent         += OnRWDInitFailEvent;
             SupersonicEvents.onRVNoMoreOffersEvent     += OnRWNoMoreOffers;
