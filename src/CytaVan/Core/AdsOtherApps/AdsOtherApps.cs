@@ -95,11 +95,11 @@ namespace CytaVan.Core.AdsOtherApps
 					Debug.LogWarning ("AdsOtherApps::InitFromWeb succeed");
 				}
 
-				// The response goes through ASCII bytes, so the bytes written to disk are the same
-				// ones parsed; non-ASCII characters become '?' in both.
-				byte[] bytes = Encoding.ASCII.GetBytes (msg);
+				// The response goes through UTF-8 bytes, so the bytes written to disk are the same
+				// ones parsed.
+				byte[] bytes = Encoding.UTF8.GetBytes (msg);
 				IOSystem.SaveToFile (folderToSave, "OtherApps.txt", ref bytes, true);
-				string json = Encoding.ASCII.GetString (bytes);
+				string json = Encoding.UTF8.GetString (bytes);
 				AppsList = JsonReader.Deserialize<AdsOtherAppModel[]> (json);
 				isReady = true;
 				if (OnSuccess != null) {
@@ -122,7 +122,7 @@ namespace CytaVan.Core.AdsOtherApps
 			}
 			// With no cached file and no network, OnFail is the only result.
 			if (IOSystem.IsFileExist (folderToSave, OTHER_APPS_CONFIG_FILE_NAME)) {
-				string json = Encoding.ASCII.GetString (IOSystem.ReadFile (folderToSave, Path.GetFileName(OTHER_APPS_CONFIG_FILE_NAME)));
+				string json = Encoding.UTF8.GetString (IOSystem.ReadFile (folderToSave, Path.GetFileName(OTHER_APPS_CONFIG_FILE_NAME)));
 				AppsList = JsonReader.Deserialize<AdsOtherAppModel[]> (json);
 				isReady = true;
 				if (OnSuccess != null) {
