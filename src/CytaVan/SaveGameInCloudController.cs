@@ -116,10 +116,10 @@ namespace CytaVan
                 string s = JsonWriter.Serialize(_dataBuffer);
                 byte[] bytes = Encoding.ASCII.GetBytes(s);
                 // The second argument is the time in milliseconds elapsed since the first start
-                // recorded by the inside data model, cast to int.
+                // recorded by the inside data model, limited to the int range and cast to int.
                 _saveManager.SaveGame(bytes,
-                                      (int)
-                                      ((DateTime.UtcNow - InsideDataController.Instance.insideDataModel.GetDateFirstStart()).TotalMilliseconds));
+                                      (int)Math.Max(0.0, Math.Min((double)int.MaxValue,
+                                      (DateTime.UtcNow - InsideDataController.Instance.insideDataModel.GetDateFirstStart()).TotalMilliseconds)));
             };
             StartCoroutine(NetworkService.CheckInternet2(check, error => { Debug.Log("SaveGame failed: " + error); }));
         }
