@@ -20,7 +20,7 @@ namespace CytaVan.Utils{
 			// The peak's y is ascent itself, an absolute height, not an offset. With ratio 0.5,
 			// from.x 0 and to.x 10, the peak sits at x 5, and the rise and the fall each take half
 			// the duration.
-			Vector3 middlePosition = new Vector3((to.x + from.x) * middlePointRatio, ascent, to.z);
+			Vector3 middlePosition = new Vector3(from.x + (to.x - from.x) * middlePointRatio, ascent, to.z);
 			
 			yield return StartCoroutine((TweenThrow(t, from, middlePosition, to, duration * middlePointRatio, duration * (1 - middlePointRatio))));
 		}
