@@ -20,7 +20,7 @@ public class FontTruncater : MonoBehaviour {
 
     public static void Launch(GameObject go) {
         if (go != null) {
-            go.AddComponent<FontTruncater>();
+            go.AddComponent<FontTruncater>().label = go.GetComponent<tk2dTextMesh>();
         }
     }
     
