@@ -49,6 +49,7 @@ public abstract class AbsractShopPopupItem : MonoBehaviour
 	protected void SetModel(int type, string count, string price, bool locked = false, int button = -1, int currency = -1) {
 		if (!string.IsNullOrEmpty(count)) {
 			CounterText.text = count;
+			CounterText.gameObject.SetActive(true);
 		}
 		else {
 			CounterText.gameObject.SetActive(false);
@@ -60,14 +61,16 @@ public abstract class AbsractShopPopupItem : MonoBehaviour
 			lockSprite.gameObject.SetActive(locked);
 		}
 
-		// A locked slot hides the buy button and currency icon. They are only shown again when a
-		// button or currency index of 0 or more is passed, which OnSetModel never does.
+		// A locked slot hides the buy button and currency icon. They are shown again when the slot
+		// is set to an unlocked model.
 		if (locked) {
 			Button.Text = string.Empty;
 			Button.gameObject.SetActive(false);
 			currencySprite.gameObject.SetActive(false);
 		} else {
 			Button.Text = string.Format(BUY_BUTTON_PATTERN, price);
+			Button.gameObject.SetActive(true);
+			currencySprite.gameObject.SetActive(true);
 		
 
 			if (button >= 0) {
