@@ -57,6 +57,16 @@ namespace Game.Tests
             Assert.Equal(2f, PlayerPrefs.GetFloat("MINIGAME_BEST_SCORE_Ball", 0));
         }
 
+        [Fact]
+        public void A_ball_that_left_the_field_is_held_at_its_height_on_its_way_back()
+        {
+            Enter();
+            Engine.Collide(GameObject.Find("BorderLeft"), Ball.gameObject, Ball.transform.position);
+            float y = Ball.transform.position.y;
+            Player.Run(1f);
+            Assert.Equal(y, Ball.transform.position.y, 2);
+        }
+
         [Theory]
         [InlineData(-60f, true, "x2")]
         [InlineData(60f, true, "x1")]

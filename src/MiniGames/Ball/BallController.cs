@@ -332,7 +332,7 @@ public class BallController : MonoBehaviour
     private void Reset()
     {
         OnDrop();
-        mRigidbody.isKinematic = false;
+        mRigidbody.isKinematic = true;
         pausedSpeed = Vector3.zero;
         pausedAngSpeed = Vector3.zero;
         mRigidbody.velocity = Vector3.zero;
