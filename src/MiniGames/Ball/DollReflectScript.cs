@@ -40,7 +40,7 @@ namespace MiniGames.Ball
                 BallController ball = child.GetComponent<BallController>();
                 if (ball != null)
                 {
-                    Vector3 contact = Camera.main.ScreenToWorldPoint(collision.contacts[0].point);
+                    Vector3 contact = collision.contacts[0].point;
 
                     ball.OnBallReflect(contact);
                 }
