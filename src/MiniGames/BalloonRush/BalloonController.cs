@@ -47,7 +47,7 @@ namespace MiniGames.BalloonRush
             // An obstacle counts whether MapObstacle sits on the collider's own object or on its
             // direct parent.
             if (other.gameObject.GetComponent<MapObstacle>() != null
-                || other.gameObject.transform.parent.GetComponent<MapObstacle>() != null)
+                || (other.gameObject.transform.parent != null && other.gameObject.transform.parent.GetComponent<MapObstacle>() != null))
             {
                 // While the view reports invulnerable, obstacle contacts are ignored entirely and
                 // no bump is sent.
@@ -87,7 +87,7 @@ namespace MiniGames.BalloonRush
 
             // Unlike BalloonController, only the collider's parent is checked for MapObstacle
             // here.
-            if (other != null && other.transform.parent.GetComponent<MapObstacle>() != null)
+            if (other != null && other.transform.parent != null && other.transform.parent.GetComponent<MapObstacle>() != null)
             {
                 liftButton.LaunchAnimation();
             }
