@@ -117,7 +117,7 @@ namespace Game.Tests
             for (int i = 1; i < columns.Count; i++)
             {
                 var (at, zone, changed, items) = columns[i];
-                int interval = columns.Take(i).Any(c => c.items.Any(t => t.Obstacle && t.Wide)) ? 1 : 0;   // a wide obstacle leaves a cell more from then on
+                int interval = columns[i - 1].items.Any(t => t.Obstacle && t.Wide) ? 1 : 0;   // a wide obstacle leaves a cell more before the next column
                 int obstacles = items.Count(t => t.Obstacle), bonuses = items.Count(t => t.Bonus);
                 string sign = items.Select(t => t.Sign).FirstOrDefault(label => label != null);
                 if (sign != null) Assert.InRange(at, int.Parse(sign) - 5, int.Parse(sign) - 1);   // a sign from five cells before a multiple of 20

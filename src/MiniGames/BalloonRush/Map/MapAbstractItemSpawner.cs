@@ -266,6 +266,7 @@ namespace MiniGames.BalloonRush.Map
 			float forZ = 0;
 			// One roll per column: in 20% of columns, every plain obstacle uses its wide variant.
 			bool wide = UnityEngine.Random.value > 0.8f;
+			spawnInterval = 0;
 			for (int i=0,cnt=allocatedLinesArray.Length; i<cnt; i++)
 			{
 				if (allocatedLinesArray[i]==(int)MapItemEnum.EMPTY)continue;
