@@ -40,6 +40,7 @@ public class ParallaxScrollingPart : MonoBehaviour{
                 pieces.Add(tr);
             }
         }
+        count = pieces.Count;
 
         OnRespawn();
 	}
