@@ -46,10 +46,12 @@ public class GameBonusPopupController : IPopupController
 	private System.Action callback;
 	private InitialMGBonus bonus;
 	private bool lockAdsBtn = false;
+	private bool bonusPending = false;
 
 	public override void OnShow(object args = null)
 	{
 		base.OnShow();
+		bonusPending = false;
 		Debug.Log("MiniGameOverPopupController OnShow");
 		if (args != null)
 		{
@@ -105,6 +107,10 @@ public class GameBonusPopupController : IPopupController
 
 	public void OnBuy()
 	{
+		if (bonusPending)
+		{
+			return;
+		}
 		var playerData = PlayerDataController.Instance.playerDataModel;
 		if (playerData.GetCrystals() < bonus.price)
 		{
@@ -149,6 +155,7 @@ public class GameBonusPopupController : IPopupController
 
 	private void ProcessBonus()
 	{
+		bonusPending = true;
 		// The 0.2 s delay runs before the award is handed over; FindObjectOfType takes the first
 		// active AbstractGameController in the scene.
 		StartCoroutine(GameUtils.Waiting(0.2f,
