@@ -13,6 +13,7 @@ namespace MiniGames
 	public class INotifyController : MonoBehaviour
 	{
 		bool IsShown = false;
+		Vector3 shownPosition;
 
 		public virtual void OnStart(object args=null)
 		{
@@ -20,6 +21,12 @@ namespace MiniGames
 			if (IsShown)
 			{
 				HOTween.Kill(transform);
+				StopCoroutine("CloseInSec");
+				transform.localPosition = shownPosition;
+			}
+			else
+			{
+				shownPosition = transform.localPosition;
 			}
 			gameObject.SetActive(true);
 			AnimateIn();
@@ -49,6 +56,10 @@ namespace MiniGames
 
 		protected virtual void OnHidden()
 		{
+			if (IsShown)
+			{
+				transform.localPosition = shownPosition;
+			}
 			gameObject.SetActive(false);
 			IsShown = false;
 		}
