@@ -30,6 +30,7 @@ namespace MiniGames
 
 		private float musicClipProgress = 0f;
 		private bool isPlayMusicDelayed = true;
+		private Coroutine musicDelayedCoroutine;
 
 		public virtual void PlayBackgroundMusic(float time = 0f)
 		{
@@ -76,7 +77,11 @@ namespace MiniGames
 
 		public void PlayInstaedMusic(AudioClip clip, bool resumeMusic = true)
 		{
-			lMonoBehaviour.StopCoroutine("PlayMusicDelayed");
+			if (musicDelayedCoroutine != null)
+			{
+				lMonoBehaviour.StopCoroutine(musicDelayedCoroutine);
+				musicDelayedCoroutine = null;
+			}
 			if (this.audioSourceMusic.clip == music)
 			{
 				musicClipProgress = this.audioSourceMusic.time;
@@ -90,7 +95,7 @@ namespace MiniGames
 			{
 				// Resumes at 98% of the clip length, for example after 1.96 for a clip of length
 				// 2.
-				lMonoBehaviour.StartCoroutine(PlayMusicDelayed(clip.length * 0.98f));
+				musicDelayedCoroutine = lMonoBehaviour.StartCoroutine(PlayMusicDelayed(clip.length * 0.98f));
 			}
 		}
 
