@@ -50,8 +50,7 @@ public class MiniGameOverPopupController : IPopupController
             // task-complete flag }; with fewer than two elements no layout is applied.
             if (argsArray != null && argsArray.Length > 1)
             {
-                if (argsArray.Length > 2)
-                    isTaskComplete = (bool)argsArray[2];
+                isTaskComplete = argsArray.Length > 2 && (bool)argsArray[2];
                 
                 MinigameProgressCloudController mgCloud = 
                       (MinigameProgressCloudController)argsArray[1];
@@ -111,6 +110,8 @@ public class MiniGameOverPopupController : IPopupController
 		IconAds.SetActive(launchCount % 3 == 0);
 		
 		cloud.gameObject.SetActive(false);
+		plateScore.SetActive(true);
+		buttonReplay.SetActive(true);
 		CookiesCount.text		= ScorePrettyFormat(score.Cookies);
 		GemsCount.text			= ScorePrettyFormat(score.Gems);
 
