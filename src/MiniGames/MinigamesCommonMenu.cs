@@ -26,27 +26,50 @@ namespace MiniGames {
 
         private GameObject scorePlate;
 
+        private AbstractGameController hookedController;
+        private GUIAndroidBackButtonHandler hookedBackButton;
+        private Action onShopRelease;
+        private Action onGameCenterRelease;
+
 		private void OnEnable() {
             // An AbstractGameController must exist when the menu is enabled; without one, the exit
             // handler wiring below throws.
             AbstractGameController con = UnityEngine.Object.FindObjectOfType<AbstractGameController> ();
 			btnExit.OnRelease += con.OnExitClick;
-			btnShop.OnRelease += delegate {
+			hookedController = con;
+			onShopRelease = delegate {
 				con.OnShop ();
 			};
-            btnGameCenter.OnRelease += delegate
+			btnShop.OnRelease += onShopRelease;
+            onGameCenterRelease = delegate
             {
                 con.OnGameCenter();
             };
+            btnGameCenter.OnRelease += onGameCenterRelease;
 
 			// The back-button handler is optional; scenes without one skip that hookup.
 			GUIAndroidBackButtonHandler button = UnityEngine.Object.FindObjectOfType<GUIAndroidBackButtonHandler>();
 			if (button!=null) {
 				button.OnBackClick += con.OnBackButtonPressed;
 			}
+			hookedBackButton = button;
 
             // Just hide game center when user not loged
             btnGameCenter.gameObject.SetActive(MonoSingleton<PlayContext>.Instance.IsPlayerAuthenticated());
+        }
+
+        private void OnDisable() {
+            if ((object)hookedController == null) {
+                return;
+            }
+            btnExit.OnRelease -= hookedController.OnExitClick;
+            btnShop.OnRelease -= onShopRelease;
+            btnGameCenter.OnRelease -= onGameCenterRelease;
+            if ((object)hookedBackButton != null) {
+                hookedBackButton.OnBackClick -= hookedController.OnBackButtonPressed;
+            }
+            hookedController = null;
+            hookedBackButton = null;
         }
 
         public void DisableScorePlate() {
