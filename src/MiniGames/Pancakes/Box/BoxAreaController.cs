@@ -278,8 +278,7 @@ public class BoxAreaController : BaseController< BoxAreaView, BoxAreaModel >
 	
 	/// <summary>
 	/// Flags the selected cells, then waits at most 100 frames for their fade to finish. On timeout
-	/// the boxes stay in place and only a warning is logged; otherwise they are removed and a
-	/// 0.4-second pause follows.
+	/// a warning is logged; either way the boxes are then removed and a 0.4-second pause follows.
 	/// </summary>
 	private IEnumerator CollapseBoxes()
 	{
@@ -297,6 +296,9 @@ public class BoxAreaController : BaseController< BoxAreaView, BoxAreaModel >
 		if (CollapsingCellsCount > 0)
 		{
 			Debug.LogWarning("CollapseBoxes failed to wait all collapsing boxes to finish, remaining = " + CollapsingCellsCount);
+			_model.RemoveCollapsed(boxesToRemove);
+
+			yield return new WaitForSeconds(0.4f);
 		}
 		else
         {
