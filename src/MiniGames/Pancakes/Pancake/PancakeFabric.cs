@@ -64,6 +64,8 @@ namespace MiniGames.Pancakes.Pancake
 		
 		private bool isGUILocked = false;
 		
+		private int bakeGeneration = 0;
+		
 		private bool hasMixer;
 		
 		private SpawnPool cakesPool;
@@ -145,6 +147,7 @@ namespace MiniGames.Pancakes.Pancake
 		public void Reset() {
 			// A MovePancake that is already running is not stopped and still delivers its cake.
 			StopCoroutine("Bake");
+			bakeGeneration++;
 			IsReadyToBake = true;
 			HasMixer = false;
 			ConveyerScript.Reset();
@@ -246,8 +249,14 @@ namespace MiniGames.Pancakes.Pancake
 		private IEnumerator DelayBake(PancakeEnum cakeType, float delay)	
 		{
 			IsReadyToBake = false;
+			int generation = bakeGeneration;
 			
 			yield return new WaitForSeconds(delay);
+			
+			if(generation != bakeGeneration)
+			{
+				yield break;
+			}
 			
 			Animate();
 			// Started by name so that Reset's StopCoroutine("Bake") can cancel it.
