@@ -171,6 +171,9 @@ namespace Game.Tests
             Loader.LoadScene("MiniGame_RescuePet");
             Player.RunUntil(() => Board() != null && Find<TimerController>().IsActive, 10f);
             Player.Tap("GUIMiniGame/BalloonsPanel/BalloonYellow");
+            Player.Tap("GUIMiniGame/Popups/PopupWatch/BtnClose");   // refused: the colour offers it again
+            Player.Run(1f);
+            Player.Tap("GUIMiniGame/BalloonsPanel/BalloonYellow");
             Player.Tap("GUIMiniGame/Popups/PopupWatch/BtnWatch");
             Player.Run(1f);
             Player.Tap("GUIMiniGame/Popups/PopupWatch/BtnWatch");

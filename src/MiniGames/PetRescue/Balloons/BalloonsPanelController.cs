@@ -59,8 +59,7 @@ namespace MiniGames.PetRescue.Balloons
 				}
 			} else if (lockedBalloon != color)
 			{
-				// If the ad doesn't finish, the lock stays, so clicking the same colour again does
-				// nothing until another colour is clicked.
+				// The lock stays while the ad is offered and is cleared once the ad result arrives.
 				lockedBalloon = color;
 				AddBalloonForAds(color);
 			}
@@ -73,6 +72,8 @@ namespace MiniGames.PetRescue.Balloons
 					
 				  if(result == AdsShowResult.Finished){	
 						  StartCoroutine(ChangeBaloonCount(color, 5));
+				  } else {
+						  lockedBalloon = ColorEnum.MULTI;
 				  }
 				
 			};
