@@ -184,7 +184,8 @@ namespace MiniGames.PetRescue.Box
                     if (CellMatrix[x][y] is PetCellModel)
                     {
                         BoxModel box = null;
-                        TryGetBox(x, y - 1, out box);
+                        if (y > 0)
+                            TryGetBox(x, y - 1, out box);
                         return box;
                     }
                 }
