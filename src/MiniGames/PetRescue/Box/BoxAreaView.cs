@@ -201,6 +201,10 @@ namespace MiniGames.PetRescue.Box
                         for (int j = height; j < column.Count; j++)
                         {                    
                             var boxModel = model.GetCell(i, j);
+                            if (boxModel.Transform == null)
+                            {
+                                continue;
+                            }
                             LockCellRigidbody(boxModel.Transform, false);
                             if (boxModel is PetCellModel)
                             {
@@ -407,6 +411,7 @@ namespace MiniGames.PetRescue.Box
                 var box = cellT.GetComponent<PetCellController>();               
                 box.SetModel(boxModel, true);                               
                 cellT.rigidbody.useGravity = true;
+                cellT.rigidbody.detectCollisions = true;
             }
             else if (cellModel is BonusCellModel)
             {
