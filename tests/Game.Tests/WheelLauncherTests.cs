@@ -76,6 +76,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void The_landing_lasts_until_the_floor_and_a_pause_in_it_holds_the_doll()
+        {
+            Enter();
+            Spin(3);
+            Launch();
+            Player.RunUntil(() => Doll.CurrentState == LaunchState.LANDING, 60f);
+            Engine.Step(1f / 30f);
+            Assert.Equal(LaunchState.LANDING, Doll.CurrentState);
+
+            Player.Tap("BtnPause");
+            Vector3 at = Doll.transform.position;
+            Player.Run(1f);
+            Assert.Equal(at, Doll.transform.position);
+            Player.Tap("GUIMiniGame/Popups/PopupOnExit/BtnPlay");
+            Player.RunUntil(() => Doll.CurrentState == LaunchState.LANDED, 10f);
+        }
+
+        [Fact]
         public void A_landing_past_a_score_target_brings_its_award_with_its_sound()
         {
             Enter();

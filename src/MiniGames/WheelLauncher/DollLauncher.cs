@@ -101,7 +101,7 @@ namespace MiniGames.WheelLauncher {
 			set {
 				paused = value;
 				//when locked - freeze all RigidBody constraints
-				if (CurrentState == LaunchState.FLIGHT || CurrentState == LaunchState.FLIGHT_WITH_CAMERA) {
+				if (CurrentState == LaunchState.FLIGHT || CurrentState == LaunchState.FLIGHT_WITH_CAMERA || CurrentState == LaunchState.LANDING) {
 					if (value) {
 						// Velocities are saved only if the body is not already frozen, so a second
 						// lock keeps the values from the first.
@@ -262,7 +262,7 @@ namespace MiniGames.WheelLauncher {
 
 				if (xPos >= 0 || yPos >= FLIGHT_Y_THRESHOLD) {
 					AttachToCamera(xPos, yPos);
-					if (CurrentState != LaunchState.FLIGHT_WITH_CAMERA) {
+					if (CurrentState == LaunchState.FLIGHT) {
 						CurrentState = LaunchState.FLIGHT_WITH_CAMERA;
 					}
 				}
