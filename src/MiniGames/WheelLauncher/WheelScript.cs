@@ -97,6 +97,9 @@ namespace MiniGames.WheelLauncher {
 		}
 
 		public void OnSpin(float speed = 0.4f) {
+			if (isLocked) {
+				return;
+			}
 			if (!SpinStarted) {
 				DollLauncher.OnSpinStarted();
 				SpinStarted = true;
