@@ -321,6 +321,21 @@ namespace Game.Tests
             Assert.InRange(drawn.Count(a => a == MainGameAwardEnum.COOKIES), 955, 1165);   // 0.3 of the weights 0.85 left: 1059, four deviations either way
         }
 
+        [Fact]
+        public void With_every_element_of_the_open_puzzle_built_a_box_draws_no_element_and_each_award_is_made()
+        {
+            Player.NewDevice();
+            Player.EnterMap();
+            foreach (int element in new[] { 1, 2, 3 }) InsideDataController.Instance.PuzzleManager.OnPuzzleElementBuilt(1, element);
+            Inside.GetDollMotivationInfo(1).countOpenChests = 2;
+            var generator = InsideDataController.Instance.AwardGenerator;
+
+            var drawn = Enumerable.Range(0, 300).Select(i => generator.ChooseAwardForType(AwardGenerator.BoxAwardType.MAIN_GAME)).ToList();
+
+            Assert.DoesNotContain(MainGameAwardEnum.PUZZLE_ELEMENT, drawn);
+            Assert.All(drawn, kind => Assert.NotNull(generator.GenerateAward(kind).Award));
+        }
+
         [Theory]
         [InlineData(GameTasksSeriesState.TASKS_NOT_COMPLITED, true, false)]     // an open series stays
         [InlineData(GameTasksSeriesState.COMPLITE, false, true)]                // a done one waits for its chest, a new one is made

@@ -219,8 +219,8 @@ namespace Zendanor.Award
 
         /// <summary>
         /// Returns a fresh weight array parallel to the table and leaves the serialized
-        /// probabilities untouched; only LIFE and GARMENT_FOR_TARGET_DOLL are changed here, and
-        /// only to 0.
+        /// probabilities untouched; only LIFE, PUZZLE_ELEMENT and GARMENT_FOR_TARGET_DOLL are
+        /// changed here, and only to 0.
         /// </summary>
         private float[] CalculateCurrentProbabilitiesForMainGame(RewardAndProbability[] rewardAndProbability)
         {
@@ -247,6 +247,11 @@ namespace Zendanor.Award
                         break;
 
                     case MainGameAwardEnum.PUZZLE_ELEMENT:
+                        // PUZZLE_ELEMENT drops out when no active puzzle has an active element.
+                        if (!CheckPuzzleElement() || GetRandomPuzzle() == null)
+                        {
+                            baseProbabilities[i] = 0;
+                        }
                         break;
 
                     case MainGameAwardEnum.DOLL:
