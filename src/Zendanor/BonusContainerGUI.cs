@@ -62,11 +62,11 @@ namespace Zendanor
 
         private void SetText(int count, Color color)
         {
-            // Shows the Count field with a "+" prefix, so Count 5 gives "+5". With Count 0 or
+            // Shows the passed count with a "+" prefix, so count 5 gives "+5". With count 0 or
             // below, the label keeps its old text.
-            if (_text != null && Count > 0)
+            if (_text != null && count > 0)
             {
-                _text.text = "+" + Count.ToString();
+                _text.text = "+" + count.ToString();
                 _text.color = color;
             }
 
