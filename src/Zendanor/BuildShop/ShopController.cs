@@ -469,9 +469,10 @@ namespace Zendanor.BuildShop
 			if ( shopObjectOnField )
 			{
 				MainGameFacade.Instance.BuildModeController.StopDrag();
+				shopObjectOnField = false;
+				draggedItemName = string.Empty;
 			}
-
-			if ( !shopObjectOnField )
+			else
 			{
 				DestroyObject( draggedItemGO );
                 allowSwipe = false;
@@ -745,6 +746,9 @@ namespace Zendanor.BuildShop
 
 		public void OpenShop()
 		{
+			// An item handed over before the shop closed belongs to BuildModeController now.
+			shopObjectOnField = false;
+			draggedItemName = string.Empty;
             // Rebuilding before the state change means OpenShopToItem's immediate lookups see the
             // fresh itemList.
             LoadShopItemsData(); // try to reload shop items data: compares the list of PuzzlesIDs 
