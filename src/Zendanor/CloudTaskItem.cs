@@ -352,7 +352,10 @@ namespace Zendanor
             {
                 activeHighlightTweener = null;
 
-                StartCoroutine("AnimateActiveIdle");
+                if (state == CloudItemState.SELECTED)
+                {
+                    StartCoroutine("AnimateActiveIdle");
+                }
 
                 mTransform.localScale = CommonGUIUtils.ScaleVector3(1.3f);
             });
