@@ -313,7 +313,7 @@ namespace Zendanor
                 exActiveCloud = clouds[tasks.Count - 1];
                 exActiveCloud.AnimateDisactivate();
 
-                StartCoroutine("HighlightAndHideAll");
+                yield return StartCoroutine("HighlightAndHideAll");
             }
             else
             {
