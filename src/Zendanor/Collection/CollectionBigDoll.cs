@@ -44,6 +44,8 @@ public class CollectionBigDoll : MonoBehaviour
         LblHeaderText.text = _guiCollectItem.DollWeek.name;
         LblPetName.text = _guiCollectItem.DollWeek.pet.name;
         
+        RestoreParts();
+        
         #region hide pet
         // Doll purchased but pet not: the pet parts hide and the doll parts center.
         if (_guiCollectItem.GetDollState() == DollPetStateInCollection.PURCHASE && _guiCollectItem.GetPetState() != DollPetStateInCollection.PURCHASE)
@@ -80,6 +82,27 @@ public class CollectionBigDoll : MonoBehaviour
         Vector3 pos = currentItem.transform.localPosition;
         pos.x = 0f;
         currentItem.transform.localPosition = pos;
+    }
+    
+    private Vector3[] _startPositions;
+    
+    /// <summary>
+    /// Shows all doll and pet parts again at their first known local positions.
+    /// </summary>
+    private void RestoreParts ()
+    {
+        GameObject[] parts = { DollImg, DollHeader, DollFrame, PetImg, PetHeader, PetFrame };
+        if (_startPositions == null)
+        {
+            _startPositions = new Vector3[parts.Length];
+            for (int i = 0; i < parts.Length; i++)
+                _startPositions[i] = parts[i].transform.localPosition;
+        }
+        for (int i = 0; i < parts.Length; i++)
+        {
+            parts[i].SetActive(true);
+            parts[i].transform.localPosition = _startPositions[i];
+        }
     }
     #endregion
 
