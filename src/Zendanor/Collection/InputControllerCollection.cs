@@ -296,6 +296,11 @@ public class InputControllerCollection : MonoBehaviour {
     private void  OnPinch(PinchGesture gesture)
 	{
         // Every pinch state is forwarded, not just the start and end.
+        if (gesture.State == GestureRecognitionState.Ended)
+        {
+            pinch_enabled_now = false;
+        }
+
         if (!pinch_disabled && !IsClickInGUI(gesture.Position))
         {
             if (gesture.State == GestureRecognitionState.Started)
