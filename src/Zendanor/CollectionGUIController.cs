@@ -103,8 +103,8 @@ namespace Zendanor
             Vector3 realSize = new Vector3(100f, 100f, 100f);
             t.localScale = new Vector3(0, 0, 0);
             // The counter is raised before the tween, so OnEndScaleItem shows the next index.
-            // After index 0 finishes the counter is 1, and the chain stops once index 9 has been
-            // started.
+            // After index 0 finishes the counter is 1, and the chain stops once the last added
+            // item has been started.
             currentScaledItems ++;
             var parms = new TweenParms().Prop("localScale", realSize).Ease(EaseType.Linear);
             parms.OnComplete(OnEndScaleItem);
@@ -115,7 +115,7 @@ namespace Zendanor
 
         void OnEndScaleItem()
         {
-            if (currentScaledItems < 10)
+            if (currentScaledItems < item_i)
                 ShowItemFromShadow(currentScaledItems);
         }
 
