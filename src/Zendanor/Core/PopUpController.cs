@@ -110,7 +110,7 @@ namespace Zendanor.Core
 
 		public bool IsEnabled()
 		{
-			return enabled;
+			return isEnable;
 		}
 
 		protected void playButtonSound()
