@@ -208,12 +208,24 @@ namespace Zendanor.Core
             }
 
             PopUpController controller = (PopUpController)FindObjectOfType(_popUpTypeStack.Peek());
+            if (controller == null)
+            {
+                return false;
+            }
             _overPopUpTypeStack.Push(type);
             _overPopUpArgsStack.Push(args);
             // The window beneath is disabled, not closed; ShowNextStackPopup re-enables it after
             // the over window's entry has been popped.
             controller.SetEnable(false);
+            int countBefore = _popUpTypeStack.Count;
             ShowPopUp(type, args);
+            if (_popUpTypeStack.Count == countBefore)
+            {
+                _overPopUpTypeStack.Pop();
+                _overPopUpArgsStack.Pop();
+                controller.SetEnable(true);
+                return false;
+            }
             return true;
         }
 
