@@ -202,6 +202,7 @@ namespace Zendanor.Data
                 pet.id = currentPet.id;
                 pet.name = currentPet.name;
                 pet.prefabName = currentPet.prefabName;
+                pet.textAbout = currentPet.textAbout;
                 return pet;
             }
             return null;
