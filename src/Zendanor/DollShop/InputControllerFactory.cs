@@ -296,6 +296,11 @@ namespace Zendanor.DollShop
         /// </summary>
         private void OnPinch(PinchGesture gesture)
         {
+            if (gesture.State == GestureRecognitionState.Ended)
+            {
+                pinch_enabled_now = false;
+            }
+
             if (!pinch_disabled && !IsClickInGUI(gesture.Position))
             {
                 // Starting a pinch also disarms any running drag, so drag events stop reaching
