@@ -27,11 +27,12 @@ namespace Zendanor
 
         public void RemoveDoll(int idDoll)
         {
-            if (_dolls.Count > 0)
-                _dolls.RemoveAt(_dolls.FindIndex(delegate (Doll d)
-                {
-                    return d.id == idDoll;
-                }));
+            int index = _dolls.FindIndex(delegate (Doll d)
+            {
+                return d.id == idDoll;
+            });
+            if (index >= 0)
+                _dolls.RemoveAt(index);
         }
 
         public Doll GetDoll(int index)
