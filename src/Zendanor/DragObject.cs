@@ -57,7 +57,7 @@ namespace Zendanor
 
             if (_mapDecor != null)
             {
-                Destroy(_mapDecor);
+                Destroy(_mapDecor.gameObject);
             }
 
             _mapDecor = decor;
