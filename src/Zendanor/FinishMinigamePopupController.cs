@@ -140,7 +140,8 @@ namespace Zendanor
             // whether or not the sale succeeded.
             bool isSelled = MonoSingleton<DollSeller>.Instance.SellDoll(doll.id);
 
-            if (MonoSingleton<InsideDataController>.Instance.TutorialController.isTutorial)
+            if (MonoSingleton<InsideDataController>.Instance.TutorialController &&
+                MonoSingleton<InsideDataController>.Instance.TutorialController.isTutorial)
             {
                MonoSingleton<InsideDataController>.Instance.TutorialController.CheckTutorialState(TutorialState.isWaitBuyDoll);
                this.OnClose();
