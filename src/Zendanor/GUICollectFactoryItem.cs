@@ -211,7 +211,7 @@ namespace Zendanor
 
         /// <summary>
         /// Sale and missed give the same visuals: a half-transparent doll and frame with no locker
-        /// or clock.
+        /// or clock; sale also shows the sale buy button.
         /// </summary>
         private void SetDollWeekSale()
         {
@@ -222,6 +222,7 @@ namespace Zendanor
             _view.DollSprite.color = c;
             SetFrameAlpha(0.5f);
 
+            _view.BtnBuySaleDoll.SetActive(true);
             _view.Back.SetActive(true);
             _view.Doll.SetActive(true);
             _view.Clock.SetActive(false);
