@@ -214,6 +214,7 @@ namespace Zendanor
 
         private void SetDollWeekSale()
         {
+            _view.BtnBuySaleDoll.SetActive(true);
             _view.Locker.SetActive(false);
             _view.DollLock.SetActive(false);
             // Sale look: doll and frame at half alpha. The lock objects are cleared here because
