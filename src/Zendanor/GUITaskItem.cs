@@ -60,6 +60,7 @@ namespace Zendanor
 		/// instead of shrinking the text again each time.
 		/// </summary>
 		private int TextMaxClipping = -1;
+		private Vector3? gemsPlatePosition;
 		private Collider itemCollider;
 		[HideInInspector]
 		public tk2dUIItem TaskUIItem;
@@ -190,6 +191,10 @@ namespace Zendanor
 
 		private void SetAward (TaskAwards award)
 		{
+			if(gemsPlatePosition == null) gemsPlatePosition = GemsAwardPlate.transform.localPosition;
+			GemsAwardPlate.transform.localPosition = gemsPlatePosition.Value;
+			CookiesAwardPlate.SetActive(true);
+			GemsAwardPlate.SetActive(true);
 			// A zero total hides both plates. Otherwise, no cookie award hides the cookie plate
 			// and moves the gem plate to the local origin, and no gem award hides the gem plate.
 			// For example, 0 cookies and 5 crystals show only the gem plate, reading 5, at the
