@@ -34,6 +34,7 @@ namespace Zendanor
             {
                 StartCoroutine(NetworkService.CheckInternet(delegate
                 {
+                    MonoSingleton<PlayContext>.Instance.OnGiftRequestSentSuccess -= OnSent;
                     MonoSingleton<PlayContext>.Instance.OnGiftRequestSentSuccess += OnSent;
                     GameUtils.SendGift();
 
@@ -48,6 +49,7 @@ namespace Zendanor
 		
 		void OnSent(bool success)
 		{
+			MonoSingleton<PlayContext>.Instance.OnGiftRequestSentSuccess -= OnSent;
 			// Failed sends change nothing, so the button can be pressed again.
 			if (success)
 			{
@@ -67,6 +69,7 @@ namespace Zendanor
 
 		public override void OnClose()
 		{
+			MonoSingleton<PlayContext>.Instance.OnGiftRequestSentSuccess -= OnSent;
 			MonoSingleton<StatisticsManager>.Instance.OnEvent("gift_popup", "SOCIAL", (sent ? "success" : "exit"), 0);
 			base.OnClose ();
 		}
