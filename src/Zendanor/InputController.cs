@@ -290,6 +290,7 @@ namespace Zendanor
 		
 		void OnPinch(PinchGesture gesture)
 		{
+			if(gesture.State == GestureRecognitionState.Ended) pinch_enabled_now = false;
 			// Pinches check only pinch_disabled and the GUI test, not input_disabled.
 			if((!pinch_disabled) && (IsClickInGUI(gesture.Position) == null))
 			{
