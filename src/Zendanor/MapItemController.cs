@@ -240,6 +240,11 @@ namespace Zendanor
                 arrow.SetActive(true);
                 // The arrow is turned to face the main camera before the bob starts.
                 arrow.transform.LookAt(Camera.main.transform.position, Vector3.up);
+                if (mySequence2 != null)
+                {
+                    mySequence2.Rewind();
+                    mySequence2.Kill();
+                }
                 Vector3 toPos = arrow.transform.position;
                 // The arrow bobs between its current position and a point 10 units below it,
                 // taking 0.75 s each way and looping indefinitely.
