@@ -157,6 +157,7 @@ namespace Zendanor
             // The main camera is placed first and the target copied from it, so the follow in
             // Update starts with no gap.
             SetPosCam();
+            cam_pos = Camera.main.transform.position;
 
             if (_camObject != null)
             {
