@@ -25,6 +25,7 @@ namespace Zendanor
 
         private float musicClipProgress = 0f;
         private bool isPlayMusicDelayed = true;
+        private Coroutine playMusicDelayedCoroutine;
 
         public void PlayOnClickGUIButton()
         {
@@ -44,7 +45,11 @@ namespace Zendanor
         public virtual void PlayBackgroundMusic(float time = 0)
         {
             isPlayMusicDelayed = false;
-            lMonoBehaviour.StopCoroutine("PlayMusicDelayed");
+            if (playMusicDelayedCoroutine != null)
+            {
+                lMonoBehaviour.StopCoroutine(playMusicDelayedCoroutine);
+                playMusicDelayedCoroutine = null;
+            }
             // A time of 0 means resume from the saved theme position.
             if (time.Equals(0))
                 time = musicClipProgress;
@@ -60,6 +65,9 @@ namespace Zendanor
 
         public void PlayInstaedMusic(AudioClip clip)
         {
+            // A one-shot over another one-shot takes over its pending return to the theme.
+            if (playMusicDelayedCoroutine != null)
+                lMonoBehaviour.StopCoroutine(playMusicDelayedCoroutine);
             if (audioSourceMusic.clip == music)
                 musicClipProgress = audioSourceMusic.time;
 
@@ -70,7 +78,7 @@ namespace Zendanor
             isPlayMusicDelayed = true;
             // Waits 98% of the clip, e.g. 9.8 s for a 10 s clip, so the theme returns just before
             // the clip ends.
-            lMonoBehaviour.StartCoroutine(PlayMusicDelayed(clip.length * 0.98f));
+            playMusicDelayedCoroutine = lMonoBehaviour.StartCoroutine(PlayMusicDelayed(clip.length * 0.98f));
         }
 
         IEnumerator PlayMusicDelayed(float time)
