@@ -51,13 +51,18 @@ namespace Zendanor
 
         private float musicClipProgress = 0f;
         private bool isPlayMusicDelayed = true;
+        private Coroutine playMusicDelayedCoroutine;
 
         public virtual void PlayBackgroundMusic(float time = 0)
         {
-            // Clearing the flag and stopping the named coroutine cancel a pending return from
+            // Clearing the flag and stopping the stored coroutine cancel a pending return from
             // PlayInstaedMusic, so a direct call takes over.
             isPlayMusicDelayed = false;
-            lMonoBehaviour.StopCoroutine("PlayMusicDelayed");
+            if (playMusicDelayedCoroutine != null)
+            {
+                lMonoBehaviour.StopCoroutine(playMusicDelayedCoroutine);
+                playMusicDelayedCoroutine = null;
+            }
             // A time of 0 means resume from musicClipProgress, which PlayInstaedMusic saved when
             // it interrupted the theme.
             if (time.Equals(0))
@@ -160,6 +165,9 @@ namespace Zendanor
 
         public void PlayInstaedMusic(AudioClip clip)
         {
+            // A one-shot over another one-shot takes over its pending return to the theme.
+            if (playMusicDelayedCoroutine != null)
+                lMonoBehaviour.StopCoroutine(playMusicDelayedCoroutine);
             // Saves the position only while the theme is playing, so a one-shot that interrupts
             // another one-shot keeps the theme's earlier position.
             if (audioSourceMusic.clip == music)
@@ -172,7 +180,7 @@ namespace Zendanor
             isPlayMusicDelayed = true;
             // Waits 98% of the clip length, e.g. 4.9 s for a 5 s clip, so the theme restarts just
             // before the clip ends.
-            lMonoBehaviour.StartCoroutine(PlayMusicDelayed(clip.length * 0.98f));
+            playMusicDelayedCoroutine = lMonoBehaviour.StartCoroutine(PlayMusicDelayed(clip.length * 0.98f));
         }
 
         IEnumerator PlayMusicDelayed(float time)
