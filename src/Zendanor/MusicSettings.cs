@@ -249,8 +249,8 @@ namespace Zendanor
 			if(!_musicManagers.Contains(musicManager))
 			{
 				_musicManagers.Add(musicManager);
-				musicManager.SetMusicVolume(VolumeMusic);
-				musicManager.SetSoundFXVolume(VolumeSoundFX);
+				musicManager.SetMusicVolume(_muteAllSounds ? 0 : VolumeMusic);
+				musicManager.SetSoundFXVolume(_muteAllSounds ? 0 : VolumeSoundFX);
 			}
 		}
 
