@@ -37,6 +37,7 @@ namespace Zendanor
 		
 		private Tweener playBtnPulse;
 		private Tweener buyBtnPulse;
+		private string priceKey;
 		
 		public void SetTitleAndDescription(int gameId)
 		{
@@ -54,7 +55,9 @@ namespace Zendanor
 		{
 			GUIButtonViewHolder button = btnBuy.GetComponent<GUIButtonViewHolder>();
 			Localization localization = MonoSingleton<Localization>.Instance;
-			button.Text = string.Format(localization.GetValueByKey(button.Text), price);
+			if (priceKey == null)
+				priceKey = button.Text;
+			button.Text = string.Format(localization.GetValueByKey(priceKey), price);
 		}
 		
 		public void SetDollAndPetModel(int dollId)
