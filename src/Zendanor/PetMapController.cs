@@ -100,7 +100,7 @@ namespace Zendanor
                 _model.transform.localPosition = Vector3.zero;
                 _model.transform.localRotation = Quaternion.identity;
 
-                _animation = GetComponentInChildren<AnimationPetController>();
+                _animation = _model.GetComponentInChildren<AnimationPetController>();
                 if (_animation == null)
                 {
                     MonoLog.LogError(MonoLog.Channel.All, "PetMapController : Object no contains Animator");
