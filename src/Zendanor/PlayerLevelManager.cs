@@ -69,7 +69,7 @@ namespace Zendanor
 		{
 			_levelsAndExpInfo = LoadLevelsAndExp ();
 
-			SetExpForNextLevel (PlayerDataController.Instance.playerDataModel.GetPlayerLevel());
+			SetExpForNextLevel (PlayerDataController.Instance.playerDataModel.GetPlayerLevel() + InsideDataController.Instance.insideDataModel.GetCountLevelWaidAdd());
 		}
 		
 		public void AddExperience(int amount)
@@ -102,7 +102,7 @@ namespace Zendanor
 
 					LevelUp();
 					ShowLevelUpPopup(GetPlayerLevel(), true);
-					SetExpForNextLevel(PlayerDataController.Instance.playerDataModel.GetPlayerLevel());
+					SetExpForNextLevel(PlayerDataController.Instance.playerDataModel.GetPlayerLevel() + InsideDataController.Instance.insideDataModel.GetCountLevelWaidAdd());
 
 					if(InsideDataController.Instance.TutorialController.isTutorial)
 						InsideDataController.Instance.TutorialController.CheckTutorialState(TutorialState.isWaitShowLevelUp);

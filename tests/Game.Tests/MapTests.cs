@@ -43,6 +43,24 @@ namespace Game.Tests
             Assert.True(Vector3.Distance(door, Map.MapController.dollsMapDict[1].transform.position) < 3f);
         }
 
+        [Fact]
+        public void A_level_earned_away_from_the_map_and_taken_after_a_relaunch_is_not_given_again()
+        {
+            EnterMap();
+            Loader.LoadScene("DollShop");
+            Player.RunUntil(() => Application.loadedLevelName == "DollShop", 10f);
+            PlayerLevelManager.Instance.AddExperience(150);   // level 2 waits for the map
+            InsideDataController.Instance.SaveData();
+            PlayerModel.Save();
+            Player.Relaunch();
+            Player.EnterMap();
+            Player.Run(1f);
+            Assert.Equal(2, PlayerModel.GetPlayerLevel());
+
+            PlayerLevelManager.Instance.AddExperience(10);
+            Assert.Equal(2, PlayerModel.GetPlayerLevel());
+        }
+
         [Theory]
         [InlineData("doll bought in the doll shop")]
         [InlineData("garment bought in the showroom")]
