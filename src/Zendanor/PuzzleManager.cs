@@ -523,24 +523,29 @@ namespace Zendanor
                 InsideDataController.Instance.InputLogic.LockAllGUI(true);
                 InsideDataController.Instance.TutorialController.LockInput(true);
 
-                MainGameFacade.Instance.MapCameraController.MoveTo(_puzzleToShow.transform.position, 1.0f, () => 
+                PuzzleController puzzleToShow = _puzzleToShow;
+                MainGameFacade.Instance.MapCameraController.MoveTo(puzzleToShow.transform.position, 1.0f, () => 
                     {
                         InsideDataController.Instance.InputLogic.LockAllGUI(false);
                         InsideDataController.Instance.TutorialController.LockInput(false);
 
-                        _puzzleToShow.gameObject.SetActive(true);
-                        _activePuzzles.Add(_puzzleToShow.Id, _puzzleToShow);
-                        InitPuzzleElements(_puzzleToShow);
-                        InsideDataController.Instance.GameTaskController.CheckNewPuzzleToTask(_puzzleToShow);
-                        _puzzleToShow.ShowEffecActivate();
+                        puzzleToShow.gameObject.SetActive(true);
+                        if (!_activePuzzles.ContainsKey(puzzleToShow.Id))
+                        {
+                            _activePuzzles.Add(puzzleToShow.Id, puzzleToShow);
+                            InitPuzzleElements(puzzleToShow);
+                            InsideDataController.Instance.GameTaskController.CheckNewPuzzleToTask(puzzleToShow);
+                        }
+                        puzzleToShow.ShowEffecActivate();
                         MainGameFacade.Instance.ShopController.LoadShopItemsData(true);
                         
                         // -1 means no element of the puzzle has a matching shop item.
-                        var idElement = GetIdMostExpensivePuzzleElement(_puzzleToShow);
+                        var idElement = GetIdMostExpensivePuzzleElement(puzzleToShow);
                         if(idElement > -1)
-                            MonoSingleton<MotivationSystem>.Instance.ExecuteMotivationBibble(MotivationAction.BUY_PUZZLE_ELEMENT, new[] {_puzzleToShow.Id, idElement});
+                            MonoSingleton<MotivationSystem>.Instance.ExecuteMotivationBibble(MotivationAction.BUY_PUZZLE_ELEMENT, new[] {puzzleToShow.Id, idElement});
     
-                        _puzzleToShow = null;
+                        if (_puzzleToShow == puzzleToShow)
+                            _puzzleToShow = null;
 
                         if(callback != null)
                         {
