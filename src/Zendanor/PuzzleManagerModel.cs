@@ -1,7 +1,7 @@
 /*
  * Reads the puzzle catalogue from the bundled MainGameConfiguration/PuzzleManagerData JSON into
  * PuzzleManagerData, which is a list of PuzzleControllerInfo entries, each with an id, a level and
- * decoration ids. The constructor keeps the parsed data cached for id queries.
+ * decoration ids. The parsed data is cached on the first id query.
  */
 using System;
 using UnityEngine;
@@ -48,14 +48,13 @@ namespace Zendanor
 
 		public PuzzleManagerModel()
 		{
-			_puzzleManagerDataKesh = LoadPuzzleManagerData();
 		}
 
 		//Загрузка данных по головоломкам
 		public PuzzleManagerData LoadPuzzleManagerData()
 		{
 			// Parses the file only while the cache is empty. This method never fills the cache
-			// itself; the constructor stores its result.
+			// itself; GetAllPuzzlesId stores its result.
 			if(_puzzleManagerDataKesh == null)
 			{
 				PuzzleManagerData puzzleManagerDataFromFile = null;
@@ -85,6 +84,9 @@ namespace Zendanor
 		public List<int> GetAllPuzzlesId()
 		{
 			List<int> allPuzzlesId = new List<int>();
+
+			if(_puzzleManagerDataKesh == null)
+				_puzzleManagerDataKesh = LoadPuzzleManagerData();
 
 			// Ids follow the order of the puzzles in the JSON file.
 			foreach(PuzzleControllerInfo puzzle in _puzzleManagerDataKesh.puzzles)
