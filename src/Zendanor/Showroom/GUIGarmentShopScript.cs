@@ -731,7 +731,8 @@ namespace Zendanor.Showroom
                 {
                     ShowEffectBuyGarment();
                     RefreshShopOnPurchase();
-                    InsideDataController.Instance.TutorialController.CheckTutorialState(TutorialState.isWaitTapBuyGarments);
+                    if (InsideDataController.Instance.TutorialController != null)
+                        InsideDataController.Instance.TutorialController.CheckTutorialState(TutorialState.isWaitTapBuyGarments);
                     DollDresser.OnPurchase(equipment);
                 }
             };
@@ -769,7 +770,8 @@ namespace Zendanor.Showroom
                 State == GarmentShopState.LOCKED)
                 return;
             
-            InsideDataController.Instance.TutorialController.CheckTutorialState(TutorialState.isWaitTapPlay);
+            if (InsideDataController.Instance.TutorialController != null)
+                InsideDataController.Instance.TutorialController.CheckTutorialState(TutorialState.isWaitTapPlay);
 			if (PlayerDataController.Instance.playerDataModel.GetLifes() < 1)
 				PopUpManager.Instance.ShowPopUp<LifesShopPopup>();
 			else
@@ -782,7 +784,8 @@ namespace Zendanor.Showroom
                 {
                     contr.ExecuteMiniGame(3);
                 }
-                contr.ExecuteMiniGame(-1);
+                else
+                    contr.ExecuteMiniGame(-1);
 			}
         }
 
