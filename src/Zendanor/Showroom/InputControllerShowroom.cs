@@ -288,6 +288,11 @@ namespace Zendanor.Showroom
 		
 		void OnPinch(PinchGesture gesture)
 		{
+			if (gesture.State == GestureRecognitionState.Ended)
+			{
+				pinch_enabled_now = false;
+			}
+			
 			// Pinches are checked against pinch_disabled alone, so InputDisabled does not stop
 			// them.
 			if (!pinch_disabled && !IsClickInGUI(gesture.Position))
