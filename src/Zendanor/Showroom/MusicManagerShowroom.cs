@@ -30,6 +30,7 @@ namespace Zendanor.Showroom
 
         private float musicClipProgress = 0f;
         private bool isPlayMusicDelayed = true;
+        private Coroutine playMusicDelayedRoutine;
 
         public void PlayOnClickGUIButton()
         {
@@ -64,7 +65,8 @@ namespace Zendanor.Showroom
         public virtual void PlayBackgroundMusic(float time = 0)
         {
             isPlayMusicDelayed = false;
-            lMonoBehaviour.StopCoroutine("PlayMusicDelayed");
+            if (playMusicDelayedRoutine != null)
+                lMonoBehaviour.StopCoroutine(playMusicDelayedRoutine);
             // A time of 0 means resume from the saved theme position in musicClipProgress.
             if (time.Equals(0))
                 time = musicClipProgress;
@@ -81,6 +83,9 @@ namespace Zendanor.Showroom
 
         public void PlayInstaedMusic(AudioClip clip)
         {
+            // A one-shot over another one-shot takes over its pending return to the theme.
+            if (playMusicDelayedRoutine != null)
+                lMonoBehaviour.StopCoroutine(playMusicDelayedRoutine);
             if (audioSourceMusic.clip == music)
                 musicClipProgress = audioSourceMusic.time;
 
@@ -91,7 +96,7 @@ namespace Zendanor.Showroom
 
             isPlayMusicDelayed = true;
             // 98% of the clip length, e.g. 19.6 s for a 20 s clip.
-            lMonoBehaviour.StartCoroutine(PlayMusicDelayed(clip.length * 0.98f));
+            playMusicDelayedRoutine = lMonoBehaviour.StartCoroutine(PlayMusicDelayed(clip.length * 0.98f));
         }
 
         IEnumerator PlayMusicDelayed(float time)
