@@ -1,7 +1,7 @@
 /*
  * Follows the tap on the task button. DropShadow undoes the shadow set for that button, the GUI
  * and input are locked, DropGUIExept is called and the task arrow is turned off. After a 1.0 wait
- * on the tutorial controller's coroutine, ShowBubble unlocks the GUI while input stays locked.
+ * on the tutorial controller's coroutine, ShowBubble unlocks the GUI and ends the step via EndTutorial.
  */
 using CytaVan.Core;
 using Holoville.HOTween;
@@ -42,6 +42,7 @@ namespace Zendanor
         private void ShowBubble()
         {
             LockGUI(false);
+            EndTutorial();
         }
 
         private void EndTutorial()
