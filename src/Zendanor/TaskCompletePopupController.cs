@@ -47,7 +47,10 @@ namespace Zendanor
             // On a re-show, tweens still running on the item are killed so the new slide-in does
             // not fight them.
             if (IsShown)
+            {
                 Holoville.HOTween.HOTween.Kill(animateTransform);
+                StopCoroutine("CloseInSec");
+            }
 
 
             gameObject.SetActive(true);
