@@ -80,11 +80,24 @@ namespace Zendanor
 		private void LoadTasks()
 		{
 			mgTasksCount = 0;
+			foreach (var oldItem in minigameGUITaskItems)
+			{
+				if (oldItem != null)
+				{
+					Destroy(oldItem.gameObject);
+				}
+			}
+			minigameGUITaskItems.Clear();
 			var tasks = MonoSingleton<GameTaskController>.Instance.GetListActiveTasks();
 			var randomGen = new System.Random();
-			// A comparison that returns random numbers scrambles the list, so mini-game tasks are
-			// placed in a different order each time.
-			tasks.Sort((q, w) => randomGen.Next());
+			// Shuffling the list places mini-game tasks in a different order each time.
+			for (int i = tasks.Count - 1; i > 0; i--)
+			{
+				int j = randomGen.Next(i + 1);
+				var swapTask = tasks[i];
+				tasks[i] = tasks[j];
+				tasks[j] = swapTask;
+			}
 			GameTask dressTask = null;
 			foreach (GameTask task in tasks)
 			{
@@ -255,7 +268,7 @@ namespace Zendanor
 		public void LockInputExceptTaskPosition(int position)
 		{
 			unlockedPosition = position;
-			ScrollArea.enabled = (position == -1) ? false : true;
+			ScrollArea.enabled = (position == -1) ? true : false;
 		}
 	}
 }

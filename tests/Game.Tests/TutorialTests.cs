@@ -83,6 +83,7 @@ namespace Game.Tests
             LevelUp(200);
             Player.Tap("BtnOpenTask");
             Player.Run(2f);
+            Assert.False(((TaskPopupController)PopUpManager.Instance.TopPopUpController).ScrollArea.enabled);   // the list holds on the task to tap
             ((TaskPopupController)PopUpManager.Instance.TopPopUpController).GetTaskByIndex(0).OnTaskClick();
             Player.Run(1f);
 
