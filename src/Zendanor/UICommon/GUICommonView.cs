@@ -103,7 +103,7 @@ namespace Zendanor.UICommon {
         }
         
         public void ShowFactory( bool state ) {
-            HUDDOll.SetActive( false );
+            HUDDOll.SetActive( state );
         }
         
         public void HideAllGUI(bool hide) {
