@@ -1,6 +1,6 @@
 /*
  * Adapts the Vungle SDK to IAds. Initialize starts the SDK with per-platform app ids and attaches
- * the event handlers, which OnDisable later detaches. ShowAds stores the callback and plays an ad,
+ * the event handlers, which OnDisable detaches and OnEnable attaches again. ShowAds stores the callback and plays an ad,
  * and readiness is whatever the SDK reports. The viewed event decides the result by comparing
  * watched time with ad length. The start and end events mute and unmute game sound.
  */
@@ -21,6 +21,17 @@ namespace CytaVan.Core.Ads
         
         private bool _isInterstitionalLoaded = false;
 
+        private bool _isSubscribed = false;
+
+        private void OnEnable() {
+            if (_isSubscribed) {
+                Vungle.onAdStartedEvent += OnAdStartedEvent;
+                Vungle.onAdEndedEvent += OnAdEndedEvent;
+                Vungle.onAdViewedEvent += OnAdViewedEvent;
+                Vungle.onCachedAdAvailableEvent += OnCachedAdAvailableEvent;
+            }
+        }
+
         private void OnDisable() {
             Vungle.onAdStartedEvent -= OnAdStartedEvent;
 		    Vungle.onAdEndedEvent -= OnAdEndedEvent;
@@ -31,9 +42,10 @@ namespace CytaVan.Core.Ads
         public void Initialize() {
             MonoLog.LogWarning (MonoLog.Channel.Ads, "VungleAds::Initialize Start");
 
-            // Handlers are attached only after init and only here; calling Initialize twice
-            // attaches each handler twice.
+            // Handlers are attached after init here, and again by OnEnable after a disable;
+            // calling Initialize twice attaches each handler twice.
             Vungle.init (ANDROID_APP_ID, IOS_APP_ID);
+            _isSubscribed = true;
 
 		    Vungle.onAdStartedEvent += OnAdStartedEvent;
 		    Vungle.onAdEndedEvent += OnAdEndedEvent;

@@ -18,7 +18,16 @@ namespace CytaVan.Core.Ads
         
         private bool _isVideoReady = false;
 
+        private bool _isSubscribed = false;
+
         private void OnEnable() {
+            // Attaches again what OnDisable detached, once Subscribe has run.
+            if (_isSubscribed) {
+                WoobiEventListener.onInitializedListener += OnWoobiInitSuccessEvent;
+                WoobiEventListener.onErrorListener += OnWoobiErrorListener;
+                WoobiEventListener.onCloseOffersListener += OnCloseOffersListener;
+                WoobiEventListener.onClosePopupListener += OnClosePopup;
+            }
         }
 
         private void OnDisable() {
@@ -61,6 +70,7 @@ namespace CytaVan.Core.Ads
 
         #region Subscribe to events
         private void Subscribe() {
+            _isSubscribed = true;
             WoobiEventListener.onInitializedListener += OnWoobiInitSuccessEvent;
             WoobiEventListener.onErrorListener += OnWoobiErrorListener;
             WoobiEventListener.onCloseOffersListener += OnCloseOffersListener;
