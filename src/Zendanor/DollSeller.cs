@@ -139,7 +139,8 @@ namespace Zendanor
             ProxyData.Instance.OnGameTaskEvent(GameTaskKeys.BUY_DOLL, dollId);
 
             //если это туториал - запуск эвента ожидания покупки куклы
-            InsideDataController.Instance.TutorialController.CheckTutorialState(TutorialState.isWaitBuyDoll);
+            if (InsideDataController.Instance.TutorialController != null)
+                InsideDataController.Instance.TutorialController.CheckTutorialState(TutorialState.isWaitBuyDoll);
 
             //Добавление куклы в магазин и в список купленных
             PlayerDataController.Instance.playerDataModel.AddPurchasedDoll(dollId);
