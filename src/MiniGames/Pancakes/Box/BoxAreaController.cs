@@ -296,16 +296,10 @@ public class BoxAreaController : BaseController< BoxAreaView, BoxAreaModel >
 		if (CollapsingCellsCount > 0)
 		{
 			Debug.LogWarning("CollapseBoxes failed to wait all collapsing boxes to finish, remaining = " + CollapsingCellsCount);
-			_model.RemoveCollapsed(boxesToRemove);
-
-			yield return new WaitForSeconds(0.4f);
 		}
-		else
-        {
-			_model.RemoveCollapsed(boxesToRemove);
+		_model.RemoveCollapsed(boxesToRemove);
 
-            yield return new WaitForSeconds(0.4f);
-		}
+		yield return new WaitForSeconds(0.4f);
 	}
 
 	private void OnCollapseFinished()
