@@ -85,8 +85,7 @@ namespace Zendanor
 		{
 			List<int> allPuzzlesId = new List<int>();
 
-			if(_puzzleManagerDataKesh == null)
-				_puzzleManagerDataKesh = LoadPuzzleManagerData();
+			_puzzleManagerDataKesh = LoadPuzzleManagerData();
 
 			// Ids follow the order of the puzzles in the JSON file.
 			foreach(PuzzleControllerInfo puzzle in _puzzleManagerDataKesh.puzzles)
