@@ -1,8 +1,9 @@
 /*
  * Adapts the Vungle SDK to IAds. Initialize starts the SDK with per-platform app ids and attaches
- * the event handlers, which OnDisable detaches and OnEnable attaches again. ShowAds stores the callback and plays an ad,
- * and readiness is whatever the SDK reports. The viewed event decides the result by comparing
- * watched time with ad length. The start and end events mute and unmute game sound.
+ * the event handlers, which OnDisable detaches and OnEnable attaches again. ShowAds stores the
+ * callback and plays an ad, and readiness is whatever the SDK reports. The viewed event decides
+ * the result by comparing watched time with ad length. The start and end events mute and unmute
+ * game sound.
  */
 using Zendanor.Debugging;
 using UnityEngine;
@@ -25,10 +26,7 @@ namespace CytaVan.Core.Ads
 
         private void OnEnable() {
             if (_isSubscribed) {
-                Vungle.onAdStartedEvent += OnAdStartedEvent;
-                Vungle.onAdEndedEvent += OnAdEndedEvent;
-                Vungle.onAdViewedEvent += OnAdViewedEvent;
-                Vungle.onCachedAdAvailableEvent += OnCachedAdAvailableEvent;
+                Subscribe();
             }
         }
 
@@ -45,15 +43,18 @@ namespace CytaVan.Core.Ads
             // Handlers are attached after init here, and again by OnEnable after a disable;
             // calling Initialize twice attaches each handler twice.
             Vungle.init (ANDROID_APP_ID, IOS_APP_ID);
-            _isSubscribed = true;
+            Subscribe();
 
+            MonoLog.LogWarning (MonoLog.Channel.Ads, "VungleAds::Initialize End");
+        }
+
+        private void Subscribe() {
+            _isSubscribed = true;
 		    Vungle.onAdStartedEvent += OnAdStartedEvent;
 		    Vungle.onAdEndedEvent += OnAdEndedEvent;
 		    
 		    Vungle.onAdViewedEvent += OnAdViewedEvent;
 		    Vungle.onCachedAdAvailableEvent += OnCachedAdAvailableEvent;
-
-            MonoLog.LogWarning (MonoLog.Channel.Ads, "VungleAds::Initialize End");
         }
         
         public void ShowAds(System.Action<AdsShowResult> callback, RewardForAdsSee reward = RewardForAdsSee.Default) {
