@@ -78,7 +78,7 @@ namespace UnityEngine
         /// <summary>The body that a collider is part of: on its object or the nearest of its parents.</summary>
         static Rigidbody Body(Collider c) { return c.GetComponentInParent<Rigidbody>(); }
 
-        static float Bottom(Collider c) { Bounds b = c.bounds; return b.center.y - b.extents.y; }
+        static float Bottom(Collider c) { return c.bounds.min.y; }
 
         /// <summary>How deep the two boxes overlap along their shallowest axis (negative: apart by that much), the axis,
         /// and the side of b that a lies on along it (+1 or -1). An axis that the body holds frozen is left out.</summary>
@@ -89,7 +89,7 @@ namespace UnityEngine
             side = 1f;
             for (int k = 0; k < 3; k++)
             {
-                float d = Math.Min(a.center[k] + a.extents[k], b.center[k] + b.extents[k]) - Math.Max(a.center[k] - a.extents[k], b.center[k] - b.extents[k]);
+                float d = Math.Min(a.max[k], b.max[k]) - Math.Max(a.min[k], b.min[k]);
                 apart = Math.Max(apart, -d);
                 if (d < depth && (body == null || !body.Frozen(RigidbodyConstraints.FreezePositionX, k)))
                 {
@@ -115,14 +115,14 @@ namespace UnityEngine
             if (!aMoves) { var c = a; a = b; b = c; ra = rb; }
             float depth = Overlap(a.bounds, b.bounds, ra, out int axis, out float side);
             if (axis < 0 || depth <= 0f) return;
-            var push = new float[3];
+            var push = Vector3.zero;
             push[axis] = side * depth;
-            ra.transform.position += new Vector3(push[0], push[1], push[2]);
+            ra.transform.position += push;
             if (ra.velocity[axis] * side < 0f)
             {
-                var v = new[] { ra.velocity.x, ra.velocity.y, ra.velocity.z };
+                var v = ra.velocity;
                 v[axis] = 0f;
-                ra.velocity = new Vector3(v[0], v[1], v[2]);
+                ra.velocity = v;
             }
         }
 
@@ -130,10 +130,10 @@ namespace UnityEngine
         static Vector3 Midpoint(Collider a, Collider b)
         {
             Bounds ba = a.bounds, bb = b.bounds;
-            var p = new float[3];
+            var p = Vector3.zero;
             for (int k = 0; k < 3; k++)
-                p[k] = (Math.Max(ba.center[k] - ba.extents[k], bb.center[k] - bb.extents[k]) + Math.Min(ba.center[k] + ba.extents[k], bb.center[k] + bb.extents[k])) / 2f;
-            return new Vector3(p[0], p[1], p[2]);
+                p[k] = (Math.Max(ba.min[k], bb.min[k]) + Math.Min(ba.max[k], bb.max[k])) / 2f;
+            return p;
         }
 
         /// <summary>A contact's message to the collider's object and to its body's, if that is another.</summary>

@@ -22,7 +22,7 @@ namespace UnityEngine
             float near = 0f, far = maxDistance;
             for (int axis = 0; axis < 3; axis++)
             {
-                float o = ray.origin[axis], d = ray.direction[axis], min = b.center[axis] - b.extents[axis], max = b.center[axis] + b.extents[axis];
+                float o = ray.origin[axis], d = ray.direction[axis], min = b.min[axis], max = b.max[axis];
                 if (Math.Abs(d) < 1e-8f) { if (o < min || o > max) return false; continue; }
                 float t1 = (min - o) / d, t2 = (max - o) / d;
                 near = Math.Max(near, Math.Min(t1, t2));

@@ -42,7 +42,7 @@ namespace UnityEngine
             Vector3 a = force / mass + (useGravity ? Physics.gravity : Vector3.zero);
             Vector3 size = torque == Vector3.zero ? Vector3.zero : GetComponent<Collider>() is Collider c ? c.bounds.size : Vector3.one;
             float[] inertia = { size.y * size.y + size.z * size.z, size.x * size.x + size.z * size.z, size.x * size.x + size.y * size.y };
-            float[] v = new float[3], w = new float[3];
+            Vector3 v = Vector3.zero, w = Vector3.zero;
             for (int axis = 0; axis < 3; axis++)
             {
                 v[axis] = Frozen(RigidbodyConstraints.FreezePositionX, axis) ? 0f : velocity[axis] + a[axis] * dt;
@@ -50,8 +50,8 @@ namespace UnityEngine
                     + (inertia[axis] > 0f ? torque[axis] / (inertia[axis] * mass / 12f) * dt : 0f);
             }
             force = torque = Vector3.zero;
-            velocity = new Vector3(v[0], v[1], v[2]);
-            angularVelocity = new Vector3(w[0], w[1], w[2]);
+            velocity = v;
+            angularVelocity = w;
             transform.position += velocity * dt;
             if (angularVelocity != Vector3.zero)
                 transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt * (float)(180.0 / System.Math.PI), angularVelocity) * transform.rotation;
