@@ -248,14 +248,16 @@ namespace Zendanor
 
 			MainGameFacade.Instance.InputLogic.LockAllTouches(false);
 
-			// A doll starts the doll cut scene with the presented doll, and a garment ends here.
+			// A doll starts the doll cut scene with the presented doll (none when every doll is
+			// owned), and a garment ends here.
 			// Any other award enters the game at the active task series, or, when none is active,
 			// offers the next unpurchased doll; -1 means none remain.
 			if(gainedAward != null && gainedAward.AwardEnum == MainGameAwardEnum.DOLL)
 			{
 				int dollId = DollSeller.Instance.PresentDoll();
 				
-				MainGameFacade.Instance.CutScenesManager.CSBuyDoll.Execute(dollId, null);
+				if(dollId > -1)
+					MainGameFacade.Instance.CutScenesManager.CSBuyDoll.Execute(dollId, null);
 			}
 			else if(gainedAward != null && gainedAward.AwardEnum != MainGameAwardEnum.GARMENT_FOR_TARGET_DOLL && gainedAward.AwardEnum != MainGameAwardEnum.DOLL)
 			{

@@ -104,7 +104,8 @@ namespace Zendanor
             var nextUnpurchDoll = GetNextUnpurchasedDoll();
 
             //and call OnDollPurchased event with true flag present
-            OnDollPurchased(nextUnpurchDoll, true);
+            if (nextUnpurchDoll > -1)
+                OnDollPurchased(nextUnpurchDoll, true);
 
             // This is -1 when GetNextUnpurchasedDoll finds no unowned doll.
             return nextUnpurchDoll;

@@ -161,10 +161,9 @@ namespace Game.Tests
             Assert.DoesNotContain(Tasks.TaskAllList, t => t.TaskInfo == task.TaskInfo);
         }
 
-        [Fact]
-        public void A_completed_series_opens_the_chest_whose_prize_is_what_the_generator_chose()
+        /// <summary>Every task of the active series done, then its middle chest opened and its prize taken.</summary>
+        static GameTasksSeries OpenTheSeriesChest()
         {
-            EnterMapWithTasks();
             var series = GameTaskController.Instance.GetTasksSeriesActive();
             foreach (GameTask task in series.Tasks.ToList())
             {
@@ -181,11 +180,38 @@ namespace Game.Tests
             Player.RunUntil(() => tapArea.activeInHierarchy, 10f);
             tapArea.GetComponent<tk2dUIItem>().SimulateClick();
             Player.Run(3f);
+            return series;
+        }
+
+        [Fact]
+        public void A_completed_series_opens_the_chest_whose_prize_is_what_the_generator_chose()
+        {
+            EnterMapWithTasks();
+            OpenTheSeriesChest();
 
             // The first chest of a player with one doll: the next doll, presented.
             Assert.Equal(new[] { 1, 2 }, PlayerModel.GetPurchasedDollsId().OrderBy(id => id));
             Assert.Equal((int)GameTasksSeriesState.COMPLITE_AND_PROCESSED, Inside.GetActiveTaskSeriesInfos().Find(s => s.dollId == 1).state);
             Assert.Equal(1, Inside.GetCountTotalOpenChests());
+        }
+
+        [Fact]
+        public void A_doll_prize_when_every_doll_is_owned_presents_none_and_the_map_plays_on()
+        {
+            EnterMapWithTasks();
+            foreach (Doll doll in DollManager.Instance.GetActiveDolls()) if (!PlayerModel.CheckDollIsPurchased(doll.id)) PlayerModel.AddPurchasedDoll(doll.id);
+            int owned = PlayerModel.GetPurchasedDollsId().Count;
+            Inside.GetDollMotivationInfo(1).countOpenChests = 2;   // past the first chests: the table's draw
+            foreach (var row in UnityEngine.Object.FindObjectOfType<MainGameBoxAwards>().RewardAndProbability)
+                row.probability = row.award == MainGameAwardEnum.DOLL ? 1f : 0f;
+
+            OpenTheSeriesChest();
+
+            Assert.Equal(owned, PlayerModel.GetPurchasedDollsId().Count);
+            Assert.DoesNotContain(-1, PlayerModel.GetPurchasedDollsId());
+            Assert.Empty(MotivationSystem.Instance.LastAddDollsId);
+            Assert.False(Map.CutScenesManager.IsCutScenePlayed);
+            Assert.Equal(3, Inside.GetCountTotalOpenChests());
         }
 
         [Fact]
