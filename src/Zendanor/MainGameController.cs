@@ -264,10 +264,12 @@ namespace Zendanor
 				}
 				MonoSingleton<MotivationSystem>.Instance.LastAddDollsId.Clear();
 
-				// The cut scene, and with it OnCutSceneFinishedInit, runs here only for a
-				// purchased doll.
+				// The cut scene runs here only for a purchased doll; for any other the map is
+				// initialized without it.
 				if (MonoSingleton<PlayerDataController>.Instance.playerDataModel.CheckDollIsPurchased(dollId)) {
 					MainGameFacade.Instance.CutScenesManager.CSBuyDoll.Execute(dollId, OnCutSceneFinishedInit);
+				} else {
+					OnCutSceneFinishedInit();
 				}
 			} else if (MonoSingleton<InsideDataController>.Instance.TaskToShowInCutScene != null) {
 				MainGameFacade.Instance.CutScenesManager.CSQuitAfterTasks.Execute(MonoSingleton<InsideDataController>.Instance.insideDataModel.GetActiveDollId(), MonoSingleton<InsideDataController>.Instance.TaskToShowInCutScene, OnCutSceneFinishedInit);

@@ -100,6 +100,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void A_new_doll_that_is_not_owned_has_no_cut_scene_and_the_map_still_places_its_dolls()
+        {
+            EnterMap();
+            MotivationSystem.Instance.LastAddDollsId.Add(2);
+            Loader.LoadScene("MainGame");
+            Player.RunUntil(() => Application.loadedLevelName == "LoadingScreen", 1f);
+            Player.RunUntil(() => Application.loadedLevelName == "MainGame", 10f);
+
+            Player.WaitForMap();
+            Assert.Equal(new[] { 1 }, Map.MapController.dollsMapDict.Keys);
+            Assert.Empty(MotivationSystem.Instance.LastAddDollsId);
+            Assert.DoesNotContain(2, PlayerModel.GetPurchasedDollsId());
+        }
+
+        [Fact]
         public void A_drag_pans_the_map_and_a_pinch_zooms_it()
         {
             EnterMap();
