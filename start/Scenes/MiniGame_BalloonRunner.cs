@@ -71,7 +71,7 @@ public static partial class SceneTable
             });
             Set(spawner.GetComponent<MapAbstractItemSpawner>(), ("MilestoneSign", sign), ("Lines", lines.GetComponent<LevelLinesHolder>()),
                 ("_itemContainer", new ItemSpawnerContainerZones { Easy = container, Hard = container }),
-                ("RespawnPositionMarker", respawn.transform), ("DespawnPositionMarker", despawn.transform));
+                ("RespawnPositionMarker", respawn.transform), ("DespawnPositionMarker", despawn.transform), ("ASSISTANT_PERCENTILE", 50));
 
             var background = Child(level, "Background", typeof(BackgroundManager));
             var sky = Child(background, "Sky", typeof(ParallaxScrollingScript));

@@ -76,10 +76,10 @@ namespace Game.Tests
             Assert.InRange(PlayerPrefs.GetFloat("MINIGAME_BEST_SCORE_BalloonRush"), cells - 1, cells);
         }
 
-        /// <summary>What a column's item was as it came: an obstacle (wide or not), a bonus, or a sign with its label; its lane's y.</summary>
+        /// <summary>What a column's item was as it came: an obstacle (wide or not), a bonus, an assistant, or a sign with its label; its lane's y.</summary>
         class Item
         {
-            public bool Obstacle, Wide, Bonus;
+            public bool Obstacle, Wide, Bonus, Assistant;
             public string Sign;
             public float Y;
             public Item(Transform t)
@@ -87,6 +87,7 @@ namespace Game.Tests
                 Obstacle = t.GetComponent<MapObstacle>() != null;
                 Wide = ObstacleUtils.SKY_OBSTACLES_WIDE.Concat(ObstacleUtils.LAND_OBSTACLES_WIDE).Any(t.name.StartsWith);
                 Bonus = t.GetComponent<MapRandomBonusBR>() != null;
+                Assistant = t.GetComponent<MapBonusAssistant>() != null;
                 Sign = t.GetComponent<MilestoneSign>() != null ? t.GetComponentInChildren<tk2dTextMesh>().text : null;
                 Y = t.position.y;
             }
@@ -104,7 +105,8 @@ namespace Game.Tests
             Find<LevelSceneManager>().OnCellPassed += d => cell = d;
             var shown = new HashSet<Transform>();
             var columns = new List<(int cell, BRDifficulty zone, bool changed, Item[] items)>();
-            while (columns.Count(c => c.zone == BRDifficulty.HARD) < 8)
+            // eight hard columns, and on until an assistant comes (half of a hard column's extra slots are one)
+            while ((columns.Count(c => c.zone == BRDifficulty.HARD) < 8 || !columns.Any(c => c.items.Any(t => t.Assistant))) && !Shown("PopupGameOver"))
             {
                 var zone = spawner.DifficultyZone;
                 Engine.Step(1f / 30f);
@@ -121,7 +123,9 @@ namespace Game.Tests
                 int obstacles = items.Count(t => t.Obstacle), bonuses = items.Count(t => t.Bonus);
                 string sign = items.Select(t => t.Sign).FirstOrDefault(label => label != null);
                 if (sign != null) Assert.InRange(at, int.Parse(sign) - 5, int.Parse(sign) - 1);   // a sign from five cells before a multiple of 20
-                if (!changed) Assert.Equal((zone == BRDifficulty.EASY ? 2 : 3) + interval, at - columns[i - 1].cell);
+                if (!changed && zone == BRDifficulty.EASY && columns[i - 1].zone == BRDifficulty.HARD)
+                    Assert.InRange(at - columns[i - 1].cell, 2 + interval, 3 + interval);   // back to easy after a cell's check: that cell kept the hard period
+                else if (!changed) Assert.Equal((zone == BRDifficulty.EASY ? 2 : 3) + interval, at - columns[i - 1].cell);
                 if (zone == BRDifficulty.EASY && columns[i - 1].zone == BRDifficulty.EASY && !changed)
                 {
                     // one item on the ground lane, a bonus after an obstacle, else an obstacle; a sign takes the lane
@@ -132,10 +136,11 @@ namespace Game.Tests
                 if (zone == BRDifficulty.HARD && !changed)
                 {
                     Assert.InRange(obstacles, sign != null ? 0 : 1, 3);
-                    Assert.InRange(bonuses, 0, 1);
+                    Assert.InRange(bonuses + items.Count(t => t.Assistant), 0, 1);
                 }
             }
             Assert.Contains(columns, c => c.items.Any(t => t.Sign == "20"));
+            Assert.Contains(columns, c => c.zone == BRDifficulty.HARD && c.items.Any(t => t.Assistant));
         }
 
         /// <summary>After the first touch, the round's cookies gained and the first obstacle that the map lays.</summary>

@@ -49,9 +49,9 @@ namespace MiniGames.BalloonRush.Map
 		private int intense = 10;
 		/// <summary>
 		/// Percent chance that a hard column's extra non-obstacle slot becomes an assistant rather
-		/// than a bonus.
+		/// than a bonus; the scene sets it.
 		/// </summary>
-		private int ASSISTANT_PERCENTILE;
+		[SerializeField] private int ASSISTANT_PERCENTILE;
 
 		private int SPAWN_PERIOD = SPAWN_PERIOD_EASY;
 
