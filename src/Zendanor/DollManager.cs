@@ -1,7 +1,8 @@
 /*
  * A singleton front end for DollManagerModel. It forwards doll and pet lookups, filters out
  * coming-soon dolls and loads doll and pet prefabs from Resources under Prefabs/Factory. The model
- * is built in the constructor, so lookups work before OnCreate calls Init.
+ * loads a resource, so it is built in OnCreate (the engine allows no resource load in a component
+ * constructor), before Init; Instance runs OnCreate before it hands the object out.
  */
 using UnityEngine;
 
@@ -16,14 +17,11 @@ namespace Zendanor {
 
 
         private DollManagerModel _dollManagerModel;
-        public DollManager()
-        {
-            _dollManagerModel = new DollManagerModel();
-        }
 
         protected  override void OnCreate()
         {
             base.OnCreate();
+            _dollManagerModel = new DollManagerModel();
             Init();
         }
         

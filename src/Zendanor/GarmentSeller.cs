@@ -26,19 +26,16 @@ namespace Zendanor
     public class GarmentSeller : MonoSingleton<GarmentSeller>
     {
         /// <summary>
-        /// Holds the garment catalogue; it is created in the constructor, so every delegating
-        /// lookup below has a model to call.
+        /// Holds the garment catalogue; it is created in OnCreate (the model loads a resource, which
+        /// the engine allows no component constructor), and Instance runs OnCreate before it hands
+        /// the object out, so every delegating lookup below has a model to call.
         /// </summary>
         private GarmentSellerModel _dollManagerModel;
-
-        public GarmentSeller()
-        {
-            _dollManagerModel = new GarmentSellerModel();
-        }
 
         protected override void OnCreate()
         {
             base.OnCreate();
+            _dollManagerModel = new GarmentSellerModel();
         }
 
         public List<Garment> GetAllGarments()

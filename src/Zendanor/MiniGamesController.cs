@@ -1,7 +1,7 @@
 /*
- * Loads the mini-game list from a bundled JSON resource once, when the singleton is constructed,
- * and opens a mini-game scene through Loader, either a random entry or the entry whose id matches
- * a given ID. Load failures stop construction rather than leaving the list null.
+ * Loads the mini-game list from a bundled JSON resource once, when the singleton is created (its
+ * OnCreate), and opens a mini-game scene through Loader, either a random entry or the entry whose
+ * id matches a given ID. Load failures stop the creation rather than leaving the list null.
  */
 using UnityEngine;
 using CytaVan.Core;
@@ -17,13 +17,6 @@ namespace Zendanor
     {
 		private MiniGamesData _miniGamesInfo;
 		
-		public MiniGamesController()
-		{
-			// Loading in the constructor means MiniGamesInfo and Count are filled before OnCreate
-			// or any other call.
-			_miniGamesInfo = LoadNameMiniGames();
-		} 
-
 		public MiniGamesData MiniGamesInfo 
 		{
 			get{return _miniGamesInfo;}
@@ -37,6 +30,10 @@ namespace Zendanor
 		protected override void OnCreate()
 		{
 			base.OnCreate();
+			// Loading here, not in the constructor, where the engine allows no resource load;
+			// Instance runs OnCreate before it hands the object out, so MiniGamesInfo and Count
+			// are filled before any other call.
+			_miniGamesInfo = LoadNameMiniGames();
 		}
 
 		public void ExecuteMiniGame(int mgID = -1)
