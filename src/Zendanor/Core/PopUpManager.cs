@@ -264,7 +264,7 @@ namespace Zendanor.Core
 				PopUpController controller = _popUpInactiveStack.Peek ();
 				// Reactivates only when the newest inactive controller's type matches the top of
 				// the main stack.
-				if (controller.GetType().Equals(_popUpTypeStack.Peek())) {
+				if (_popUpTypeStack.Count > 0 && controller.GetType().Equals(_popUpTypeStack.Peek())) {
 					_popUpInactiveStack.Pop ();
 					controller.gameObject.SetActive (true);
 					controller.OnShow ();
