@@ -36,6 +36,12 @@ namespace Zendanor.Core
 			{
 				ProcessChildren(scaleX);
 			}
+			else if (ProcessLocalScale)
+			{
+				// A scale set on this object already carries every descendant's position and
+				// scale, so scaling each level too would apply the factor once per depth.
+				Perform(transform, scaleX);
+			}
 			else
 			{
 				// GetComponentsInChildren includes this object's own transform as well as every
