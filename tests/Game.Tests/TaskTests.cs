@@ -162,7 +162,7 @@ namespace Game.Tests
         }
 
         /// <summary>Every task of the active series done, then its middle chest opened and its prize taken.</summary>
-        static GameTasksSeries OpenTheSeriesChest()
+        static void OpenTheSeriesChest()
         {
             var series = GameTaskController.Instance.GetTasksSeriesActive();
             foreach (GameTask task in series.Tasks.ToList())
@@ -180,7 +180,6 @@ namespace Game.Tests
             Player.RunUntil(() => tapArea.activeInHierarchy, 10f);
             tapArea.GetComponent<tk2dUIItem>().SimulateClick();
             Player.Run(3f);
-            return series;
         }
 
         [Fact]
