@@ -18,12 +18,12 @@ namespace Zendanor
         }
     }
 
-    class РingWithToken
+    class PingWithToken
     {
         public int    client_id;
         public string client_name;
 
-        public РingWithToken()
+        public PingWithToken()
         {
             client_id   = -1;
             client_name = null;

@@ -36,7 +36,7 @@ namespace Zendanor
 		private int dailyCount = 0;
 		
 		[SerializeField]
-		private TaskPopupСontentManager RegionsContentManager;
+		private TaskPopupContentManager RegionsContentManager;
 		
 		private int mgTasksCount = 0;
 		private UnityEngine.Object TaskItemPrefab;
@@ -52,7 +52,7 @@ namespace Zendanor
 			base.OnStart(args);
             if (RegionsContentManager == null)
             {
-                RegionsContentManager = GetComponent<TaskPopupСontentManager>();
+                RegionsContentManager = GetComponent<TaskPopupContentManager>();
             }
 			// The prefab must be loaded before OnContentChanged runs, because TastToGUIItem
 			// returns null while it is missing.

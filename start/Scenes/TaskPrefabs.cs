@@ -37,7 +37,7 @@ public static partial class SceneTable
 
         Prefab(PopUps + "prf_TaskPopup", () =>
         {
-            var popup = Obj("prf_TaskPopup", typeof(TaskPopupController), typeof(TaskPopupСontentManager));
+            var popup = Obj("prf_TaskPopup", typeof(TaskPopupController), typeof(TaskPopupContentManager));
             var controller = popup.GetComponent<TaskPopupController>();
             var scroll = Child(popup, "ScrollArea", typeof(tk2dUIScrollableArea), typeof(BoxCollider));
             Set(controller, ("ScrollArea", scroll.GetComponent<tk2dUIScrollableArea>()), ("content", Child(scroll, "Content")),
@@ -51,7 +51,7 @@ public static partial class SceneTable
             games.transform.localPosition = Vector3.down * 240f;
             DailyPlate(build);
             Child(dress, "DressTask", typeof(GUITaskItem));
-            Set(popup.GetComponent<TaskPopupСontentManager>(), ("BuildRegion", build), ("DressRegion", dress), ("MinigamesRegion", games));
+            Set(popup.GetComponent<TaskPopupContentManager>(), ("BuildRegion", build), ("DressRegion", dress), ("MinigamesRegion", games));
         });
 
         Prefab(PopUps + "prf_DailyTaskPopup", () =>

@@ -9,7 +9,7 @@ using Zendanor.Core;
 
 namespace Zendanor
 {
-    public class TaskPopupСontentManager : MonoBehaviour 
+    public class TaskPopupContentManager : MonoBehaviour 
     {
         [SerializeField]
         private GameObject BuildRegion = null;
@@ -77,7 +77,7 @@ namespace Zendanor
                 ss.center -= deltaPos / 200f;
             }
             
-            Debug.Log("TaskPopupСontentManager :: SetTasks. Daily build tasks count = " + complTasksCount);
+            Debug.Log("TaskPopupContentManager :: SetTasks. Daily build tasks count = " + complTasksCount);
             // Returned even when the dress region is hidden, so the caller always gets an item to
             // animate.
             return DressTask;
