@@ -20,8 +20,8 @@ namespace Zendanor
 
 		private void Update()
 		{
-			float num = _lastSizeOrt - _camera.orthographicSize;
-			base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, base.transform.position.z + num);
+			float sizeChange = _lastSizeOrt - _camera.orthographicSize;
+			base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, base.transform.position.z + sizeChange);
 			_lastSizeOrt = _camera.orthographicSize;
 		}
 	}

@@ -190,21 +190,21 @@ namespace Zendanor
 		/// </summary>
 		private void AnimateFlyDoll(PetDollFactoryObject doll)
 		{
-			int num = this.allDolls.FindIndex((Doll foundDoll) => foundDoll.id == doll.id);
+			int index = this.allDolls.FindIndex((Doll foundDoll) => foundDoll.id == doll.id);
 			UnityEngine.Debug.Log(string.Concat(new object[]
 			{
 				"DollShop :: on buy doll ",
 				doll.id,
 				", position = ",
-				num,
+				index,
 				", name = ",
 				doll.name,
 				", total = ",
 				this.allDolls.Count
 			}));
-			if (num > -1)
+			if (index > -1)
 			{
-				this._view.AnimateOnBuy(true, (float)num / (float)this.allDolls.Count);
+				this._view.AnimateOnBuy(true, (float)index / this.allDolls.Count);
 			}
 		}
 
@@ -212,21 +212,21 @@ namespace Zendanor
 		{
 			// Matches on the owning doll's pet id and skips dolls without a pet, so the scroll
 			// target is the slot of the doll that carries this pet.
-			int num = this.allDolls.FindIndex((Doll foundDoll) => foundDoll.pet != null && foundDoll.pet.id == pet.id);
+			int index = this.allDolls.FindIndex((Doll foundDoll) => foundDoll.pet != null && foundDoll.pet.id == pet.id);
 			UnityEngine.Debug.Log(string.Concat(new object[]
 			{
 				"DollShop :: on buy pet ",
 				pet.id,
 				", position = ",
-				num,
+				index,
 				", name = ",
 				pet.name,
 				", total = ",
 				this.allDolls.Count
 			}));
-			if (num > -1)
+			if (index > -1)
 			{
-				this._view.AnimateOnBuy(false, (float)num / (float)this.allDolls.Count);
+				this._view.AnimateOnBuy(false, (float)index / this.allDolls.Count);
 			}
 		}
 

@@ -337,17 +337,15 @@ namespace Zendanor
 		{
 			if (ob != null)
 			{
-				tk2dBaseSprite[] componentsInChildren = ob.GetComponentsInChildren<tk2dBaseSprite>();
-				for (int i = 0; i < componentsInChildren.Length; i++)
+				tk2dBaseSprite[] sprites = ob.GetComponentsInChildren<tk2dBaseSprite>();
+				for (int i = 0; i < sprites.Length; i++)
 				{
-					tk2dBaseSprite tk2dBaseSprite = componentsInChildren[i];
-					tk2dBaseSprite.SortingOrder = l;
+					sprites[i].SortingOrder = l;
 				}
-				tk2dTextMesh[] componentsInChildren2 = ob.GetComponentsInChildren<tk2dTextMesh>();
-				for (int j = 0; j < componentsInChildren2.Length; j++)
+				tk2dTextMesh[] textMeshes = ob.GetComponentsInChildren<tk2dTextMesh>();
+				for (int j = 0; j < textMeshes.Length; j++)
 				{
-					tk2dTextMesh tk2dTextMesh = componentsInChildren2[j];
-					tk2dTextMesh.SortingOrder = l;
+					textMeshes[j].SortingOrder = l;
 				}
 			}
 		}
@@ -465,10 +463,10 @@ namespace Zendanor
 				this.ArrowExit.SetActive(true);
 				Vector3 position = this.ArrowExit.transform.position;
 				Vector3 b = position + new Vector3(0f, 10f, 0f);
-				float num = 0.5f;
+				float duration = 0.5f;
 				Sequence sequence = new Sequence(new SequenceParms().Loops(-1, LoopType.Yoyo));
-				sequence.Append(HOTween.To(this.ArrowExit.transform, num, "position", position));
-				sequence.Append(HOTween.To(this.ArrowExit.transform, num, "position", b));
+				sequence.Append(HOTween.To(this.ArrowExit.transform, duration, "position", position));
+				sequence.Append(HOTween.To(this.ArrowExit.transform, duration, "position", b));
 				sequence.Play();
 			}
 		}
@@ -487,10 +485,10 @@ namespace Zendanor
 				this.ArrowBuyDoll.SetActive(true);
 				Vector3 position = this.ArrowBuyDoll.transform.position;
 				Vector3 b = position + new Vector3(0f, 10f, 0f);
-				float num = 0.5f;
+				float duration = 0.5f;
 				Sequence sequence = new Sequence(new SequenceParms().Loops(-1, LoopType.Yoyo));
-				sequence.Append(HOTween.To(this.ArrowBuyDoll.transform, num, "position", position));
-				sequence.Append(HOTween.To(this.ArrowBuyDoll.transform, num, "position", b));
+				sequence.Append(HOTween.To(this.ArrowBuyDoll.transform, duration, "position", position));
+				sequence.Append(HOTween.To(this.ArrowBuyDoll.transform, duration, "position", b));
 				sequence.Play();
 			}
 		}
@@ -512,10 +510,10 @@ namespace Zendanor
 					this.ArrowBuyPet.SetActive(true);
 					Vector3 position = this.ArrowBuyPet.transform.position;
 					Vector3 b = position + new Vector3(0f, 10f, 0f);
-					float num = 0.5f;
+					float duration = 0.5f;
 					Sequence sequence = new Sequence(new SequenceParms().Loops(-1, LoopType.Yoyo));
-					sequence.Append(HOTween.To(this.ArrowBuyPet.transform, num, "position", position));
-					sequence.Append(HOTween.To(this.ArrowBuyPet.transform, num, "position", b));
+					sequence.Append(HOTween.To(this.ArrowBuyPet.transform, duration, "position", position));
+					sequence.Append(HOTween.To(this.ArrowBuyPet.transform, duration, "position", b));
 					sequence.Play();
 				}
 			}
@@ -537,10 +535,10 @@ namespace Zendanor
 					this.ArrowAcceleration.SetActive(true);
 					Vector3 position = this.ArrowAcceleration.transform.position;
 					Vector3 b = position + new Vector3(0f, 10f, 0f);
-					float num = 0.5f;
+					float duration = 0.5f;
 					Sequence sequence = new Sequence(new SequenceParms().Loops(-1, LoopType.Yoyo));
-					sequence.Append(HOTween.To(this.ArrowAcceleration.transform, num, "position", position));
-					sequence.Append(HOTween.To(this.ArrowAcceleration.transform, num, "position", b));
+					sequence.Append(HOTween.To(this.ArrowAcceleration.transform, duration, "position", position));
+					sequence.Append(HOTween.To(this.ArrowAcceleration.transform, duration, "position", b));
 					sequence.Play();
 				}
 			}

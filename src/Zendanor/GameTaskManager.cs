@@ -482,11 +482,7 @@ namespace Zendanor
         /// </summary>
         public void CheckNonProcessedSessionTasks()
         {
-            bool flag = false;
             if (TaskActiveList.Exists(t => t.DailyState == (int)DailyTaskState.DAILY_COMPLETE))
-                flag = true;
-
-            if (flag == true)
             {                               
                 MonoSingleton<GameTaskController>.Instance.ShowDailyTasks();
             }
@@ -1741,7 +1737,7 @@ namespace Zendanor
             {
                 if (item.Condition.keyNameEnum == GameTaskKeys.MINI_GAME)
                 {
-                    probability[(int)((int[])item.Condition.parameters)[0] - 1] = 0;// Исключаем уже выбранные типы МГ
+                    probability[((int[])item.Condition.parameters)[0] - 1] = 0;// Исключаем уже выбранные типы МГ
                 }
             }
 

@@ -37,14 +37,14 @@ namespace Zendanor.Core
 
 			public Vector3 getAvarage()
 			{
-				float num = 0f;
-				Vector3 zero = Vector3.zero;
+				float count = 0f;
+				Vector3 sum = Vector3.zero;
 				foreach (Vector3 datum in data)
 				{
-					zero += datum;
-					num += 1f;
+					sum += datum;
+					count += 1f;
 				}
-				return zero / num;
+				return sum / count;
 			}
 		}
 
@@ -135,8 +135,8 @@ namespace Zendanor.Core
 				// Larger jumps push more copies of the input into the queue, so the average
 				// follows them faster. For example, a squared distance of 0.12 with a threshold of
 				// 0.06 adds 3 copies.
-				int num = Mathf.CeilToInt((lastAvgValue - input).sqrMagnitude / noiseThreshold) + 1;
-				for (int i = 0; i < num; i++)
+				int copies = Mathf.CeilToInt((lastAvgValue - input).sqrMagnitude / noiseThreshold) + 1;
+				for (int i = 0; i < copies; i++)
 				{
 					denoiser.add(input);
 				}
@@ -157,9 +157,9 @@ namespace Zendanor.Core
 
 		private float clamp(float value, float min, float max)
 		{
-			float num = Mathf.Max(value, min);
-			num = Mathf.Min(num, max);
-			return num;
+			float result = Mathf.Max(value, min);
+			result = Mathf.Min(result, max);
+			return result;
 		}
 
 		private void DetachGyro()

@@ -31,22 +31,22 @@ namespace Zendanor.Core
 		{
 			for (int i = 0; i < backGrounds.Length; i++)
 			{
-				float num = 0f;
-				float num2 = 0f;
+				float targetX = 0f;
+				float deltaX = 0f;
 				// The last layer moves by the full change at once, with no parallaxScale and no
 				// smoothing.
 				if (i == backGrounds.Length - 1)
 				{
-					num2 = _lastPosition.x - base.transform.position.x;
+					deltaX = _lastPosition.x - base.transform.position.x;
 					if (isParallel)
 					{
-						num = backGrounds[i].position.x - num2;
+						targetX = backGrounds[i].position.x - deltaX;
 					}
 					else
 					{
-						num = backGrounds[i].position.x + num2;
+						targetX = backGrounds[i].position.x + deltaX;
 					}
-					backGrounds[i].position = new Vector3(num, backGrounds[i].position.y, backGrounds[i].position.z);
+					backGrounds[i].position = new Vector3(targetX, backGrounds[i].position.y, backGrounds[i].position.z);
 				}
 				else
 				{
@@ -55,16 +55,16 @@ namespace Zendanor.Core
 					// this object. Example: a scale of 0.5, a factor of 0.2, i = 2 and a move of
 					// +1 give a target of +0.7. That target is then approached by smoothing ×
 					// deltaTime each frame.
-					num2 = (_lastPosition.x - base.transform.position.x) * parallaxScale;
+					deltaX = (_lastPosition.x - base.transform.position.x) * parallaxScale;
 					if (isParallel)
 					{
-						num = backGrounds[i].position.x - num2 * ((float)i * parallaxReductionFactor + 1f);
+						targetX = backGrounds[i].position.x - deltaX * (i * parallaxReductionFactor + 1f);
 					}
 					else
 					{
-						num = backGrounds[i].position.x + num2 * ((float)i * parallaxReductionFactor + 1f);
+						targetX = backGrounds[i].position.x + deltaX * (i * parallaxReductionFactor + 1f);
 					}
-					backGrounds[i].position = Vector3.Lerp(backGrounds[i].position, new Vector3(num, backGrounds[i].position.y, backGrounds[i].position.z), smoothing * Time.deltaTime);
+					backGrounds[i].position = Vector3.Lerp(backGrounds[i].position, new Vector3(targetX, backGrounds[i].position.y, backGrounds[i].position.z), smoothing * Time.deltaTime);
 				}
 			}
 			_lastPosition = base.transform.position;

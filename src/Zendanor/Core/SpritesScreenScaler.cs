@@ -11,21 +11,18 @@ namespace Zendanor.Core
 	{
 		private void Start()
 		{
-			CytaVan.Core.ScreenUtils instance = CytaVan.Core.MonoSingleton<CytaVan.Core.ScreenUtils>.Instance;
 			float ratio = CytaVan.Core.MonoSingleton<CytaVan.Core.ScreenUtils>.Instance.ratio;
-			float num = 1f / ratio;
-			if (!num.Equals(1f))
+			float factor = 1f / ratio;
+			if (!factor.Equals(1f))
 			{
-				MeshRenderer[] componentsInChildren = GetComponentsInChildren<MeshRenderer>();
-				MeshRenderer[] array = componentsInChildren;
-				foreach (MeshRenderer meshRenderer in array)
+				foreach (MeshRenderer meshRenderer in GetComponentsInChildren<MeshRenderer>())
 				{
 					Transform transform = meshRenderer.transform;
 					Vector3 localScale = transform.localScale;
-					localScale.x *= num;
+					localScale.x *= factor;
 					transform.localScale = localScale;
 					Vector3 localPosition = transform.localPosition;
-					localPosition.x *= num;
+					localPosition.x *= factor;
 					transform.localPosition = localPosition;
 				}
 			}
